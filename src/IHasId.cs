@@ -1,0 +1,6 @@
+/// <summary>
+/// Implemented by entities identified by an integer Id.
+/// </summary>
+public interface IHasId {
+    int Id { get; }
+}

@@ -1,0 +1,46 @@
+using calsalia.com.client.Components;
+using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Rendering;
+using Microsoft.Extensions.Localization;
+
+namespace calsalia.com.client.Pages
+{
+    [Page(PageType.RegisterAffiliate)]
+    public class BecomeAffiliatePage : BaseComponent
+    {
+        /// <summary>
+        /// Passed straight through to the form so validation errors from a prior submit are shown.
+        /// </summary>
+        [Parameter] public FormErrors Model { get; set; }
+        [Inject]
+        private IStringLocalizer<BecomeAffiliatePageResources> Loc { get; set; }
+
+        protected override void BuildRenderTree(RenderTreeBuilder builder)
+        {
+            builder.OpenElement(0, "div");
+            builder.AddAttribute(1, "class", "landing-block column focus-column tablet-centered gap_4x");
+            builder.OpenElement(2, "div");
+            builder.AddAttribute(3, "class", "column tablet-centered");
+            builder.OpenElement(4, "h1");
+            builder.AddContent(5, Loc["Become Affiliate"]);
+            builder.CloseElement();
+            builder.AddMarkupContent(6, "\r\n        ");
+            builder.OpenElement(7, "p");
+            builder.AddAttribute(8, "class", "lead");
+            // The 25% figure lives inside the localized text, so changing the rate means updating
+            // every translation key and resource.
+            builder.AddContent(9, Loc["Invite friends and other player by sharing a special link. You will get 25% from all their purchases."]);
+            builder.CloseElement();
+            builder.CloseElement();
+            builder.AddMarkupContent(10, "\r\n    ");
+            builder.OpenElement(11, "div");
+            builder.AddAttribute(12, "class", "card shadow_level_three");
+            builder.OpenComponent<AffiliateFormView>(13);
+            // Cast to object to use the general AddAttribute overload; null is forwarded as is.
+            builder.AddAttribute(14, "Model", (object)Model);
+            builder.CloseComponent();
+            builder.CloseElement();
+            builder.CloseElement();
+        }
+    }
+}

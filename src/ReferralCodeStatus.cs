@@ -1,0 +1,8 @@
+namespace calsalia.com.client
+{
+    /// <summary>
+    /// Records without fields: any two instances of one type compare equal.
+    /// </summary>
+    public record AcceptedTargetUserStatus() { }
+    public record DeclinedTargetUserSTatus() { }
+}
