@@ -70,7 +70,7 @@ public static class AdminHelper {
               // which Ids belong to this user's page at PageIndex, so an item that shows up on
               // several pages or tabs is kept only once. The orders and promo codes nested in each
               // payment are added to their own collections here, so the orders tab can reuse them.
-              var span = response.GetQueryReponse().User.Value.SubscriptionPayments.Value;
+              var span = response.GetRootQueryResponse().User.Value.SubscriptionPayments.Value;
               return app with {
                 SubscriptionPayments = app.SubscriptionPayments.AddRangeById(span.Items.Select(item => item.CopyPropertiesTo<SubscriptionPayment>())),
                 SubscriptionPaymentsByUserId =
@@ -91,7 +91,7 @@ public static class AdminHelper {
           ), (response, or) => {
           // The promo code of each order is added only when it is present. NotNull() drops orders
           // that have none, so the promo code collection never holds null entries.
-          var span = response.GetQueryReponse().User.Value.SubscriptionOrders.Value;
+          var span = response.GetRootQueryResponse().User.Value.SubscriptionOrders.Value;
           return or with {
             SubscriptionOrders =
               or.SubscriptionOrders.AddRangeById(span.Items.Select(item => item.CopyPropertiesTo<SubscriptionOrder>())),
@@ -108,7 +108,7 @@ public static class AdminHelper {
               $"subscriptionRefunds(pageIndex: {locator.PageIndex})",
               typeof(SubscriptionRefund)))
           ), (response, add) => {
-          var span = response.GetQueryReponse().User.Value.SubscriptionRefunds.Value;
+          var span = response.GetRootQueryResponse().User.Value.SubscriptionRefunds.Value;
           return add with {
             SubscriptionRefunds =
               add.SubscriptionRefunds.AddRangeById(span.Items.Select(item => item.CopyPropertiesTo<SubscriptionRefund>())),
@@ -122,7 +122,7 @@ public static class AdminHelper {
               $"subscriptionExtensions(pageIndex: {locator.PageIndex})",
               typeof(SubscriptionExtension)))
           ), (response, bsc) => {
-          var span = response.GetQueryReponse().User.Value.SubscriptionExtensions.Value;
+          var span = response.GetRootQueryResponse().User.Value.SubscriptionExtensions.Value;
           return bsc with {
             SubscriptionExtensions =
               bsc.SubscriptionExtensions.AddRangeById(span.Items.Select(item => item.CopyPropertiesTo<SubscriptionExtension>())),
@@ -140,7 +140,7 @@ public static class AdminHelper {
                 typeof(SubscriptionFreeze)))
             ),
             (response, bse) => {
-              var span = response.GetQueryReponse().User.Value.SubscriptionFreezes.Value;
+              var span = response.GetRootQueryResponse().User.Value.SubscriptionFreezes.Value;
               return bse with {
                 SubscriptionFreezes =
                   bse.SubscriptionFreezes.AddRangeById(span.Items.Select(item => item.CopyPropertiesTo<SubscriptionFreeze>())),
@@ -157,7 +157,7 @@ public static class AdminHelper {
               // The Affiliate tab reads Affiliate.Value without a check. It relies on the server
               // returning an affiliate for this user; when it does not, the error handler is
               // expected to handle the response.
-              var value = response.GetQueryReponse().User.Value.Affiliate.Value;
+              var value = response.GetRootQueryResponse().User.Value.Affiliate.Value;
               return bsg with {
                 Affiliates = bsg.Affiliates.SetItemById(value.CopyPropertiesTo<Affiliate>())
               };
@@ -174,7 +174,7 @@ public static class AdminHelper {
             (response, bsi) => {
               // The affiliate tabs index their pages by the affiliate Id from the response, not by
               // locator.UserId. Code that reads these spans must look them up by affiliate Id.
-              var value = response.GetQueryReponse().User.Value.Affiliate.Value;
+              var value = response.GetRootQueryResponse().User.Value.Affiliate.Value;
               var span = value.Purchases.Value;
               return bsi with {
                 AffiliatePurchases = bsi.AffiliatePurchases.AddRangeById(span.Items.Select(item => item.CopyPropertiesTo<AffiliatedPurchase>())),
@@ -191,7 +191,7 @@ public static class AdminHelper {
                 typeof(AffiliateEntry))))
           ),
             (response, bsk) => {
-              var value = response.GetQueryReponse().User.Value.Affiliate.Value;
+              var value = response.GetRootQueryResponse().User.Value.Affiliate.Value;
               var span = value.Entries.Value;
               return bsk with {
                 AffiliateEntries = bsk.AffiliateEntries.AddRangeById(span.Items.Select(item => item.CopyPropertiesTo<AffiliateEntry>())),
@@ -210,7 +210,7 @@ public static class AdminHelper {
             (response, bsm) => {
               // Payout items are stored exactly as they come back. Other tabs first copy each item
               // into the model type with CopyPropertiesTo, but this one does not.
-              var value = response.GetQueryReponse().User.Value.Affiliate.Value;
+              var value = response.GetRootQueryResponse().User.Value.Affiliate.Value;
               var span = value.Payouts.Value;
               return bsm with {
                 AffiliatePayouts = bsm.AffiliatePayouts.AddRangeById(span.Items),
@@ -229,7 +229,7 @@ public static class AdminHelper {
               // Promo codes of an affiliate come as one whole list, not as pages. The affiliate's
               // list is replaced with SetItem on each load, and each code is also merged into the
               // shared PromoCodes collection.
-              var value = response.GetQueryReponse().User.Value.Affiliate.Value;
+              var value = response.GetRootQueryResponse().User.Value.Affiliate.Value;
               var promoCodes = value.PromoCodes.Value;
               return bso with {
                 PromoCodes = bso.PromoCodes.AddRangeById(promoCodes),
@@ -245,8 +245,7 @@ public static class AdminHelper {
               GraphQLHelper.WithSelectionOfType("calsaLiaBalance", typeof(CalsaLiaBalance))))
           ),
             (response, bsq) => {
-              // The balance tabs read from GetRootQueryResponse, while the other paged tabs use
-              // GetQueryReponse. The path under it, User, then Affiliate, then CalsaLiaBalance,
+              // The path under GetRootQueryResponse, User, then Affiliate, then CalsaLiaBalance,
               // must match the nested selection above.
               var value = response.GetRootQueryResponse().User.Value.Affiliate.Value.CalsaLiaBalance.Value;
               return bsq with {

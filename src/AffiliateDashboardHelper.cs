@@ -1,4 +1,5 @@
 using GraphQL.Client;
+using calsalia.com.client.Common;
 
 namespace calsalia.com.client;
 using static GraphQLProtocolHelper;
@@ -60,7 +61,7 @@ public static class AffiliateDashboardHelper
                         {
                             // The page's items go into the shared purchase store by id, and the
                             // span is recorded under this affiliate at the locator's page index.
-                            var affiliatedPurchasesSpan = GraphQLProtocolHelper.GetQueryReponse(response).AffiliatedPurchases.Value
+                            var affiliatedPurchasesSpan = GraphQLHelper.GetRootQueryResponse(response).AffiliatedPurchases.Value
                                    .ConvertItems(item => item.CopyPropertiesTo<AffiliatedPurchase>());
                             return app with
                             {

@@ -1,5 +1,3 @@
-using calsalia.com.client.models;
-using calsalia.com.client.Models.ProService;
 
 namespace calsalia.com.client
 {

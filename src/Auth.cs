@@ -1,5 +1,6 @@
 namespace calsalia.com.client;
 using System;
+using System.Text.Json.Serialization;
 
 public struct UserClaims
 {
@@ -11,6 +12,7 @@ public struct UserClaims
     public bool IsAffiliate { get; }
     public bool HasEnterpriseAccount { get; }
 
+    [JsonConstructor]
     public UserClaims(Role role, bool isAffiliate, bool hasEnterpriseAccount)
     {
         this.Role = role;

@@ -420,7 +420,7 @@ namespace calsalia.com.client
 
         public static bool IsUserCanEditOrDeleteComment(this App app, BlogComment comment)
         {
-            if (app.IsUserLoggedIn && app.CurrentUser.Role >= UserRole.Administrator)
+            if (app.IsUserLoggedIn && app.CurrentUser.Role >= Role.Admin)
                 return true;
 
             // Anonymous authors can change their own comment only when the stored user secret
@@ -441,7 +441,7 @@ namespace calsalia.com.client
             if (app.IsUserLoggedIn && app.CurrentUser.Email.TryGetAvatarBase64ByEmail(out result))
                 return true;
 
-            if (app.IsUserLoggedIn && app.CurrentUser.Role >= UserRole.Administrator)
+            if (app.IsUserLoggedIn && app.CurrentUser.Role >= Role.Admin)
             {
                 result = BlogAvatar.CalsaLia.GetAvatarBase64();
                 return true;

@@ -11,3 +11,11 @@ public record CommandTranslator<T>(Func<IAction<T>, IAction<App>> TranslatorFunc
     // Returns: an action that can change the whole App
     public IAction<App> Translate(IAction<T> scopedAction) => TranslatorFunction(scopedAction);
 }
+
+public static class TranslatorHelper
+{
+    public static IAction<App> Translate<T>(this IAction<T> action, IAppTranslator<T> translator) => translator.Translate(action);
+
+    public static CommandTranslator<TInner> GetSubTranslator<T, TInner>(this IAppTranslator<T> translator, Func<IAction<TInner>, IAction<T>> translate) =>
+        new(inner => translator.Translate(translate(inner)));
+}

@@ -1,5 +1,12 @@
 namespace calsalia.com.client;
 
+/// <summary>
+/// Any action, whatever state it works on.
+/// </summary>
+public interface IAction
+{
+}
+
  public interface IAction<TState> : IAction
 {
     public TState Reduce(TState state);

@@ -126,5 +126,8 @@ namespace calsalia.com.client
             // AddCollectionSpan compares to detect a changed collection.
             return new SelectionSet(ImmutableList.Create<ISelectionItem>(OperationHelper.ToField("items { " + itemSelectionSet + " }"), OperationHelper.ToField("collectionSize")));
         }
+
+        public static SelectionSet ToCollectionSpanSelection(this SelectionSet itemSelectionSet) =>
+            new(ImmutableList.Create<ISelectionItem>(OperationHelper.WithSelection("items", itemSelectionSet), OperationHelper.ToField("collectionSize")));
     }
 }

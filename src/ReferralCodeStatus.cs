@@ -3,6 +3,6 @@ namespace calsalia.com.client
     /// <summary>
     /// Records without fields: any two instances of one type compare equal.
     /// </summary>
-    public record AcceptedTargetUserStatus() { }
-    public record DeclinedTargetUserSTatus() { }
+    public record AcceptedTargetUserStatus() : ITargetUserStatus { }
+    public record DeclinedTargetUserSTatus() : ITargetUserStatus { }
 }

@@ -1,5 +1,3 @@
-using calsalia.net_client_blazor.Locators;
-using calsalia.net_client_blazor.SystemDependencies.Services.PageLocationResolving;
 
 namespace calsalia.com.client;
 

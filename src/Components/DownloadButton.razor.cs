@@ -8,8 +8,8 @@ namespace calsalia.com.client.Components
 {
 
     /// <summary>
-    /// Chooses the installer button for the cascaded CurrentOS; any value other than Windows,
-    /// including the default, gets the macOS button.
+    /// Chooses the installer button for the cascaded CurrentOS; any value other than macOS,
+    /// including the default, gets the Windows button.
     /// </summary>
     public class DownloadButton : BaseComponent
     {
@@ -25,14 +25,14 @@ namespace calsalia.com.client.Components
         [Inject]
         private IStringLocalizer<CommonResources> CommonLoc { get; set; }
         /// <summary>
-        /// Follows the same rule as the render: only Windows gets the .exe, every other OS gets the
-        /// .dmg.
+        /// Follows the same rule as the render: only macOS gets the .dmg, every other OS gets the
+        /// .exe.
         /// </summary>
         public string DownloadLink 
         { 
             get
             {
-                if(CurrentOS == CurrentOS.Windows)
+                if(CurrentOS == CurrentOS.WindowsOrOther)
                     return "https://downloads.example/installer/Setup.exe";
                 else
                     return "https://downloads.example/installer/Setup.dmg";
@@ -43,7 +43,7 @@ namespace calsalia.com.client.Components
         {
             // Distinct sequence numbers per branch make a change of OS swap the component rather
             // than reuse it.
-            if (CurrentOS == CurrentOS.Windows)
+            if (CurrentOS == CurrentOS.WindowsOrOther)
             {
                 __builder.OpenComponent<WindowsDownloadButton>(0);
                 __builder.AddAttribute(1, "LinkStyle", LinkStyle);

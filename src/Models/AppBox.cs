@@ -1,4 +1,4 @@
-namespace Calsalia.com.client.Models;
+namespace calsalia.com.client.Models;
 
 public class AppBox
 {

@@ -72,9 +72,10 @@ namespace calsalia.com.client.Pages
             // 0; wrapping them in a region keeps those numbers from colliding with this method's
             // and lets the diff match the block across renders even when CurrentOS flips.
             builder.OpenRegion(17);
-            // Any value other than Windows, including the default of an unset cascade, gets the
-            // macOS build as the main button, with Windows offered as the secondary link.
-            if (CurrentOS == CurrentOS.Windows)
+            // Any value other than macOS, including the default of an unset cascade, gets the
+            // Windows build as the main button; macOS gets the macOS build, with Windows offered
+            // as the secondary link.
+            if (CurrentOS == CurrentOS.WindowsOrOther)
             {
                 BuildDownloadBlock(builder, "column centered gap_2x", Icons.Windows,
                     "https://downloads.example/desktop/Installer.exe",

@@ -4,7 +4,6 @@ using System.Collections.Immutable;
 using System.Reflection;
 using System.Text;
 using System.Web;
-using Serialization = Serializer.CSharp.Serializer;
 
 public static class MarkupHelper
 {

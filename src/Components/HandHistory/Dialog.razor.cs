@@ -1,8 +1,7 @@
 using CSharpSerializer;
-using calsalia.com.client.Models.Auth;
 using Microsoft.AspNetCore.Components;
 
-namespace calsalia.com.client.Components.HandHistory;
+namespace calsalia.com.client;
 
 
 /// <summary>

@@ -102,7 +102,7 @@ public class HomeSupportBlock : BaseComponent
         // ButtonStyle.None lets the card styling take over instead of the default button look.
         builder.OpenComponent<Button>(46);
         builder.AddAttribute(47, "ButtonStyle", ButtonStyle.None);
-        builder.AddAttribute(48, "ButOnClick", "OpenIntercom");
+        builder.AddAttribute(48, "OnClick", EventCallback.Factory.Create(this, OpenIntercom));
         builder.AddAttribute(49, "ChildContent", (RenderFragment)(content =>
         {
             content.OpenElement(50, "div");

@@ -1,3 +1,4 @@
+using calsalia.com.client.Components;
 using calsalia.com.client.Components.Common;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
@@ -37,8 +38,8 @@ public class StepsToStarBlock : BaseComponent
 		builder.AddAttribute(7, "class", "caption");
 		builder.AddContent(8, Loc["Base version is free of charge for all stakes"].Value);
 		builder.CloseElement();
-		builder.OpenElement(9, "HomeDownloadButton");
-		builder.CloseElement();
+		builder.OpenComponent<DownloadButton>(9);
+		builder.CloseComponent();
 		builder.CloseElement();
 
 		builder.OpenElement(10, "div");

@@ -1,0 +1,6 @@
+/// <summary>
+/// A dialog model shown in App.Modal.
+/// </summary>
+public interface IDialog
+{
+}

@@ -1,0 +1,28 @@
+namespace calsalia.com.client.Press;
+
+/// <summary>
+/// A comment as the backend sends it; its constructor parameters are the fields selected.
+/// </summary>
+public class BlogCommentResponse
+{
+    public BlogCommentResponse(int id, string articleId, int parentCommentId, string nickname, string markup, string userSecret, DateTime date)
+    {
+        Id = id;
+        ArticleId = articleId;
+        ParentCommentId = parentCommentId;
+        Nickname = nickname;
+        Markup = markup;
+        UserSecret = userSecret;
+        Date = date;
+    }
+
+    public int Id { get; }
+    public string ArticleId { get; }
+    public int ParentCommentId { get; }
+    public string Nickname { get; }
+    public string Markup { get; }
+    public string UserSecret { get; }
+    public DateTime Date { get; }
+
+    public BlogComment ToBlogComment() => new(Id, ArticleId, ParentCommentId, Nickname, Markup, UserSecret, Date);
+}

@@ -1,0 +1,32 @@
+// The functions that the C# code calls through JS interop.
+window.calsalia = {
+    // Reports the browser to the root, then the window's width on every resize.
+    setupRoot: function (dotnetReference, methodName) {
+        window.addEventListener("resize", function () {
+            dotnetReference.invokeMethodAsync(methodName, window.innerWidth);
+        });
+        return { userAgent: navigator.userAgent, width: window.innerWidth };
+    },
+
+    // The body carries the page type as its class.
+    setBodyPageClass: function (pageType) {
+        document.body.className = pageType;
+    },
+
+    // A new history entry for an address of the same page, without navigating.
+    navigateToState: function (url) {
+        window.history.pushState(null, "", url);
+    },
+
+    containsElementId: function (id) {
+        return document.getElementById(id) !== null;
+    },
+
+    scrollToElementById: function (id) {
+        document.getElementById(id).scrollIntoView();
+    },
+
+    // Stand-in for the live chat service, which cannot be had here: it opens nothing.
+    openIntercom: function () {
+    }
+};
