@@ -134,5 +134,5 @@ public class AppRoot : ComponentBase, IDisposable
         _reference?.Dispose();
     }
 
-    private record BrowserInfo(string UserAgent, int Width);
+    public record BrowserInfo(string UserAgent, int Width);
 }

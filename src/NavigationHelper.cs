@@ -77,7 +77,7 @@ public static class NavigationHelper
             .Split('&', StringSplitOptions.RemoveEmptyEntries)
             .Select(parameter => parameter.Split('=', 2))
             .GroupBy(pair => Uri.UnescapeDataString(pair[0]))
-            .ToImmutableDictionary(group => group.Key, group => Uri.UnescapeDataString(group.First().ElementAtOrDefault(1) ?? "").Replace('+', ' '));
+            .ToImmutableDictionary(group => group.Key, group => Uri.UnescapeDataString(group.First().ElementAtOrDefault(1) ?? ""));
         var language = Language.English;
 
         if (paths.Count > 0 && LanguageHelper.TryParseLanguage(paths[0], out language))

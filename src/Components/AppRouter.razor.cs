@@ -18,6 +18,12 @@ public class AppRouter: BaseComponent
     /// Compared with the target in NavigateToUrl, and an equal url returns early.
     /// </summary>
     private static string _previousUrl;
+
+    /// <summary>
+    /// The app's url when the address was found to map to no page; until the app moves elsewhere
+    /// the address is left as it is.
+    /// </summary>
+    private string _notFoundAppUrl;
     
     #endregion
 
@@ -106,7 +112,14 @@ public class AppRouter: BaseComponent
         // that page.
         if (!UrlHelper.IsRootUri(NavigationManagerHelper.GetRelativeUri(NavigationManager)))
         {
-            this.DispatchCommand(app => NavigationHelper.NavigateTo(app, NavigationHelper.ParseUrl(NavigationManagerHelper.GetRelativeUri(NavigationManager))));
+            try
+            {
+                this.DispatchCommand(app => NavigationHelper.NavigateTo(app, NavigationHelper.ParseUrl(NavigationManagerHelper.GetRelativeUri(NavigationManager))));
+            }
+            catch (LocationNotFoundException)
+            {
+                SetLocationNotFound();
+            }
         }
     }
 
@@ -130,7 +143,7 @@ public class AppRouter: BaseComponent
             string currentUrl = App.CurrentUrl;
             // The app state may already point elsewhere than the address; the address is then
             // brought in line.
-            if (!UrlHelper.UriEqualsIgnoringAnchor(NavigationManagerHelper.GetRelativeUri(NavigationManager), currentUrl))
+            if (!IsAddressLeftAsItIs(currentUrl) && !UrlHelper.UriEqualsIgnoringAnchor(NavigationManagerHelper.GetRelativeUri(NavigationManager), currentUrl))
             {
                 await NavigateToUrl(currentUrl);
             }
@@ -162,11 +175,14 @@ public class AppRouter: BaseComponent
                 DispatcherHelper.Dispatch(new Command<App>(app => NavigationHelper.NavigateTo(app, relativeLocation)), AppDispatcher);
                 LocationFound = true;
             }
-            catch (LocationNotFoundException e)
+            catch (LocationNotFoundException)
             {
                 // An unknown address leaves the state as is and switches the view to NotFound.
-                LocationFound = false;
+                SetLocationNotFound();
             }
+
+            // The dispatch may have rendered before LocationFound changed.
+            StateHasChanged();
         }
 
         // Runs after every location change, so the body class follows the page.
@@ -189,7 +205,7 @@ public class AppRouter: BaseComponent
         // It will perform here only when App changes it's state (we don't change app state from URI by navigation)
         string currentUrl = App.CurrentUrl;
         // Addresses that differ only by anchor are left to AnchorNavigator.
-        if (!UrlHelper.UriEqualsIgnoringAnchor(NavigationManagerHelper.GetRelativeUri(NavigationManager), currentUrl))
+        if (!IsAddressLeftAsItIs(currentUrl) && !UrlHelper.UriEqualsIgnoringAnchor(NavigationManagerHelper.GetRelativeUri(NavigationManager), currentUrl))
         {
             await NavigateToUrl(currentUrl);
         }
@@ -221,7 +237,8 @@ public class AppRouter: BaseComponent
                 return;
             }
             
-            PageType pageType = NavigationHelper.GetPage(
+            // An address that maps to no page has no page type to compare.
+            PageType pageType = !LocationFound ? PageType.NotFound : NavigationHelper.GetPage(
                 NavigationHelper.GetLocator(
                     NavigationHelper.ParseUrl(
                         NavigationManagerHelper.GetRelativeUri(NavigationManager))));
@@ -239,6 +256,18 @@ public class AppRouter: BaseComponent
             }
         }
     }
+
+    #endregion
+
+    #region M
+
+    private void SetLocationNotFound()
+    {
+        LocationFound = false;
+        _notFoundAppUrl = App.CurrentUrl;
+    }
+
+    private bool IsAddressLeftAsItIs(string currentUrl) => !LocationFound && currentUrl == _notFoundAppUrl;
 
     #endregion
 }

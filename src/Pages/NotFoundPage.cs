@@ -13,6 +13,9 @@ namespace calsalia.com.client.Pages
         [Inject]
         private IStringLocalizer<CommonResources> Loc { get; set; }
 
+        [CascadingParameter]
+        public App App { get; set; }
+
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
             builder.OpenElement(0, "div");
@@ -21,7 +24,8 @@ namespace calsalia.com.client.Pages
             builder.AddContent(3, Loc["Page not found"]);
             builder.CloseElement();
             builder.OpenComponent<Components.Common.HyperLink>(4);
-            builder.AddAttribute(5, "Locator", NavigationHelper.GetLocator(PageType.Home));
+            // A plain address: the app may already be on the home page while the address is unknown.
+            builder.AddAttribute(5, "Href", NavigationHelper.GetRootUrl(PageType.Home, App.Language));
             builder.AddAttribute(6, "LinkStyle", Components.Common.LinkStyle.Primary);
             builder.AddAttribute(7, "ChildContent", (RenderFragment)(link => link.AddContent(8, Loc["Home"])));
             builder.CloseComponent();
