@@ -40,4 +40,76 @@ public static class AppHelper
         app with { CurrentPageModel = replace(app.CurrentPageModel.VerifyType<T>()) };
 
     public static App ReplaceLocalStorage(this App app, LocalStorage localStorage) => app with { LocalStorage = localStorage };
+
+    public static App ReplaceUser(this App app, User user) => app with { Users = app.Users.SetItemById(user) };
+
+    public static User ToUser(this UserResponse response) => response.CopyPropertiesTo<User>();
+
+    /// <summary>
+    /// Asks the backend who is logged in, unless nobody is or the user is already known.
+    /// </summary>
+    public static App LoadCurrentUser(this App app) =>
+        !app.IsUserLoggedIn || app.IsCurrenUserResolved
+            ? app
+            : app with
+            {
+                Request = app.Request.Merge(new Request<App>(OperationHelper.ToQueryOperation(OperationHelper.WithSelection("me", "...user")),
+                    (response, app) => app.ReplaceUser(response.GetRootQueryResponse().Me.Value.ToUser()),
+                    (response, app) => app.AddErrorResponseToast(response)))
+            };
+
+    public static App Register(App app, string email, string password) =>
+        app.SignIn($"Register(email: {email.Quoted()}, password: {password.Quoted()})");
+
+    public static App Login(this App app, string email, string password) =>
+        app.SignIn($"Login(email: {email.Quoted()}, password: {password.Quoted()})");
+
+    public static App ChangePassword(App app, string email, string oldPassword, string newPassword) =>
+        app.SignIn($"ChangePassword(email: {email.Quoted()}, oldPassword: {oldPassword.Quoted()}, newPassword: {newPassword.Quoted()})");
+
+    public static App LoginWithFacebook(this App app, string signedRequest, string email) =>
+        app.SignIn($"LoginWithFacebook(signedRequest: {signedRequest.Quoted()}, email: {email.Quoted()})");
+
+    /// <summary>
+    /// The backend makes a temporary password and mails the address to set a new one.
+    /// </summary>
+    public static App RecoverPassword(this App app, string email) =>
+        app with
+        {
+            Request = new Request<App>(OperationHelper.ToMutationWithEmptySelection($"RecoverPassword(email: {email.Quoted()})"),
+                (response, app) => app.AddSuccessToast("We have sent you the new password"),
+                (response, app) => app.ReplaceCurrentPageModel(response.GetFormErrors()))
+        };
+
+    /// <summary>
+    /// A sign-in mutation answers with a session. The session is kept in LocalStorage with the
+    /// claims of the user, the user is loaded, and the app goes where the sign-in was asked to
+    /// go, or home. The backend's errors go back to the page's form.
+    /// </summary>
+    private static App SignIn(this App app, string mutation) =>
+        app with
+        {
+            Request = new Request<App>(OperationHelper.ToMutationOperation(OperationHelper.WithSelection(mutation, "token", OperationHelper.WithSelection("user", "...user"))),
+                (response, app) =>
+                {
+                    var session = response.GetData<SessionResponse>();
+                    var user = session.User.ToUser();
+                    var returnTo = app.Locator switch
+                    {
+                        LoginLocator login => login.ReturnTo,
+                        RegistrationLocator registration => registration.ReturnTo,
+                        _ => null
+                    };
+
+                    return app.ReplaceLocalStorage(app.LocalStorage with
+                        {
+                            UserId = user.Id,
+                            UserClaims = new UserClaims(user.Role, user.IsAffiliate, user.HasEnterpriseAccount),
+                            Token = session.Token
+                        })
+                        .LoadCurrentUser()
+                        .NavigateTo(returnTo ?? NavigationHelper.GetLocator(PageType.Home));
+                },
+                (response, app) => app.ReplaceCurrentPageModel(response.GetFormErrors()))
+        };
 }

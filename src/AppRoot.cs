@@ -27,6 +27,7 @@ public class AppRoot : ComponentBase, IDisposable
     {
         AppDispatcher.Start(App.Default);
         AppDispatcher.AppChanged += OnAppChanged;
+        DispatcherHelper.Dispatch(new Command<App>(AppHelper.LoadCurrentUser), AppDispatcher);
     }
 
     private void OnAppChanged(App app) => InvokeAsync(StateHasChanged);
@@ -115,16 +116,25 @@ public class AppRoot : ComponentBase, IDisposable
 
     /// <summary>
     /// A page that declares a Model parameter gets the current page model; a page type that has no
-    /// page yet shows NotFound.
+    /// page yet shows NotFound. Each page has a cascade of its own, keyed by the page type: the page
+    /// that is left is disposed with it, so the state of another page never reaches it.
     /// </summary>
     private static void BuildPage(RenderTreeBuilder builder, App app)
     {
         var pageComponentType = PageHelper.GetPageComponentType(app.PageType) ?? typeof(NotFoundPage);
+        var page = PageHelper.GetPageComponentType(app.PageType) is null ? PageType.NotFound : app.PageType;
         var hasModel = pageComponentType.GetProperty("Model")?.GetCustomAttribute<ParameterAttribute>() is not null;
 
-        builder.OpenComponent<AppPageView>(0);
-        builder.AddAttribute(1, "Page", PageHelper.GetPageComponentType(app.PageType) is null ? PageType.NotFound : app.PageType);
-        builder.AddAttribute(2, "Parameters", hasModel ? new Dictionary<string, object> { ["Model"] = app.CurrentPageModel } : null);
+        builder.OpenComponent<CascadingValue<App>>(0);
+        builder.SetKey(page);
+        builder.AddAttribute(1, "Value", app);
+        builder.AddAttribute(2, "ChildContent", (RenderFragment)(pageBuilder =>
+        {
+            pageBuilder.OpenComponent<AppPageView>(3);
+            pageBuilder.AddAttribute(4, "Page", page);
+            pageBuilder.AddAttribute(5, "Parameters", hasModel ? new Dictionary<string, object> { ["Model"] = app.CurrentPageModel } : null);
+            pageBuilder.CloseComponent();
+        }));
         builder.CloseComponent();
     }
 

@@ -62,8 +62,13 @@ namespace calsalia.com.client
 
         /// <summary>
         /// The response handler runs first; the request is then reset to NullRequest so the app no
-        /// longer treats it as pending, whatever the handler set.
+        /// longer treats it as pending, unless the handler set a new one, which is then sent.
         /// </summary>
-        public App Reduce(App app) => HandleResponse(app) with { Request = NullRequest.Instance };
+        public App Reduce(App app)
+        {
+            var result = HandleResponse(app);
+
+            return result.Request == app.Request ? result with { Request = NullRequest.Instance } : result;
+        }
     }
 }

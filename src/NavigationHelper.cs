@@ -134,11 +134,15 @@ public static class NavigationHelper
     public static App NavigateTo(App app, string relativeUrl) => NavigateTo(app, ParseUrl(relativeUrl));
 
     /// <summary>
-    /// Opens the page of the locator; the page model of the previous page is dropped.
+    /// Opens the page of the locator; the page model of the previous page is dropped. A page that
+    /// the user may not see opens the login page, which goes on there after the login.
     /// </summary>
     public static App NavigateTo(this App app, ILocator locator)
     {
         var newApp = app with { CurrentPageModel = null };
+
+        if (!GetPage(locator).IsAuthorzed(app.UserClaims))
+            locator = new LoginLocator(locator);
 
         return locator switch
         {

@@ -1,8 +1,13 @@
+using System.Collections.Concurrent;
 using Blazored.Toast;
 using Bunit;
 using calsalia.com.client.Components;
 using GraphQL.Client;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Mvc.Testing;
+using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Logging;
 
 namespace calsalia.com.client.Tests;
 
@@ -19,15 +24,47 @@ public class MemoryLocalStorageService : ILocalStorageService
 }
 
 /// <summary>
-/// A bunit context with the services that Program.cs registers.
+/// The backend stand-in hosted in this process; what it logs is kept in Log.
+/// </summary>
+public class BackendFixture : WebApplicationFactory<Program>, ILoggerProvider
+{
+    public ConcurrentQueue<string> Log { get; } = new();
+
+    protected override void ConfigureWebHost(IWebHostBuilder builder) =>
+        builder.ConfigureLogging(logging => logging.AddProvider(this));
+
+    public IHost CreateHost()
+    {
+        var client = CreateClient();
+        var configuration = new ConfigurationBuilder()
+            .AddInMemoryCollection(new Dictionary<string, string> { ["BackendUri"] = client.BaseAddress.ToString() })
+            .Build();
+
+        return new HttpClientHost(client, configuration);
+    }
+
+    ILogger ILoggerProvider.CreateLogger(string categoryName) => new QueueLogger(Log);
+
+    private class QueueLogger(ConcurrentQueue<string> log) : ILogger
+    {
+        public IDisposable BeginScope<TState>(TState state) => null;
+        public bool IsEnabled(LogLevel logLevel) => true;
+        public void Log<TState>(LogLevel logLevel, EventId eventId, TState state, Exception exception, Func<TState, Exception, string> formatter) =>
+            log.Enqueue(formatter(state, exception));
+    }
+}
+
+/// <summary>
+/// A bunit context with the services that Program.cs registers; requests go to the given host.
 /// </summary>
 public class AppTestContext : BunitContext
 {
-    public AppTestContext()
+    public AppTestContext(IHost host = null)
     {
         JSInterop.Mode = JSRuntimeMode.Loose;
         JSInterop.Setup<AppRoot.BrowserInfo>("calsalia.setupRoot", _ => true).SetResult(new AppRoot.BrowserInfo("Windows NT 10.0", 1280));
         Services.AddSingleton<ILocalStorageService>(LocalStorageService);
+        Services.AddSingleton(host ?? new HttpClientHost(new HttpClient(), new ConfigurationBuilder().Build()));
         Services.AddSingleton<AppDispatcher>();
         Services.AddLocalization();
         Services.AddBlazoredToast();
@@ -38,4 +75,3 @@ public class AppTestContext : BunitContext
 
     public AppDispatcher Dispatcher => Services.GetRequiredService<AppDispatcher>();
 }
-

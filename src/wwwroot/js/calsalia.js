@@ -26,6 +26,15 @@ window.calsalia = {
         document.getElementById(id).scrollIntoView();
     },
 
+    // Stand-in for the Facebook SDK, a sign-in service that cannot be had here: a click on the
+    // button asks for an e-mail and calls back with a made-up signed request.
+    facebookLoginSetup: function (dotnetReference, methodName, elementId, appId, language) {
+        document.getElementById(elementId).addEventListener("click", function () {
+            var email = window.prompt("Facebook (stand-in): your e-mail") || "";
+            dotnetReference.invokeMethodAsync(methodName, "stand-in." + btoa(appId + ":" + email), email);
+        });
+    },
+
     // Stand-in for the live chat service, which cannot be had here: it opens nothing.
     openIntercom: function () {
     }

@@ -1,0 +1,60 @@
+// Stand-in backend: the real backend is a server that cannot be had, so this small ASP.NET Core
+// app answers the GraphQL that the client sends, from in-memory state.
+using Backend;
+using GraphQL;
+using GraphQL.Conversion;
+using GraphQL.Execution;
+using GraphQL.SystemTextJson;
+using GraphQL.Types;
+using System.Text.Json;
+
+var builder = WebApplication.CreateBuilder(args);
+builder.Services.AddSingleton<Store>();
+builder.Services.AddSingleton<Query>();
+builder.Services.AddSingleton<Mutation>();
+builder.Services.AddCors(options => options.AddDefaultPolicy(policy =>
+    policy.WithOrigins(builder.Configuration["ClientUri"]).AllowAnyHeader().AllowAnyMethod()));
+
+var app = builder.Build();
+app.UseCors();
+
+var schema = Schema.For(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "schema.graphql")), schemaBuilder =>
+{
+    schemaBuilder.ServiceProvider = app.Services;
+    schemaBuilder.Types.Include<Query>();
+    schemaBuilder.Types.Include<Mutation>();
+    schemaBuilder.Types.For("Role").Type = typeof(Role);
+    schemaBuilder.Types.For("SubscriptionLimit").Type = typeof(SubscriptionLimit);
+    schemaBuilder.Types.For("PaymentSystem").Type = typeof(PaymentSystem);
+    schemaBuilder.Types.For("Currency").Type = typeof(Currency);
+});
+// Field names are the client's, as written: root queries in camel case, mutations in Pascal case.
+schema.NameConverter = DefaultNameConverter.Instance;
+
+var executer = new DocumentExecuter();
+var serializer = new GraphQLSerializer(new ErrorInfoProvider(options => options.ExposeData = true));
+
+app.MapPost("/graphql", async (HttpContext http) =>
+{
+    var body = await JsonSerializer.DeserializeAsync<JsonElement>(http.Request.Body);
+    var authorization = http.Request.Headers.Authorization.ToString();
+    var result = await executer.ExecuteAsync(options =>
+    {
+        options.Schema = schema;
+        options.Query = body.GetProperty("query").GetString();
+        options.RequestServices = http.RequestServices;
+        options.UserContext = new Dictionary<string, object>
+        {
+            ["token"] = authorization.StartsWith("Bearer ") ? authorization["Bearer ".Length..] : null
+        };
+    });
+
+    http.Response.ContentType = "application/json";
+    await serializer.WriteAsync(http.Response.Body, result);
+});
+
+app.Run();
+
+public partial class Program
+{
+}

@@ -1,0 +1,124 @@
+// Stand-in backend: the root fields and mutations of the real backend, computed from the
+// in-memory Store.
+using GraphQL;
+
+namespace Backend;
+
+public static class Errors
+{
+    /// <summary>
+    /// An error about one input of the client's form; the client reads the field from
+    /// extensions.data.field.
+    /// </summary>
+    public static ExecutionError Field(string field, string message)
+    {
+        var error = new ExecutionError(message);
+        error.Data["field"] = field;
+        return error;
+    }
+
+    public static User GetCurrentUser(this Store store, IResolveFieldContext context) =>
+        context.UserContext.TryGetValue("token", out var token) && token is string key && store.Sessions.TryGetValue(key, out var userId)
+            ? store.Users[userId]
+            : throw new ExecutionError("You are not logged in");
+}
+
+[GraphQLMetadata("Query")]
+public class Query
+{
+    private readonly Store _store;
+
+    public Query(Store store) => _store = store;
+
+    public User Me(IResolveFieldContext context)
+    {
+        lock (_store.Lock)
+            return _store.GetCurrentUser(context);
+    }
+
+    public User User(string email, int? userId)
+    {
+        lock (_store.Lock)
+            return userId is { } id ? _store.Users.GetValueOrDefault(id) : _store.FindUser(email);
+    }
+}
+
+[GraphQLMetadata("Mutation")]
+public class Mutation
+{
+    private readonly Store _store;
+    private readonly ILogger<Mutation> _logger;
+    private readonly IConfiguration _configuration;
+
+    public Mutation(Store store, ILogger<Mutation> logger, IConfiguration configuration)
+    {
+        _store = store;
+        _logger = logger;
+        _configuration = configuration;
+    }
+
+    public Session Register(string email, string password)
+    {
+        lock (_store.Lock)
+        {
+            if (_store.FindUser(email) is not null)
+                throw Errors.Field("Email", "This e-mail is already registered");
+
+            return _store.OpenSession(_store.CreateUser(email, password));
+        }
+    }
+
+    public Session Login(string email, string password)
+    {
+        lock (_store.Lock)
+        {
+            var user = _store.FindUser(email);
+
+            if (user is null || user.Password != password)
+                throw Errors.Field("Password", "Wrong e-mail or password");
+
+            return _store.OpenSession(user);
+        }
+    }
+
+    /// <summary>
+    /// Facebook sign-in is a sign-in service that cannot be had: any signed request is accepted,
+    /// and an unknown e-mail gets a new account.
+    /// </summary>
+    public Session LoginWithFacebook(string signedRequest, string email)
+    {
+        lock (_store.Lock)
+            return _store.OpenSession(_store.FindUser(email) ?? _store.CreateUser(email, Guid.NewGuid().ToString("N")));
+    }
+
+    /// <summary>
+    /// Mail is a host that cannot be had: the message with the address to set a new password is
+    /// written to the log.
+    /// </summary>
+    public bool RecoverPassword(string email)
+    {
+        lock (_store.Lock)
+        {
+            var user = _store.FindUser(email) ?? throw Errors.Field("Email", "No account has this e-mail");
+            user.Password = Guid.NewGuid().ToString("N")[..10];
+
+            var address = $"{_configuration["ClientUri"]}/SetNewPasswordAfterRecover?email={Uri.EscapeDataString(user.Email)}&password={Uri.EscapeDataString(user.Password)}";
+            _logger.LogInformation("Mail to {Email}: set your new password at {Address}", user.Email, address);
+            return true;
+        }
+    }
+
+    public Session ChangePassword(string email, string oldPassword, string newPassword)
+    {
+        lock (_store.Lock)
+        {
+            var user = _store.FindUser(email);
+
+            if (user is null || user.Password != oldPassword)
+                throw Errors.Field("Password", "The old password does not match");
+
+            user.Password = newPassword;
+            return _store.OpenSession(user);
+        }
+    }
+}

@@ -1,0 +1,98 @@
+// Stand-in backend: the in-memory state of the real backend, which cannot be had here. It starts
+// from appsettings.json and is lost when the process ends.
+using System.Security.Cryptography;
+
+namespace Backend;
+
+public enum Role { Guest, User, Manager = 3, Admin = 4 }
+public enum SubscriptionLimit { Free = 1, Edge = 6, Pro = 7 }
+public enum PaymentSystem { PayPal = 1, Skrill = 2, StripeCard = 3, CoinPayments = 4, CalsaLiaBalance = 5 }
+public enum Currency { Dollar = 1, Euro = 2, Yuan = 3 }
+
+public class User
+{
+    public User(Store store) => Store = store;
+
+    private Store Store { get; }
+    public int Id { get; init; }
+    public string Email { get; init; }
+    public string Password { get; set; }
+    public DateTime RegistrationDate { get; init; }
+    public bool IsEmailConfirmed { get; set; }
+    public Role Role { get; set; }
+    public bool HasEnterpriseAccount { get; set; }
+    public int SubscriptionId { get; set; }
+    public int AffiliateId { get; set; }
+    public bool IsPaymentForOtherUsersAllowed { get; set; }
+    public bool IsPaymentToCalsaLiaBalanceAllowed { get; set; }
+    public Subscription Subscription => Store.Subscriptions.GetValueOrDefault(SubscriptionId);
+}
+
+public class Subscription
+{
+    public int Id { get; init; }
+    public SubscriptionLimit Limit { get; set; }
+    public DateTime DateExpired { get; set; }
+    public string SerialKey { get; init; }
+    public bool IsFreezed { get; set; }
+    public DateTime? FreezeDateTime { get; set; }
+    public int FreezedDays { get; set; }
+}
+
+public record Session(string Token, User User);
+
+public class Store
+{
+    private int _nextId = 1;
+
+    public Store(IConfiguration configuration)
+    {
+        var manager = CreateUser(configuration["Manager:Email"], configuration["Manager:Password"]);
+        manager.Role = Role.Manager;
+        manager.IsEmailConfirmed = true;
+    }
+
+    public object Lock { get; } = new();
+    public Dictionary<int, User> Users { get; } = new();
+    public Dictionary<int, Subscription> Subscriptions { get; } = new();
+    public Dictionary<string, int> Sessions { get; } = new();
+
+    public int NextId() => _nextId++;
+
+    public User FindUser(string email) =>
+        Users.Values.FirstOrDefault(user => string.Equals(user.Email, email, StringComparison.OrdinalIgnoreCase));
+
+    /// <summary>
+    /// A new account with a Free subscription of one month and its serial key.
+    /// </summary>
+    public User CreateUser(string email, string password)
+    {
+        var subscription = new Subscription
+        {
+            Id = NextId(),
+            Limit = SubscriptionLimit.Free,
+            DateExpired = DateTime.UtcNow.AddMonths(1),
+            SerialKey = string.Join("-", Enumerable.Range(0, 4).Select(_ => RandomNumberGenerator.GetHexString(4)))
+        };
+        var user = new User(this)
+        {
+            Id = NextId(),
+            Email = email,
+            Password = password,
+            RegistrationDate = DateTime.UtcNow,
+            Role = Role.User,
+            SubscriptionId = subscription.Id
+        };
+
+        Subscriptions.Add(subscription.Id, subscription);
+        Users.Add(user.Id, user);
+        return user;
+    }
+
+    public Session OpenSession(User user)
+    {
+        var token = RandomNumberGenerator.GetHexString(32);
+        Sessions[token] = user.Id;
+        return new Session(token, user);
+    }
+}
