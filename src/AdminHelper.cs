@@ -249,6 +249,8 @@ public static class AdminHelper {
               // must match the nested selection above.
               var value = response.GetRootQueryResponse().User.Value.Affiliate.Value.CalsaLiaBalance.Value;
               return bsq with {
+                // The affiliate comes too: the balance tabs are shown only for a known affiliate.
+                Affiliates = bsq.Affiliates.SetItemById(response.GetRootQueryResponse().User.Value.Affiliate.Value.CopyPropertiesTo<Affiliate>()),
                 CalsaLiaBalances = bsq.CalsaLiaBalances.SetItemById(value.CopyPropertiesTo<CalsaLiaBalance>())
               };
             },
@@ -269,6 +271,7 @@ public static class AdminHelper {
               var value = response.GetRootQueryResponse().User.Value.Affiliate.Value.CalsaLiaBalance.Value;
               var span = value.Transactions.Value;
               return bss with {
+                Affiliates = bss.Affiliates.SetItemById(response.GetRootQueryResponse().User.Value.Affiliate.Value.CopyPropertiesTo<Affiliate>()),
                 CalsaLiaBalanceTransactions = bss.CalsaLiaBalanceTransactions.AddRangeById(span.Items.Select(transaction => transaction.CopyPropertiesTo<CalsaLiaBalanceTransaction>())),
                 CalsaLiaBalanceTransactionByBalanceId = bss.CalsaLiaBalanceTransactionByBalanceId.SetOrAddSpanById(
                   value.Id, span, locator.PageIndex)

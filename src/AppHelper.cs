@@ -43,6 +43,18 @@ public static class AppHelper
 
     public static App ReplaceUser(this App app, User user) => app with { Users = app.Users.SetItemById(user) };
 
+    public static App ReplaceModal(this App app, IDialog dialog) => app with { Modal = dialog };
+
+    public static App ReplaceRequest(this App app, IRequest request) => app with { Request = request };
+
+    /// <summary>
+    /// Asks the question in a dialog: Yes closes it and goes on with onYes, Cancel only closes it.
+    /// </summary>
+    public static App OpenYesNoCancelModal(this App app, string message, Func<App, App> onYes) =>
+        app.ReplaceModal(new YesNoCancelDialog(message,
+            new Command<App>(x => onYes(x with { Modal = NullDialog.Instance })),
+            CloseAppModalCommand.Instance));
+
     public static User ToUser(this UserResponse response) => response.CopyPropertiesTo<User>();
 
     /// <summary>

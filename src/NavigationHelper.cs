@@ -94,7 +94,7 @@ public static class NavigationHelper
         if (url.Paths.IsEmpty)
             return GetLocator(PageType.Home);
 
-        if (!url.Paths[0].TryParseEnum(out PageType pageType) || !Enum.IsDefined(pageType) || pageType is PageType.Home or PageType.NotFound)
+        if (!url.Paths[0].TryParseEnum(out PageType pageType) || !Enum.IsDefined(pageType) || pageType is PageType.Home)
             throw new LocationNotFoundException(string.Join("/", url.Paths));
 
         var rest = url with { Paths = url.Paths.RemoveAt(0) };
@@ -148,6 +148,7 @@ public static class NavigationHelper
         {
             BlogLocator blog => newApp.NavigateToBlog(blog),
             BlogArticleLocator article => newApp.NavigateToBlogArticle(article),
+            UserAdminLocator userAdmin => newApp.NavigateToUserAdmin(userAdmin),
             _ => newApp with { Locator = locator }
         };
     }

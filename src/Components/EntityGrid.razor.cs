@@ -11,9 +11,9 @@ namespace calsalia.com.client.Components
     public class EntityGrid<T> : BaseComponent
     {
         [Parameter]
-        public IEnumerable<T> Items { get; set; }
+        public IEnumerable<T> Models { get; set; }
         [Parameter]
-        public RenderFragment<T> EditContent { get; set; }
+        public RenderFragment<T> Column { get; set; }
 
         [Parameter]
         public IEnumerable<IDataGridColumn> Columns { get; set; }
@@ -21,12 +21,12 @@ namespace calsalia.com.client.Components
         protected override void BuildRenderTree(RenderTreeBuilder __builder)
         {
             __builder.OpenComponent<AutoDataGrid<T>>(0);
-            __builder.AddAttribute(1, "Items", Items);
+            __builder.AddAttribute(1, "Items", Models);
             __builder.AddAttribute(2, "Class", Class);
             // ToList materialises the iterator once, so AutoDataGrid gets a fixed list rather than
             // a lazy sequence that would rerun each time it is enumerated.
             __builder.AddAttribute(3, "Columns", GetColumns().ToList());
-            __builder.AddAttribute(4, "EditContent", EditContent);
+            __builder.AddAttribute(4, "EditContent", Column);
             __builder.CloseComponent();
         }
 
@@ -51,9 +51,9 @@ namespace calsalia.com.client.Components
                 }
             }
 
-            // The edit column appears only when EditContent is given, so a grid with no edit
-            // content has no action column.
-            if (EditContent is not null)
+            // The edit column appears only when Column is given, so a grid with no edit content
+            // has no action column.
+            if (Column is not null)
             {
                 yield return new EditActionColumn();
             }

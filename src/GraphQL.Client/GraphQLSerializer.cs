@@ -20,13 +20,14 @@ public static class GraphQLSerializer
 
     public static object Deserialize(JsonElement json, Type type)
     {
+        // A field that came back, even as null, is resolved.
+        if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Resolvable<>))
+            return type.GetMethod(nameof(Resolvable<object>.Resolved)).Invoke(null, new[] { Deserialize(json, type.GetGenericArguments()[0]) });
+
         if (json.ValueKind == JsonValueKind.Null)
             return type.IsValueType && Nullable.GetUnderlyingType(type) is null ? Activator.CreateInstance(type) : null;
 
         type = Nullable.GetUnderlyingType(type) ?? type;
-
-        if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Resolvable<>))
-            return type.GetMethod(nameof(Resolvable<object>.Resolved)).Invoke(null, new[] { Deserialize(json, type.GetGenericArguments()[0]) });
         if (type == typeof(string))
             return json.ValueKind == JsonValueKind.String ? json.GetString() : json.GetRawText();
         if (type.IsEnum)

@@ -31,8 +31,8 @@ public static class OperationHelper
         name.WithArguments(arguments.Select(argument => $"{argument.name}: {ToLiteral(argument.value)}").ToArray());
 
     /// <summary>
-    /// The selection of a response type: the camel-cased names of its constructor parameters whose
-    /// types are scalars.
+    /// The selection of a response type: the names of its constructor parameters whose types are
+    /// scalars, in camel case.
     /// </summary>
     public static SelectionSet GetSelectionSet(Type type)
     {
@@ -41,7 +41,7 @@ public static class OperationHelper
                         .First()
                         .GetParameters()
                         .Where(parameter => IsScalar(parameter.ParameterType))
-                        .Select(parameter => parameter.Name);
+                        .Select(parameter => char.ToLowerInvariant(parameter.Name[0]) + parameter.Name[1..]);
 
         return new SelectionSet(names.Select(name => (ISelectionItem)ToField(name)).ToImmutableList());
     }

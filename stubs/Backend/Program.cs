@@ -27,6 +27,7 @@ var schema = Schema.For(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, 
     schemaBuilder.Types.For("SubscriptionLimit").Type = typeof(SubscriptionLimit);
     schemaBuilder.Types.For("PaymentSystem").Type = typeof(PaymentSystem);
     schemaBuilder.Types.For("Currency").Type = typeof(Currency);
+    schemaBuilder.Types.For("CalsaLiaBalanceTransactionType").Type = typeof(CalsaLiaBalanceTransactionType);
 });
 // Field names are the client's, as written: root queries in camel case, mutations in Pascal case.
 schema.NameConverter = DefaultNameConverter.Instance;

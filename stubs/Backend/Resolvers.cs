@@ -39,7 +39,8 @@ public class Query
     public User User(string email, int? userId)
     {
         lock (_store.Lock)
-            return userId is { } id ? _store.Users.GetValueOrDefault(id) : _store.FindUser(email);
+            return (userId is { } id ? _store.Users.GetValueOrDefault(id) : _store.FindUser(email))
+                   ?? throw new ExecutionError("User not found");
     }
 }
 

@@ -8,6 +8,26 @@ public enum Role { Guest, User, Manager = 3, Admin = 4 }
 public enum SubscriptionLimit { Free = 1, Edge = 6, Pro = 7 }
 public enum PaymentSystem { PayPal = 1, Skrill = 2, StripeCard = 3, CoinPayments = 4, CalsaLiaBalance = 5 }
 public enum Currency { Dollar = 1, Euro = 2, Yuan = 3 }
+public enum CalsaLiaBalanceTransactionType
+{
+    AffiliateSubscriptionPurchase = 1, AffiliatePokerMasterSubscriptionPurchase = 2, UserSubscriptionPurchase = 3,
+    UserPokerMasterSubscriptionPurchase = 4, Withdraw = 5, Refill = 6, AffiliatePayout = 7, EnterpriseAccountSubscriptionPurchase = 8,
+    RefundPayoutedAffiliatedPurchase = 9, SubscriptionRefund = 10
+}
+
+/// <summary>
+/// One page of 25 items of a collection, and the size of the whole collection.
+/// </summary>
+public record Page<T>(List<T> Items, int CollectionSize)
+{
+    public const int Size = 25;
+
+    public static Page<T> Of(IEnumerable<T> all, int pageIndex)
+    {
+        var list = all.ToList();
+        return new Page<T>(list.Skip(pageIndex * Size).Take(Size).ToList(), list.Count);
+    }
+}
 
 public class User
 {
@@ -26,6 +46,23 @@ public class User
     public bool IsPaymentForOtherUsersAllowed { get; set; }
     public bool IsPaymentToCalsaLiaBalanceAllowed { get; set; }
     public Subscription Subscription => Store.Subscriptions.GetValueOrDefault(SubscriptionId);
+    public Affiliate Affiliate => Store.Affiliates.GetValueOrDefault(AffiliateId);
+
+    public Page<SubscriptionPayment> SubscriptionPayments(int pageIndex) =>
+        Page<SubscriptionPayment>.Of(Store.SubscriptionPayments.Where(payment => payment.UserId == Id), pageIndex);
+
+    public Page<SubscriptionOrder> SubscriptionOrders(int pageIndex) =>
+        Page<SubscriptionOrder>.Of(Store.SubscriptionOrders.Where(order => order.UserId == Id), pageIndex);
+
+    public Page<SubscriptionExtension> SubscriptionExtensions(int pageIndex) =>
+        Page<SubscriptionExtension>.Of(Store.SubscriptionExtensions.Where(extension => extension.UserId == Id), pageIndex);
+
+    public Page<SubscriptionFreeze> SubscriptionFreezes(int pageIndex) =>
+        Page<SubscriptionFreeze>.Of(Store.SubscriptionFreezes.Where(freeze => freeze.UserId == Id), pageIndex);
+
+    public Page<SubscriptionRefund> SubscriptionRefunds(int pageIndex) =>
+        Page<SubscriptionRefund>.Of(Store.SubscriptionRefunds.Where(refund =>
+            Store.SubscriptionPayments.Any(payment => payment.Id == refund.SubscriptionPaymentId && payment.UserId == Id)), pageIndex);
 }
 
 public class Subscription
@@ -56,6 +93,18 @@ public class Store
     public Dictionary<int, User> Users { get; } = new();
     public Dictionary<int, Subscription> Subscriptions { get; } = new();
     public Dictionary<string, int> Sessions { get; } = new();
+    public Dictionary<int, Affiliate> Affiliates { get; } = new();
+    public Dictionary<int, CalsaLiaBalance> CalsaLiaBalances { get; } = new();
+    public List<SubscriptionPayment> SubscriptionPayments { get; } = new();
+    public List<SubscriptionOrder> SubscriptionOrders { get; } = new();
+    public List<SubscriptionExtension> SubscriptionExtensions { get; } = new();
+    public List<SubscriptionFreeze> SubscriptionFreezes { get; } = new();
+    public List<SubscriptionRefund> SubscriptionRefunds { get; } = new();
+    public List<PromoCode> PromoCodes { get; } = new();
+    public List<AffiliatedPurchase> AffiliatedPurchases { get; } = new();
+    public List<AffiliatePayout> AffiliatePayouts { get; } = new();
+    public List<AffiliateEntry> AffiliateEntries { get; } = new();
+    public List<CalsaLiaBalanceTransaction> CalsaLiaBalanceTransactions { get; } = new();
 
     public int NextId() => _nextId++;
 

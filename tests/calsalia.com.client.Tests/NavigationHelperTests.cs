@@ -8,7 +8,7 @@ public class NavigationHelperTests
     {
         var data = new TheoryData<ILocator, Language>();
 
-        foreach (var pageType in Enum.GetValues<PageType>().Where(pageType => pageType is not (PageType.NotFound or PageType.BlogArticle)))
+        foreach (var pageType in Enum.GetValues<PageType>().Where(pageType => pageType is not PageType.BlogArticle))
             data.Add(NavigationHelper.GetLocator(pageType), Language.English);
 
         data.Add(new LoginLocator(new UserAdminLocator(7, UserAdminTab.SubscriptionOrders, 2)), Language.Ukrainian);
@@ -41,7 +41,6 @@ public class NavigationHelperTests
 
     [Theory]
     [InlineData("/Unknown")]
-    [InlineData("/NotFound")]
     [InlineData("/AboutUs/more")]
     [InlineData("/UserAdmin/x/User")]
     [InlineData("/PurchaseDialog/Gold")]

@@ -52,6 +52,10 @@ public class Tabs : BaseComponent {
         StateHasChanged();
     }
 
+    public void RemoveTabItem(TabItem tabItem) {
+        if(TabItems.Remove(tabItem)) StateHasChanged();
+    }
+
     /// <summary>
     /// Notifies the parent with the item's Model first, then navigates when the item has a Locator.
     /// </summary>

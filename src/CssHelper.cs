@@ -1,0 +1,16 @@
+namespace calsalia.com.client;
+
+public static class CssHelper
+{
+    /// <summary>
+    /// The class when the condition holds, else nothing.
+    /// </summary>
+    public static string T(bool condition, string value) => condition ? value : "";
+
+    public static string GetAmountClass(decimal amount) => amount switch
+    {
+        > 0 => "amount amount_positive",
+        < 0 => "amount amount_negative",
+        _ => "amount"
+    };
+}

@@ -1,0 +1,94 @@
+// Stand-in backend: the records of the real backend's subscriptions, payments and affiliates, as
+// the client's queries read them. Nothing makes payments here (billing is not rebuilt): they exist
+// where a test records them in-process.
+namespace Backend;
+
+public class SubscriptionOrder
+{
+    public Store Store { get; init; }
+    public int Id { get; init; }
+    public int UserId { get; init; }
+    public SubscriptionLimit Limit { get; init; }
+    public int Months { get; init; }
+    public int PromoCodeId { get; init; }
+    public PaymentSystem PaymentSystem { get; init; }
+    public DateTime Date { get; init; }
+    public string TransactionId { get; set; }
+    public decimal TotalPrice { get; init; }
+    public bool IsPaid { get; set; }
+    public int TargetUserId { get; init; }
+    public Currency Currency { get; init; }
+    public PromoCode PromoCode => Store.PromoCodes.FirstOrDefault(promoCode => promoCode.Id == PromoCodeId);
+}
+
+public class SubscriptionPayment
+{
+    public Store Store { get; init; }
+    public int Id { get; init; }
+    public int UserId { get; init; }
+    public int SubscriptionOrderId { get; init; }
+    public DateTime Date { get; init; }
+    public bool IsRefunded { get; set; }
+    public SubscriptionOrder SubscriptionOrder => Store.SubscriptionOrders.FirstOrDefault(order => order.Id == SubscriptionOrderId);
+}
+
+public record PromoCode(int Id, int AffiliateId, string PromoCodeString, double Discount);
+
+public record SubscriptionExtension(int Id, int UserId, int SubscriptionId, int SubscriptionPaymentId, DateTime Date,
+    SubscriptionLimit PreviousLimit, DateTime PreviousDateExpired, DateTime NewDateExpired, SubscriptionLimit NewLimit);
+
+public record SubscriptionFreeze(int Id, int UserId, int SubscriptionId, DateTime Date, double FreezedDays, SubscriptionLimit Limit);
+
+public record SubscriptionRefund(int Id, int SubscriptionPaymentId, DateTime Date, int ManagerUserId);
+
+public record AffiliatedPurchase(int AffiliateId, int SubscriptionPaymentId, decimal Comission, bool IsPayouted, Currency Currency,
+    double CurrencyToUsdRatio, string TargetUserEmail, DateTime Date, SubscriptionLimit Limit, string PromoCodeString, bool IsRefunded);
+
+public record AffiliatePayout(int Id, int AffiliateId, string TransanctionId, DateTime Date, decimal Amount, PaymentSystem PaymentSystem,
+    string PaymentSystemAccount, int AffiliatedPurchaseCount, DateTime MinPayoutedPurchaseDate, DateTime MaxPayoutedPurchaseDate);
+
+public record AffiliateEntry(int Id, int UserId, int AffiliateId, DateTime Date, string ReferrerUrl, string IpAddress, bool IsNewEntry,
+    string GuestId, int InitialAffiliateId);
+
+public record CalsaLiaBalanceTransaction(int Id, int BalanceId, CalsaLiaBalanceTransactionType Type, decimal Amount, DateTime Date,
+    int UserId, int SubscriptionOrderId, string Details);
+
+public class CalsaLiaBalance
+{
+    public Store Store { get; init; }
+    public int Id { get; init; }
+    public decimal Amount { get; set; }
+    public int UserId { get; init; }
+    public decimal MaxCredit { get; set; }
+
+    public Page<CalsaLiaBalanceTransaction> Transactions(int pageIndex) =>
+        Page<CalsaLiaBalanceTransaction>.Of(Store.CalsaLiaBalanceTransactions.Where(transaction => transaction.BalanceId == Id), pageIndex);
+}
+
+public class Affiliate
+{
+    public Store Store { get; init; }
+    public int Id { get; init; }
+    public int UserId { get; init; }
+    public string WebsiteUrl { get; set; }
+    public PaymentSystem PayoutPaymentSystem { get; set; }
+    public string PayoutAccount { get; set; }
+    public DateTime DateRegistered { get; init; }
+    public int Comission { get; set; }
+    public string Contacts { get; set; }
+    public bool IsPaymentForOtherUsersAllowed { get; set; }
+    public bool IsPaymentToCalsaLiaBalanceAllowed { get; set; }
+    public int CalsaLiaBalanceId { get; set; }
+    public User User => Store.Users[UserId];
+    public CalsaLiaBalance CalsaLiaBalance => Store.CalsaLiaBalances.GetValueOrDefault(CalsaLiaBalanceId);
+    public List<PromoCode> PromoCodes => Store.PromoCodes.Where(promoCode => promoCode.AffiliateId == Id).ToList();
+
+    public Page<AffiliatedPurchase> Purchases(int pageIndex) =>
+        Page<AffiliatedPurchase>.Of(Store.AffiliatedPurchases.Where(purchase => purchase.AffiliateId == Id), pageIndex);
+
+    public Page<AffiliatePayout> Payouts(int pageIndex) =>
+        Page<AffiliatePayout>.Of(Store.AffiliatePayouts.Where(payout => payout.AffiliateId == Id), pageIndex);
+
+    public Page<AffiliateEntry> Entries(int pageIndex) =>
+        Page<AffiliateEntry>.Of(Store.AffiliateEntries.Where(entry => entry.AffiliateId == Id), pageIndex);
+}
