@@ -124,4 +124,99 @@ public static class AppHelper
                 },
                 (response, app) => app.ReplaceCurrentPageModel(response.GetFormErrors()))
         };
+
+    public static App ConfirmUserEmail(App app, int userId) =>
+        app.ChangeUser($"ConfirmUserEmail(targetUserId: {userId})", "E-mail has been confirmed");
+
+    public static App RegisterAffiliateManually(App app, int userId) =>
+        app.ChangeUser($"RegisterAffiliateManually(targetUserId: {userId})", "User has been registered as affiliate");
+
+    public static App EnablePaymentForOtherUsers(App app, int userId) =>
+        app.ChangeUser($"EnablePaymentForOtherUsers(targetUserId: {userId})", "Payments for other users have been enabled");
+
+    public static App EnableSmallPayments(App app, int userId) =>
+        app.ChangeUser($"EnableSmallPayments(targetUserId: {userId})", "Small payments have been enabled");
+
+    public static App OpenEnterpriseAccount(App app, int userId) =>
+        app.ChangeUser($"OpenEnterpriseAccount(targetUserId: {userId})", "Enterprise account has been opened");
+
+    public static App DisableCalsaLiaBalance(App app, int userId) =>
+        app.ChangeUser($"DisableCalsaLiaBalance(targetUserId: {userId})", "CalsaLia balance has been disabled");
+
+    /// <summary>
+    /// The code joins the promo codes of the user's affiliate; the backend checks the discount.
+    /// </summary>
+    public static App AddCustomPromoCode(App app, int userId, string promoCodeString, string discount) =>
+        app with
+        {
+            Request = new Request<App>(
+                OperationHelper.ToMutationOperation(OperationHelper.WithSelection(
+                    $"AddCustomPromoCode(targetUserId: {userId}, promoCodeString: {promoCodeString.Quoted()}, discount: {discount.Quoted()})",
+                    OperationHelper.GetSelectionSet(typeof(PromoCode)))),
+                (response, s) =>
+                {
+                    var promoCode = response.GetData<PromoCode>();
+                    var affiliateId = s.GetUser(userId).AffiliateId;
+                    return (s with
+                    {
+                        PromoCodes = s.PromoCodes.SetItemById(promoCode),
+                        AffiliatePromoCodes = s.IsAffiliatePromoCodesResolved(affiliateId)
+                            ? s.AffiliatePromoCodes.AddOrAddToList(affiliateId, promoCode)
+                            : s.AffiliatePromoCodes
+                    }).AddSuccessToast("Promo code has been added");
+                },
+                (response, x) => x.AddErrorResponseToast(response))
+        };
+
+    /// <summary>
+    /// The affiliate of the user gets a balance with the given credit.
+    /// </summary>
+    public static App OpenCalsaLiaBalance(App app, int userId, string maxCredit) =>
+        app with
+        {
+            Request = new Request<App>(
+                OperationHelper.ToMutationOperation(OperationHelper.WithSelection(
+                    $"OpenCalsaLiaBalance(targetUserId: {userId}, maxCredit: {maxCredit.Quoted()})",
+                    "... affiliate",
+                    GraphQLHelper.WithSelectionOfType("calsaLiaBalance", typeof(CalsaLiaBalance)))),
+                (response, s) =>
+                {
+                    var affiliate = response.GetData<AffiliateResponse>();
+                    return (s with
+                    {
+                        Affiliates = s.Affiliates.SetItemById(affiliate.CopyPropertiesTo<Affiliate>()),
+                        CalsaLiaBalances = s.CalsaLiaBalances.SetItemById(affiliate.CalsaLiaBalance.Value.CopyPropertiesTo<CalsaLiaBalance>())
+                    }).AddSuccessToast("CalsaLia balance has been opened");
+                },
+                (response, x) => x.AddErrorResponseToast(response))
+        };
+
+    /// <summary>
+    /// A positive amount adds to the balance and a negative one subtracts from it.
+    /// </summary>
+    public static App AddSubtracCalsaLiaBalance(App app, int userId, string amount) =>
+        app with
+        {
+            Request = new Request<App>(
+                OperationHelper.ToMutationOperation(OperationHelper.WithSelection(
+                    $"AddSubtractCalsaLiaBalance(targetUserId: {userId}, amount: {amount.Quoted()})",
+                    OperationHelper.GetSelectionSet(typeof(CalsaLiaBalance)))),
+                (response, s) => (s with
+                {
+                    CalsaLiaBalances = s.CalsaLiaBalances.SetItemById(response.GetData<CalsaLiaBalanceResponse>().CopyPropertiesTo<CalsaLiaBalance>())
+                }).AddSuccessToast("CalsaLia balance has been changed"),
+                (response, x) => x.AddErrorResponseToast(response))
+        };
+
+    /// <summary>
+    /// A staff mutation that answers with the changed user, which replaces the stored one.
+    /// </summary>
+    private static App ChangeUser(this App app, string mutation, string successMessage) =>
+        app with
+        {
+            Request = new Request<App>(
+                OperationHelper.ToMutationOperation(OperationHelper.WithSelection(mutation, "...user")),
+                (response, s) => s.ReplaceUser(response.GetData<UserResponse>().ToUser()).AddSuccessToast(successMessage),
+                (response, x) => x.AddErrorResponseToast(response))
+        };
 }

@@ -107,6 +107,12 @@ public class AppRoot : ComponentBase, IDisposable
         builder.CloseComponent();
         builder.OpenComponent<AnchorNavigator>(6);
         builder.CloseComponent();
+        if (app.Modal is not NullDialog)
+        {
+            builder.OpenComponent<AppDialog>(9);
+            builder.AddAttribute(10, "Model", app.Modal);
+            builder.CloseComponent();
+        }
         builder.OpenComponent<BlazoredToasts>(7);
         builder.CloseComponent();
         builder.OpenComponent<Footer>(8);

@@ -26,7 +26,11 @@ public class AffiliateFormView : BaseComponent
             __builder2.AddAttribute(7, "class", "column gap_2x");
             // Only these three payment systems are offered; adding one to PaymentSystem does not
             // show it here until an option is added.
-            __Blazor.calsalia.com.client.Components.AffiliateFormView.TypeInference.CreateFormSelectInput_0(__builder2, 8, 9, ((string)(Loc["Payout Payment System"])), 10, FormErrors, 11, () => Input.PayoutPaymentSystem, 12, (Microsoft.AspNetCore.Components.RenderFragment)((__builder3) => {
+            __builder2.OpenComponent<calsalia.com.client.Components.Common.FormSelectInput<PaymentSystem>>(8);
+            __builder2.AddAttribute(9, "Title", (string)(Loc["Payout Payment System"]));
+            __builder2.AddAttribute(10, "FormErrors", FormErrors);
+            __builder2.AddAttribute(11, "For", (System.Linq.Expressions.Expression<System.Func<PaymentSystem>>)(() => Input.PayoutPaymentSystem));
+            __builder2.AddAttribute(12, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder3) => {
                 __builder3.OpenElement(13, "option");
                 // The option value is the enum member itself, so the bound PayoutPaymentSystem
                 // receives the enum value, while GetName supplies only the visible label.
@@ -44,6 +48,7 @@ public class AffiliateFormView : BaseComponent
                 __builder3.AddContent(23, GraphHelper.GetName(PaymentSystem.CoinPayments));
                 __builder3.CloseElement();
             }));
+            __builder2.CloseComponent();
             __builder2.AddMarkupContent(24, "\r\n\r\n        ");
             __builder2.OpenComponent<calsalia.com.client.Components.Common.FormTextField>(25);
             // The title follows the selected payment system, e.g. the PayPal name followed by the

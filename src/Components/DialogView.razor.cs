@@ -120,6 +120,28 @@ namespace calsalia.com.client.Components
                 __builder.AddAttribute(35, "Model", addSubtractBalanceDialog);
                 __builder.CloseComponent();
             }
+            else if (Model is YesNoCancelDialog question)
+            {
+                __builder.OpenElement(42, "div");
+                __builder.AddAttribute(43, "class", "yes-no-cancel-dialog card container column gap_4x " + Class);
+                __builder.OpenElement(44, "p");
+                __builder.AddContent(45, question.Message);
+                __builder.CloseElement();
+                __builder.OpenElement(46, "div");
+                __builder.AddAttribute(47, "class", "row gap_2x");
+                __builder.OpenComponent<Common.Button>(48);
+                __builder.AddAttribute(49, "ButtonStyle", Common.ButtonStyle.Primary);
+                __builder.AddAttribute(50, "Command", question.OkCommand);
+                __builder.AddAttribute(51, "ChildContent", (RenderFragment)(content => content.AddContent(52, (string)Loc["Yes"])));
+                __builder.CloseComponent();
+                __builder.OpenComponent<Common.Button>(53);
+                __builder.AddAttribute(54, "ButtonStyle", Common.ButtonStyle.Secondary);
+                __builder.AddAttribute(55, "Command", question.CancelCommand);
+                __builder.AddAttribute(56, "ChildContent", (RenderFragment)(content => content.AddContent(57, (string)Loc["Cancel"])));
+                __builder.CloseComponent();
+                __builder.CloseElement();
+                __builder.CloseElement();
+            }
             else if (Model is ZoomedImageDialog image)
             {
                 __builder.OpenElement(36, "div");

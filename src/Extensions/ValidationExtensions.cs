@@ -8,6 +8,13 @@ namespace calsalia.com.client.Extensions
         /// True when the text holds no white space; an empty text counts as one word.
         /// </summary>
         public static bool IsSingleWord(this string value) => !value.Any(char.IsWhiteSpace);
+
+        /// <summary>
+        /// True for a number with an optional sign: "40", "-15", "2.5".
+        /// </summary>
+        public static bool IsNumber(this string value) =>
+            decimal.TryParse(value, System.Globalization.NumberStyles.AllowLeadingSign | System.Globalization.NumberStyles.AllowDecimalPoint,
+                System.Globalization.CultureInfo.InvariantCulture, out _);
     }
 }
 
@@ -25,5 +32,17 @@ namespace calsalia.com.client
         }
 
         public override bool IsValid(object value) => value is not string text || text.IsSingleWord();
+    }
+
+    /// <summary>
+    /// The value must be a number, with an optional sign. A missing value is left to Required.
+    /// </summary>
+    public class NumberAttribute : ValidationAttribute
+    {
+        public NumberAttribute() : base("The {0} field must be a number.")
+        {
+        }
+
+        public override bool IsValid(object value) => value is not string text || text.IsNumber();
     }
 }

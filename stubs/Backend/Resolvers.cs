@@ -45,7 +45,7 @@ public class Query
 }
 
 [GraphQLMetadata("Mutation")]
-public class Mutation
+public partial class Mutation
 {
     private readonly Store _store;
     private readonly ILogger<Mutation> _logger;

@@ -84,12 +84,14 @@ public class Store
 
     public Store(IConfiguration configuration)
     {
+        AffiliateComission = configuration.GetValue<int>("AffiliateComission");
         var manager = CreateUser(configuration["Manager:Email"], configuration["Manager:Password"]);
         manager.Role = Role.Manager;
         manager.IsEmailConfirmed = true;
     }
 
     public object Lock { get; } = new();
+    public int AffiliateComission { get; }
     public Dictionary<int, User> Users { get; } = new();
     public Dictionary<int, Subscription> Subscriptions { get; } = new();
     public Dictionary<string, int> Sessions { get; } = new();
@@ -136,6 +138,28 @@ public class Store
         Subscriptions.Add(subscription.Id, subscription);
         Users.Add(user.Id, user);
         return user;
+    }
+
+    /// <summary>
+    /// The user becomes an affiliate with the commission of the settings.
+    /// </summary>
+    public Affiliate CreateAffiliate(User user, string websiteUrl, string contacts, string payoutAccount, PaymentSystem payoutPaymentSystem)
+    {
+        var affiliate = new Affiliate
+        {
+            Store = this,
+            Id = NextId(),
+            UserId = user.Id,
+            DateRegistered = DateTime.UtcNow,
+            Comission = AffiliateComission,
+            WebsiteUrl = websiteUrl,
+            Contacts = contacts,
+            PayoutAccount = payoutAccount,
+            PayoutPaymentSystem = payoutPaymentSystem
+        };
+        Affiliates.Add(affiliate.Id, affiliate);
+        user.AffiliateId = affiliate.Id;
+        return affiliate;
     }
 
     public Session OpenSession(User user)

@@ -21,7 +21,7 @@ public class AccountTests : AppTestContext, IClassFixture<BackendFixture>
 
     private IRenderedComponent<AppRoot> Open(string address)
     {
-        NavigationManager.NavigateTo(address);
+        NavigationManager.NavigateTo(new Uri(address).PathAndQuery);
         return Render<AppRoot>();
     }
 
@@ -32,14 +32,8 @@ public class AccountTests : AppTestContext, IClassFixture<BackendFixture>
         root.Find("form").Submit();
     }
 
-    private void Register(string email, string password)
-    {
-        var root = Open("/Registration");
-        Submit(root, email, password);
-        root.WaitForAssertion(() => Assert.Equal(PageType.Home, Dispatcher.App.PageType), TimeSpan.FromSeconds(10));
-        DisposeComponentsAsync().GetAwaiter().GetResult();
-        LocalStorageService.LocalStorage = LocalStorage.Default;
-    }
+    private void Register(string email, string password) =>
+        _backend.Services.GetRequiredService<Backend.Store>().CreateUser(email, password);
 
     [Fact]
     public void Registration_signs_in_and_the_same_email_again_shows_the_backends_error()
@@ -132,15 +126,12 @@ public class AccountTests : AppTestContext, IClassFixture<BackendFixture>
         root.WaitForAssertion(() => address = Assert.Single(_backend.Log, line => line.Contains(Uri.EscapeDataString(email))).Split(" at ")[1],
             TimeSpan.FromSeconds(10));
 
-        DisposeComponentsAsync().GetAwaiter().GetResult();
-        root = Open(address);
+        NavigationManager.NavigateTo(new Uri(address).PathAndQuery);
         root.WaitForElement("input").Change("newpass1");
         root.Find("form").Submit();
         root.WaitForAssertion(() => Assert.True(Dispatcher.App.IsUserLoggedIn), TimeSpan.FromSeconds(10));
 
-        DisposeComponentsAsync().GetAwaiter().GetResult();
-        LocalStorageService.LocalStorage = LocalStorage.Default;
-        root = Open("/Login");
+        DispatcherHelper.Dispatch(new Command<App>(app => app.ReplaceLocalStorage(LocalStorage.Default).NavigateTo(new LoginLocator(null))), Dispatcher);
         Submit(root, email, "oldpass1");
         root.WaitForAssertion(() => Assert.Contains("Wrong e-mail or password", root.Markup), TimeSpan.FromSeconds(10));
         Submit(root, email, "newpass1");

@@ -112,7 +112,7 @@ public class StaffTests : AppTestContext, IClassFixture<BackendFixture>
         root.WaitForAssertion(() => Assert.Equal(25, root.FindAll(".stretched tbody tr").Count), Wait);
         Assert.Equal(2, root.FindAll(".pagination__page").Count);
 
-        root.FindAll(".pagination__page")[1].Click();
+        root.InvokeAsync(() => root.FindAll(".pagination__page")[1].Click());
 
         root.WaitForAssertion(() => Assert.Equal(5, root.FindAll(".stretched tbody tr").Count), Wait);
         Assert.Equal(new UserAdminLocator(user.Id, UserAdminTab.SubscriptionPayments, 1), Dispatcher.App.Locator);

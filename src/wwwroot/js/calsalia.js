@@ -26,6 +26,23 @@ window.calsalia = {
         document.getElementById(id).scrollIntoView();
     },
 
+    // Escape, or a click outside the dialog's container, asks the dialog to close.
+    setupAppDialog: function (root, dotnetReference, methodName) {
+        var onKeyDown = function (e) {
+            if (!document.body.contains(root)) {
+                document.removeEventListener("keydown", onKeyDown);
+            } else if (e.key === "Escape") {
+                dotnetReference.invokeMethodAsync(methodName);
+            }
+        };
+        document.addEventListener("keydown", onKeyDown);
+        root.addEventListener("click", function (e) {
+            if (e.target === root) {
+                dotnetReference.invokeMethodAsync(methodName);
+            }
+        });
+    },
+
     // Stand-in for the Facebook SDK, a sign-in service that cannot be had here: a click on the
     // button asks for an e-mail and calls back with a made-up signed request.
     facebookLoginSetup: function (dotnetReference, methodName, elementId, appId, language) {
