@@ -133,6 +133,28 @@ public static class AffiliateDashboardHelper
                 cancelCommand: CloseAppModalCommand.Instance)
         };
 
+    /// <summary>
+    /// The current user becomes an affiliate with the form's details; the claims follow and the
+    /// dashboard opens. The backend's errors go back to the page's form.
+    /// </summary>
+    public static App RegisterAffiliate(this App app, AffiliateFormInput input) =>
+        app with
+        {
+            Request = new Request<App>(
+                "RegisterAffiliate"
+                .WithArguments($"properties: {input.GetPropertyNameValueString()}")
+                .WithSelection("""...user""")
+                .ToMutationOperation(),
+                onSuccess: (response, app) =>
+                {
+                    var user = response.GetData<UserResponse>().ToUser();
+                    return app.ReplaceUser(user)
+                        .ReplaceLocalStorage(app.LocalStorage with { UserClaims = new UserClaims(user.Role, user.IsAffiliate, user.HasEnterpriseAccount) })
+                        .NavigateTo(AffiliateDashboardLocator.Default);
+                },
+                onError: (response, app) => app.ReplaceCurrentPageModel(response.GetFormErrors()))
+        };
+
     public static EditAffiliateDialog ReplaceErrors(this EditAffiliateDialog dialog, FormErrors @new) =>
         new EditAffiliateDialog(dialog.Input, @new, dialog.SubmitCommand, dialog.CancelCommand);
 
@@ -165,7 +187,7 @@ public static class AffiliateDashboardHelper
         new AffiliateSummary(response.UnpaidComission.Value, response.LifetimeComission.Value, response.AffiliatedUserCount.Value, response.UniqueEntryCount.Value);
 
     /// <summary>
-    /// Default locators start at page index 1, while a URL without pageIndex gives 0.
+    /// Default locators start at the first page, index 0, as a URL without pageIndex does.
     /// </summary>
-    public static AffiliateDashboardLocator GetDefaultLocator(this AffiliateDashboardTab tab) => new AffiliateDashboardLocator(tab, 1);
+    public static AffiliateDashboardLocator GetDefaultLocator(this AffiliateDashboardTab tab) => new AffiliateDashboardLocator(tab, 0);
 }

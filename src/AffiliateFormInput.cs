@@ -1,3 +1,5 @@
+using System.ComponentModel.DataAnnotations;
+
 namespace calsalia.com.client
 {
     /// <summary>
@@ -6,8 +8,11 @@ namespace calsalia.com.client
     /// </summary>
     public class AffiliateFormInput
     {
+        [Required]
         public string WebsiteUrl { get; set; } = string.Empty;
+        [Required]
         public string Contacts { get; set; } = string.Empty;
+        [Required]
         public string PayoutAccount { get; set; } = string.Empty;
         public PaymentSystem PayoutPaymentSystem { get; set; } = PaymentSystem.Skrill;
 

@@ -66,7 +66,10 @@ public static class AppHelper
             : app with
             {
                 Request = app.Request.Merge(new Request<App>(OperationHelper.ToQueryOperation(OperationHelper.WithSelection("me", "...user")),
-                    (response, app) => app.ReplaceUser(response.GetRootQueryResponse().Me.Value.ToUser()),
+                    (response, app) => app.ReplaceUser(response.GetRootQueryResponse().Me.Value.ToUser()) is var loaded
+                                       && loaded.Locator is AffiliateDashboardLocator dashboard
+                        ? loaded.NavigateToAffiliateDashboard(dashboard)
+                        : loaded,
                     (response, app) => app.AddErrorResponseToast(response)))
             };
 

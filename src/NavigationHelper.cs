@@ -141,7 +141,9 @@ public static class NavigationHelper
     {
         var newApp = app with { CurrentPageModel = null };
 
-        if (!GetPage(locator).IsAuthorzed(app.UserClaims))
+        // A logged-in user who is not an affiliate is sent on by the dashboard itself, to become
+        // one.
+        if (!GetPage(locator).IsAuthorzed(app.UserClaims) && !(locator is AffiliateDashboardLocator && app.IsUserLoggedIn))
             locator = new LoginLocator(locator);
 
         return locator switch
@@ -149,6 +151,8 @@ public static class NavigationHelper
             BlogLocator blog => newApp.NavigateToBlog(blog),
             BlogArticleLocator article => newApp.NavigateToBlogArticle(article),
             UserAdminLocator userAdmin => newApp.NavigateToUserAdmin(userAdmin),
+            // The dashboard reads the current user; until it is loaded the page waits for it.
+            AffiliateDashboardLocator dashboard when newApp.IsCurrenUserResolved => newApp.NavigateToAffiliateDashboard(dashboard),
             _ => newApp with { Locator = locator }
         };
     }

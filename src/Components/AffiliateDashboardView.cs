@@ -1,4 +1,3 @@
-#pragma warning disable 1591
 
 namespace calsalia.com.client.Components
 {
@@ -22,37 +21,20 @@ namespace calsalia.com.client.Components
     using calsalia.com.client.Components.Common;
     using calsalia.com.client;
     using calsalia.com.client.Components;
-    using calsalia.com.client.Components.Account;
-    using calsalia.com.client.Components.Auth;
-    using calsalia.com.client.Components.Chart;
-    using calsalia.com.client.Components.Learning;
-    using calsalia.com.client.Components.Order;
-    using calsalia.com.client.Components.Product;
-    using calsalia.com.client.Layout;
     using calsalia.com.client;
-    using calsalia.com.client.Pages.Affiliate;
     using calsalia.com.client;
     using calsalia.com.client.Pages;
-    using calsalia.com.client.Pages.Account;
     using calsalia.com.client.Pages.Admin;
-    using calsalia.com.client.Pages.Public;
-    using calsalia.com.client.Pages.Product;
     using calsalia.com.client;
 
     public partial class AffiliateDashboardView : BaseComponent
     {
-        #line hidden
-        #nullable disable
 
-        #nullable restore
         /// <summary>
         /// The localizer is keyed to the dashboard page type, so the strings here come from that
         /// page's resources.
         /// </summary>
         [global::Microsoft.AspNetCore.Components.InjectAttribute] private Microsoft.Extensions.Localization.IStringLocalizer<calsalia.com.client.Pages.AffiliateDashboardPage> Loc { get; set; }
-        #line default
-        #line hidden
-        #nullable disable
 
         protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
         {
@@ -60,47 +42,27 @@ namespace calsalia.com.client.Components
             // locally; it navigates, and the tab follows the new locator on the next render.
             __builder.OpenComponent<calsalia.com.client.Components.Common.Tabs>(0);
             __builder.AddAttribute(1, "SelectedItem", (object)
-#nullable restore
-#line 3 "C:\repos\calsalia-com-client\calsalia.com.client\Client\App\BusinessLogic\AffiliateDashboardView.razor"
                           Locator.Tab
 
-#line default
-#line hidden
-#nullable disable
             );
             // The tab value comes back as object and is checked as an AffiliateDashboardTab.
             // Switching tabs navigates to that tab's default locator, so a page index chosen on
             // another tab is not carried over.
             __builder.AddAttribute(2, "OnSelectedItemChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<object>(this, 
-#nullable restore
-#line 3 "C:\repos\calsalia-com-client\calsalia.com.client\Client\App\BusinessLogic\AffiliateDashboardView.razor"
                                                                                           newTab => DispatchCommand(app => app.NavigateToAffiliateDashboard(AffiliateDashboardHelper.GetDefaultLocator(newTab.VerifyType<AffiliateDashboardTab>())))
 
-#line default
-#line hidden
-#nullable disable
             ));
             __builder.AddAttribute(3, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
                 __builder2.OpenComponent<calsalia.com.client.Components.Common.TabItem>(4);
                 __builder2.AddAttribute(5, "Header", (string)(
-#nullable restore
-#line 4 "C:\repos\calsalia-com-client\calsalia.com.client\Client\App\BusinessLogic\AffiliateDashboardView.razor"
                       Loc["Home"]
 
-#line default
-#line hidden
-#nullable disable
                 ));
                 // The Model values must match what Locator.Tab holds for a tab to show as
                 // selected.
                 __builder2.AddAttribute(6, "Model", (object)
-#nullable restore
-#line 4 "C:\repos\calsalia-com-client\calsalia.com.client\Client\App\BusinessLogic\AffiliateDashboardView.razor"
                                    AffiliateDashboardTab.Home
 
-#line default
-#line hidden
-#nullable disable
                 );
                 __builder2.AddAttribute(7, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder3) => {
                     __builder3.OpenElement(8, "div");
@@ -111,94 +73,54 @@ namespace calsalia.com.client.Components
                     __builder3.AddAttribute(13, "class", "row space-between gap_2x");
                     __builder3.OpenElement(14, "h3");
                     __builder3.AddContent(15, 
-#nullable restore
-#line 8 "C:\repos\calsalia-com-client\calsalia.com.client\Client\App\BusinessLogic\AffiliateDashboardView.razor"
                              Loc["Account Details"]
 
-#line default
-#line hidden
-#nullable disable
                     );
                     __builder3.CloseElement();
-#nullable restore
-#line 9 "C:\repos\calsalia-com-client\calsalia.com.client\Client\App\BusinessLogic\AffiliateDashboardView.razor"
                     // The edit button appears only after the affiliate is resolved, so the modal
                     // is opened with loaded affiliate data.
                     if (IsAffiliateResolved)
                     {
 
-#line default
-#line hidden
-#nullable disable
                     __builder3.OpenComponent<calsalia.com.client.Components.Common.Button>(16);
                     __builder3.AddAttribute(17, "ButtonStyle", (calsalia.com.client.Components.Common.ButtonStyle)(
-#nullable restore
-#line 11 "C:\repos\calsalia-com-client\calsalia.com.client\Client\App\BusinessLogic\AffiliateDashboardView.razor"
                                              Common.ButtonStyle.Secondary
 
-#line default
-#line hidden
-#nullable disable
                     ));
                     // The lambda reads this.Affiliate when the command runs, not when the button
                     // renders. It therefore passes the affiliate current at click time.
                     __builder3.AddAttribute(18, "Command", (IAction<App>)new Command<App>(app => AffiliateDashboardHelper.OpenEditAffiliateDetailsModal(app, this.Affiliate)));
                     __builder3.AddAttribute(19, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder4) => {
                         __builder4.AddContent(20, 
-#nullable restore
-#line 13 "C:\repos\calsalia-com-client\calsalia.com.client\Client\App\BusinessLogic\AffiliateDashboardView.razor"
                                           Loc["Edit Details"]
 
-#line default
-#line hidden
-#nullable disable
                         );
                     }
                     ));
                     __builder3.CloseComponent();
-#nullable restore
-#line 15 "C:\repos\calsalia-com-client\calsalia.com.client\Client\App\BusinessLogic\AffiliateDashboardView.razor"
                     }
 
-#line default
-#line hidden
-#nullable disable
                     __builder3.CloseElement();
                     __builder3.AddMarkupContent(21, "\r\n                ");
                     __builder3.OpenComponent<calsalia.com.client.Components.Loader>(22);
                     // The account details and the summary both wait on the same resolved flag, so
                     // they appear together.
                     __builder3.AddAttribute(23, "IsLoading", (bool)(
-#nullable restore
-#line 17 "C:\repos\calsalia-com-client\calsalia.com.client\Client\App\BusinessLogic\AffiliateDashboardView.razor"
                                 !IsAffiliateResolved
 
-#line default
-#line hidden
-#nullable disable
                     ));
                     __builder3.AddAttribute(24, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder4) => {
                         __builder4.OpenComponent<calsalia.com.client.Components.KeyValueList>(25);
                         __builder4.AddAttribute(26, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder5) => {
                             __builder5.OpenComponent<calsalia.com.client.Components.KeyValueListItem>(27);
                             __builder5.AddAttribute(28, "Key", (string)(
-#nullable restore
-#line 19 "C:\repos\calsalia-com-client\calsalia.com.client\Client\App\BusinessLogic\AffiliateDashboardView.razor"
                                         Loc["Affiliate Id"]
 
-#line default
-#line hidden
-#nullable disable
                             ));
                             __builder5.AddAttribute(29, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder6) => {
                                 __builder6.AddContent(30, 
-#nullable restore
-#line 19 "C:\repos\calsalia-com-client\calsalia.com.client\Client\App\BusinessLogic\AffiliateDashboardView.razor"
                                                                this.Affiliate.Id
 
-#line default
-#line hidden
-#nullable disable
                                 );
                             }
                             ));
@@ -206,23 +128,13 @@ namespace calsalia.com.client.Components
                             __builder5.AddMarkupContent(31, "\r\n                        ");
                             __builder5.OpenComponent<calsalia.com.client.Components.KeyValueListItem>(32);
                             __builder5.AddAttribute(33, "Key", (string)(
-#nullable restore
-#line 20 "C:\repos\calsalia-com-client\calsalia.com.client\Client\App\BusinessLogic\AffiliateDashboardView.razor"
                                         Loc["Website Url"]
 
-#line default
-#line hidden
-#nullable disable
                             ));
                             __builder5.AddAttribute(34, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder6) => {
                                 __builder6.AddContent(35, 
-#nullable restore
-#line 20 "C:\repos\calsalia-com-client\calsalia.com.client\Client\App\BusinessLogic\AffiliateDashboardView.razor"
                                                                  this.Affiliate.WebsiteUrl
 
-#line default
-#line hidden
-#nullable disable
                                 );
                             }
                             ));
@@ -230,23 +142,13 @@ namespace calsalia.com.client.Components
                             __builder5.AddMarkupContent(36, "\r\n                        ");
                             __builder5.OpenComponent<calsalia.com.client.Components.KeyValueListItem>(37);
                             __builder5.AddAttribute(38, "Key", (string)(
-#nullable restore
-#line 21 "C:\repos\calsalia-com-client\calsalia.com.client\Client\App\BusinessLogic\AffiliateDashboardView.razor"
                                         Loc["Payouts"]
 
-#line default
-#line hidden
-#nullable disable
                             ));
                             __builder5.AddAttribute(39, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder6) => {
                                 __builder6.AddContent(40, 
-#nullable restore
-#line 21 "C:\repos\calsalia-com-client\calsalia.com.client\Client\App\BusinessLogic\AffiliateDashboardView.razor"
                                                              GetPaymentSystemAccount()
 
-#line default
-#line hidden
-#nullable disable
                                 );
                             }
                             ));
@@ -254,23 +156,13 @@ namespace calsalia.com.client.Components
                             __builder5.AddMarkupContent(41, "\r\n                        ");
                             __builder5.OpenComponent<calsalia.com.client.Components.KeyValueListItem>(42);
                             __builder5.AddAttribute(43, "Key", (string)(
-#nullable restore
-#line 22 "C:\repos\calsalia-com-client\calsalia.com.client\Client\App\BusinessLogic\AffiliateDashboardView.razor"
                                         Loc["Contacts"]
 
-#line default
-#line hidden
-#nullable disable
                             ));
                             __builder5.AddAttribute(44, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder6) => {
                                 __builder6.AddContent(45, 
-#nullable restore
-#line 22 "C:\repos\calsalia-com-client\calsalia.com.client\Client\App\BusinessLogic\AffiliateDashboardView.razor"
                                                               this.Affiliate.Contacts
 
-#line default
-#line hidden
-#nullable disable
                                 );
                             }
                             ));
@@ -278,25 +170,15 @@ namespace calsalia.com.client.Components
                             __builder5.AddMarkupContent(46, "\r\n                        ");
                             __builder5.OpenComponent<calsalia.com.client.Components.KeyValueListItem>(47);
                             __builder5.AddAttribute(48, "Key", (string)(
-#nullable restore
-#line 23 "C:\repos\calsalia-com-client\calsalia.com.client\Client\App\BusinessLogic\AffiliateDashboardView.razor"
                                         Loc["Comission"]
 
-#line default
-#line hidden
-#nullable disable
                             ));
                             __builder5.AddAttribute(49, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder6) => {
                                 // The commission is rendered as a bare number followed by "%". For
                                 // example, a value of 30 shows as "30%".
                                 __builder6.AddContent(50, 
-#nullable restore
-#line 23 "C:\repos\calsalia-com-client\calsalia.com.client\Client\App\BusinessLogic\AffiliateDashboardView.razor"
                                                                this.Affiliate.Comission
 
-#line default
-#line hidden
-#nullable disable
                                 );
                                 __builder6.AddContent(51, "%");
                             }
@@ -314,38 +196,23 @@ namespace calsalia.com.client.Components
                     __builder3.AddAttribute(54, "class", "card column gap_4x");
                     __builder3.OpenElement(55, "h3");
                     __builder3.AddContent(56, 
-#nullable restore
-#line 28 "C:\repos\calsalia-com-client\calsalia.com.client\Client\App\BusinessLogic\AffiliateDashboardView.razor"
                              Loc["Summary"]
 
-#line default
-#line hidden
-#nullable disable
                     );
                     __builder3.CloseElement();
                     __builder3.AddMarkupContent(57, "\r\n                ");
                     __builder3.OpenComponent<calsalia.com.client.Components.Loader>(58);
                     __builder3.AddAttribute(59, "IsLoading", (bool)(
-#nullable restore
-#line 30 "C:\repos\calsalia-com-client\calsalia.com.client\Client\App\BusinessLogic\AffiliateDashboardView.razor"
                                 !IsAffiliateResolved
 
-#line default
-#line hidden
-#nullable disable
                     ));
                     __builder3.AddAttribute(60, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder4) => {
                         __builder4.OpenComponent<calsalia.com.client.Components.KeyValueList>(61);
                         __builder4.AddAttribute(62, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder5) => {
                             __builder5.OpenComponent<calsalia.com.client.Components.KeyValueListItem>(63);
                             __builder5.AddAttribute(64, "Key", (string)(
-#nullable restore
-#line 32 "C:\repos\calsalia-com-client\calsalia.com.client\Client\App\BusinessLogic\AffiliateDashboardView.razor"
                                         Loc["Unpaid Comission"]
 
-#line default
-#line hidden
-#nullable disable
                             ));
                             __builder5.AddAttribute(65, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder6) => {
                                 __builder6.OpenElement(66, "span");
@@ -357,13 +224,8 @@ namespace calsalia.com.client.Components
                                 // "12.50$", or "12,50$" in a culture that uses a comma as the
                                 // decimal separator.
                                 __builder6.AddContent(68, 
-#nullable restore
-#line 34 "C:\repos\calsalia-com-client\calsalia.com.client\Client\App\BusinessLogic\AffiliateDashboardView.razor"
                                                Summary.UnpaidComission.ToString("F2")
 
-#line default
-#line hidden
-#nullable disable
                                 );
                                 __builder6.AddContent(69, "$");
                                 __builder6.CloseElement();
@@ -373,26 +235,16 @@ namespace calsalia.com.client.Components
                             __builder5.AddMarkupContent(70, "\r\n                        ");
                             __builder5.OpenComponent<calsalia.com.client.Components.KeyValueListItem>(71);
                             __builder5.AddAttribute(72, "Key", (string)(
-#nullable restore
-#line 35 "C:\repos\calsalia-com-client\calsalia.com.client\Client\App\BusinessLogic\AffiliateDashboardView.razor"
                                         Loc["Lifetime Comission"]
 
-#line default
-#line hidden
-#nullable disable
                             ));
                             __builder5.AddAttribute(73, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder6) => {
                                 __builder6.OpenElement(74, "span");
                                 // The same two-decimal, culture-dependent format with a trailing
                                 // "$" applies here.
                                 __builder6.AddContent(75, 
-#nullable restore
-#line 37 "C:\repos\calsalia-com-client\calsalia.com.client\Client\App\BusinessLogic\AffiliateDashboardView.razor"
                                        Summary.LifetimeComission.ToString("F2")
 
-#line default
-#line hidden
-#nullable disable
                                 );
                                 __builder6.AddContent(76, "$");
                                 __builder6.CloseElement();
@@ -402,25 +254,15 @@ namespace calsalia.com.client.Components
                             __builder5.AddMarkupContent(77, "\r\n                        ");
                             __builder5.OpenComponent<calsalia.com.client.Components.KeyValueListItem>(78);
                             __builder5.AddAttribute(79, "Key", (string)(
-#nullable restore
-#line 38 "C:\repos\calsalia-com-client\calsalia.com.client\Client\App\BusinessLogic\AffiliateDashboardView.razor"
                                         Loc["Affiliated Users"]
 
-#line default
-#line hidden
-#nullable disable
                             ));
                             __builder5.AddAttribute(80, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder6) => {
                                 __builder6.OpenElement(81, "span");
                                 __builder6.AddAttribute(82, "class", "amount_positive");
                                 __builder6.AddContent(83, 
-#nullable restore
-#line 40 "C:\repos\calsalia-com-client\calsalia.com.client\Client\App\BusinessLogic\AffiliateDashboardView.razor"
                                                Summary.AffiliatedUserCount
 
-#line default
-#line hidden
-#nullable disable
                                 );
                                 __builder6.CloseElement();
                             }
@@ -429,25 +271,15 @@ namespace calsalia.com.client.Components
                             __builder5.AddMarkupContent(84, "\r\n                        ");
                             __builder5.OpenComponent<calsalia.com.client.Components.KeyValueListItem>(85);
                             __builder5.AddAttribute(86, "Key", (string)(
-#nullable restore
-#line 41 "C:\repos\calsalia-com-client\calsalia.com.client\Client\App\BusinessLogic\AffiliateDashboardView.razor"
                                         Loc["Unique Entries"]
 
-#line default
-#line hidden
-#nullable disable
                             ));
                             __builder5.AddAttribute(87, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder6) => {
                                 __builder6.OpenElement(88, "span");
                                 __builder6.AddAttribute(89, "class", "amount_positive");
                                 __builder6.AddContent(90, 
-#nullable restore
-#line 43 "C:\repos\calsalia-com-client\calsalia.com.client\Client\App\BusinessLogic\AffiliateDashboardView.razor"
                                                Summary.UniqueEntryCount
 
-#line default
-#line hidden
-#nullable disable
                                 );
                                 __builder6.CloseElement();
                             }
@@ -467,60 +299,41 @@ namespace calsalia.com.client.Components
                 __builder2.AddMarkupContent(91, "\r\n    ");
                 __builder2.OpenComponent<calsalia.com.client.Components.Common.TabItem>(92);
                 __builder2.AddAttribute(93, "Header", (string)(
-#nullable restore
-#line 48 "C:\repos\calsalia-com-client\calsalia.com.client\Client\App\BusinessLogic\AffiliateDashboardView.razor"
                       Loc["Purchases"]
 
-#line default
-#line hidden
-#nullable disable
                 ));
                 __builder2.AddAttribute(94, "Model", (object)
-#nullable restore
-#line 48 "C:\repos\calsalia-com-client\calsalia.com.client\Client\App\BusinessLogic\AffiliateDashboardView.razor"
                                    AffiliateDashboardTab.Purchases
 
-#line default
-#line hidden
-#nullable disable
                 );
                 __builder2.AddAttribute(95, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder3) => {
+                    // The purchases are read only once their first page has come.
+                    __builder3.OpenComponent<calsalia.com.client.Components.Loader>(130);
+                    __builder3.AddAttribute(131, "IsLoading", !this.App.IsCurrentAffiliatePurchasesResolved);
+                    __builder3.AddAttribute(132, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder3) => {
                     __builder3.OpenComponent<calsalia.com.client.Components.AffiliatedPurchasesView>(96);
                     // The page index comes from the locator, so the page shown always matches the
                     // current navigation state.
                     __builder3.AddAttribute(97, "PageIndex", (int)(
-#nullable restore
-#line 50 "C:\repos\calsalia-com-client\calsalia.com.client\Client\App\BusinessLogic\AffiliateDashboardView.razor"
                                   Locator.PageIndex
 
-#line default
-#line hidden
-#nullable disable
                     ));
                     // The purchases collection is looked up from App on every render for the
                     // current affiliate id. The child view decides whether the requested page is
                     // loaded.
                     __builder3.AddAttribute(98, "Purchases", (PagedCollection<AffiliatedPurchase>)(
-#nullable restore
-#line 50 "C:\repos\calsalia-com-client\calsalia.com.client\Client\App\BusinessLogic\AffiliateDashboardView.razor"
                                                               this.App.GetAffiliatePurchases(this.App.CurrentAffiliateId)
 
-#line default
-#line hidden
-#nullable disable
                     ));
                     // A page change builds a new locator that pins the Purchases tab and the new
                     // index, then navigates. The next render then passes the new index back down
                     // through Locator.PageIndex.
                     __builder3.AddAttribute(99, "OnSelectedPageIndexChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<int>(this, 
-#nullable restore
-#line 51 "C:\repos\calsalia-com-client\calsalia.com.client\Client\App\BusinessLogic\AffiliateDashboardView.razor"
                                                                                                                       pageIndex => DispatchCommand(app => app.NavigateToAffiliateDashboard(new AffiliateDashboardLocator(AffiliateDashboardTab.Purchases, pageIndex)))
 
-#line default
-#line hidden
-#nullable disable
                     ));
+                    __builder3.CloseComponent();
+                    }));
                     __builder3.CloseComponent();
                 }
                 ));
@@ -528,22 +341,12 @@ namespace calsalia.com.client.Components
                 __builder2.AddMarkupContent(100, "\r\n    ");
                 __builder2.OpenComponent<calsalia.com.client.Components.Common.TabItem>(101);
                 __builder2.AddAttribute(102, "Header", (string)(
-#nullable restore
-#line 56 "C:\repos\calsalia-com-client\calsalia.com.client\Client\App\BusinessLogic\AffiliateDashboardView.razor"
                       Loc["Entries"]
 
-#line default
-#line hidden
-#nullable disable
                 ));
                 __builder2.AddAttribute(103, "Model", (object)
-#nullable restore
-#line 56 "C:\repos\calsalia-com-client\calsalia.com.client\Client\App\BusinessLogic\AffiliateDashboardView.razor"
                                    AffiliateDashboardTab.Entries
 
-#line default
-#line hidden
-#nullable disable
                 );
                 __builder2.AddAttribute(104, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder3) => {
                     __builder3.AddMarkupContent(105, "<span>In development...</span>");
@@ -553,69 +356,39 @@ namespace calsalia.com.client.Components
                 __builder2.AddMarkupContent(106, "\r\n\r\n    ");
                 __builder2.OpenComponent<calsalia.com.client.Components.Common.TabItem>(107);
                 __builder2.AddAttribute(108, "Header", (string)(
-#nullable restore
-#line 61 "C:\repos\calsalia-com-client\calsalia.com.client\Client\App\BusinessLogic\AffiliateDashboardView.razor"
                       Loc["Banners"]
 
-#line default
-#line hidden
-#nullable disable
                 ));
                 __builder2.AddAttribute(109, "Model", (object)
-#nullable restore
-#line 61 "C:\repos\calsalia-com-client\calsalia.com.client\Client\App\BusinessLogic\AffiliateDashboardView.razor"
                                    AffiliateDashboardTab.Banners
 
-#line default
-#line hidden
-#nullable disable
                 );
                 __builder2.CloseComponent();
                 __builder2.AddMarkupContent(110, "\r\n    ");
                 __builder2.OpenComponent<calsalia.com.client.Components.Common.TabItem>(111);
                 __builder2.AddAttribute(112, "Header", (string)(
-#nullable restore
-#line 62 "C:\repos\calsalia-com-client\calsalia.com.client\Client\App\BusinessLogic\AffiliateDashboardView.razor"
                       Loc["Links"]
 
-#line default
-#line hidden
-#nullable disable
                 ));
                 __builder2.AddAttribute(113, "Model", (object)
-#nullable restore
-#line 62 "C:\repos\calsalia-com-client\calsalia.com.client\Client\App\BusinessLogic\AffiliateDashboardView.razor"
                                    AffiliateDashboardTab.Links
 
-#line default
-#line hidden
-#nullable disable
                 );
                 __builder2.AddAttribute(114, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder3) => {
                     __builder3.OpenElement(115, "div");
                     __builder3.AddAttribute(116, "class", "card container column gap_4x");
                     __builder3.OpenElement(117, "h3");
                     __builder3.AddContent(118, 
-#nullable restore
-#line 67 "C:\repos\calsalia-com-client\calsalia.com.client\Client\App\BusinessLogic\AffiliateDashboardView.razor"
                              Loc["Affiliate Links"]
 
-#line default
-#line hidden
-#nullable disable
                     );
                     __builder3.CloseElement();
                     __builder3.AddMarkupContent(119, "\r\n            ");
                     __builder3.OpenComponent<calsalia.com.client.Components.AffiliateLinksView>(120);
                     // The links view receives only the id and works with it from there.
                     __builder3.AddAttribute(121, "AffiliateId", (int)(
-#nullable restore
-#line 68 "C:\repos\calsalia-com-client\calsalia.com.client\Client\App\BusinessLogic\AffiliateDashboardView.razor"
                                     AffiliateId
 
-#line default
-#line hidden
-#nullable disable
                     ));
                     __builder3.CloseComponent();
                     __builder3.CloseElement();
@@ -625,93 +398,53 @@ namespace calsalia.com.client.Components
                 __builder2.AddMarkupContent(122, "\r\n    ");
                 __builder2.OpenComponent<calsalia.com.client.Components.Common.TabItem>(123);
                 __builder2.AddAttribute(124, "Header", (string)(
-#nullable restore
-#line 71 "C:\repos\calsalia-com-client\calsalia.com.client\Client\App\BusinessLogic\AffiliateDashboardView.razor"
                       Loc["Promo Codes"]
 
-#line default
-#line hidden
-#nullable disable
                 ));
                 __builder2.AddAttribute(125, "Model", (object)
-#nullable restore
-#line 71 "C:\repos\calsalia-com-client\calsalia.com.client\Client\App\BusinessLogic\AffiliateDashboardView.razor"
                                    AffiliateDashboardTab.PromoCodes
 
-#line default
-#line hidden
-#nullable disable
                 );
                 __builder2.AddAttribute(126, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder3) => {
-#nullable restore
-#line 73 "C:\repos\calsalia-com-client\calsalia.com.client\Client\App\BusinessLogic\AffiliateDashboardView.razor"
                     // The promo codes are looked up for each render of this tab. When the
                     // dictionary has no entry for the affiliate yet, isResolved is false and
                     // promoCodes is unused.
                     var isResolved = this.App.AffiliatePromoCodes.TryGetValue(AffiliateId, out var promoCodes);
 
-#line default
-#line hidden
-#nullable disable
                     __builder3.OpenComponent<calsalia.com.client.Components.Loader>(127);
                     __builder3.AddAttribute(128, "IsLoading", (bool)(
-#nullable restore
-#line 75 "C:\repos\calsalia-com-client\calsalia.com.client\Client\App\BusinessLogic\AffiliateDashboardView.razor"
                                 !isResolved
 
-#line default
-#line hidden
-#nullable disable
                     ));
                     __builder3.AddAttribute(129, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder4) => {
-#nullable restore
-#line 76 "C:\repos\calsalia-com-client\calsalia.com.client\Client\App\BusinessLogic\AffiliateDashboardView.razor"
                          // The list is built only when the lookup succeeded, so promoCodes is
                          // never enumerated when the lookup failed.
                          if (isResolved)
                         {
 
-#line default
-#line hidden
-#nullable disable
                         __builder4.OpenElement(130, "div");
                         __builder4.AddAttribute(131, "class", "card container column gap_4x align-self_left");
                         __builder4.OpenElement(132, "h3");
                         __builder4.AddContent(133, 
-#nullable restore
-#line 78 "C:\repos\calsalia-com-client\calsalia.com.client\Client\App\BusinessLogic\AffiliateDashboardView.razor"
                                  Loc["Promo Codes"]
 
-#line default
-#line hidden
-#nullable disable
                         );
                         __builder4.CloseElement();
                         __builder4.AddMarkupContent(134, "\r\n                            ");
                         __builder4.OpenElement(135, "div");
                         __builder4.AddAttribute(136, "class", "column gap_2x");
-#nullable restore
-#line 80 "C:\repos\calsalia-com-client\calsalia.com.client\Client\App\BusinessLogic\AffiliateDashboardView.razor"
                              // An empty collection renders the heading with an empty list, not the
                              // loader.
                              foreach (var promoCode in promoCodes)
                             {
 
-#line default
-#line hidden
-#nullable disable
                         __builder4.OpenElement(137, "div");
                         __builder4.AddAttribute(138, "class", "row centered gap_2x");
                         __builder4.OpenElement(139, "span");
                         __builder4.AddAttribute(140, "class", "bold");
                         __builder4.AddContent(141, 
-#nullable restore
-#line 83 "C:\repos\calsalia-com-client\calsalia.com.client\Client\App\BusinessLogic\AffiliateDashboardView.razor"
                                                  promoCode.PromoCodeString
 
-#line default
-#line hidden
-#nullable disable
                         );
                         __builder4.CloseElement();
                         __builder4.AddMarkupContent(142, "\r\n                                        ");
@@ -720,33 +453,18 @@ namespace calsalia.com.client.Components
                         // The discount is shown as "-" followed by the number and "%". For
                         // example, a discount of 15 shows as "-15%".
                         __builder4.AddContent(145, 
-#nullable restore
-#line 84 "C:\repos\calsalia-com-client\calsalia.com.client\Client\App\BusinessLogic\AffiliateDashboardView.razor"
                                              promoCode.Discount
 
-#line default
-#line hidden
-#nullable disable
                         );
                         __builder4.AddContent(146, "%");
                         __builder4.CloseElement();
                         __builder4.CloseElement();
-#nullable restore
-#line 85 "C:\repos\calsalia-com-client\calsalia.com.client\Client\App\BusinessLogic\AffiliateDashboardView.razor"
                             }
 
-#line default
-#line hidden
-#nullable disable
                         __builder4.CloseElement();
                         __builder4.CloseElement();
-#nullable restore
-#line 88 "C:\repos\calsalia-com-client\calsalia.com.client\Client\App\BusinessLogic\AffiliateDashboardView.razor"
                         }
 
-#line default
-#line hidden
-#nullable disable
                     }
                     ));
                     __builder3.CloseComponent();
@@ -757,9 +475,6 @@ namespace calsalia.com.client.Components
             ));
             __builder.CloseComponent();
         }
-        #pragma warning restore 1998
-#nullable restore
-#line 92 "C:\repos\calsalia-com-client\calsalia.com.client\Client\App\BusinessLogic\AffiliateDashboardView.razor"
        
     /// <summary>
     /// App is supplied as a cascading value. Every property below reads through it, so it must be
@@ -819,9 +534,5 @@ namespace calsalia.com.client.Components
         return string.Empty;
     }
 
-#line default
-#line hidden
-#nullable disable
     }
 }
-#pragma warning restore 1591

@@ -14,7 +14,11 @@ public class AffiliatePurchaseGrid: BaseComponent
     {
         // The column list is materialized on each render, so the localized headers follow the
         // current culture.
-        __Blazor.calsalia.com.client.Components.AffiliatePurchaseGrid.TypeInference.CreateAutoDataGrid_0(__builder, 0, 1, Purchases, 2, "stretch-to-container-boundaries", 3, GetColumns().ToList());
+        __builder.OpenComponent<AutoDataGrid<AffiliatedPurchase>>(0);
+        __builder.AddAttribute(1, "Items", Purchases);
+        __builder.AddAttribute(2, "Class", "stretch-to-container-boundaries");
+        __builder.AddAttribute(3, "Columns", GetColumns().ToList());
+        __builder.CloseComponent();
     }
     
     #region I

@@ -1,4 +1,3 @@
-#pragma warning disable 1591
 
 namespace calsalia.com.client.Components
 {
@@ -24,33 +23,16 @@ namespace calsalia.com.client.Components
     using calsalia.com.client.Components.Common;
     using calsalia.com.client;
     using calsalia.com.client.Components;
-    using calsalia.com.client.Components.Account;
-    using calsalia.com.client.Components.Auth;
-    using calsalia.com.client.Components.Chart;
-    using calsalia.com.client.Components.Learning;
-    using calsalia.com.client.Components.Order;
-    using calsalia.com.client.Components.Product;
-    using calsalia.com.client.Layout;
     using calsalia.com.client;
-    using calsalia.com.client.Pages.Affiliate;
     using calsalia.com.client;
     using calsalia.com.client.Pages;
-    using calsalia.com.client.Pages.Account;
     using calsalia.com.client.Pages.Admin;
-    using calsalia.com.client.Pages.Public;
-    using calsalia.com.client.Pages.Product;
     using calsalia.com.client;
 
     public partial class AffiliatedPurchasesView : BaseComponent
     {
-        #line hidden
-        #nullable disable
 
-        #nullable restore
         [global::Microsoft.AspNetCore.Components.InjectAttribute] private Microsoft.Extensions.Localization.IStringLocalizer<AffiliateDashboardView> Loc { get; set; }
-        #line default
-        #line hidden
-        #nullable disable
 
         /// <summary>
         /// Sequence numbers passed to the builder calls below are fixed per position so that
@@ -60,30 +42,18 @@ namespace calsalia.com.client.Components
         protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
         {
             __builder.OpenElement(0, "div");
-#nullable restore
-#line 3 "C:\repos\calsalia-com-client\calsalia.com.client\Client\App\BusinessLogic\AffiliatedPurchasesView.razor"
 // The Class parameter is joined with string concatenation. A null Class becomes an empty string
 // here, so the result is "card  column gap_2x " and nothing throws.
 __builder.AddAttribute(1, "class", "card " + (
-#nullable restore
-#line 3 "C:\repos\calsalia-com-client\calsalia.com.client\Client\App\BusinessLogic\AffiliatedPurchasesView.razor"
           Class
 
-#line default
-#line hidden
-#nullable disable
 ) + " column gap_2x ");
             __builder.OpenElement(2, "div");
             __builder.AddAttribute(3, "class", "column tablet-centered space-between gap_2x tablet-row");
             __builder.OpenElement(4, "h3");
             __builder.AddContent(5, 
-#nullable restore
-#line 5 "C:\repos\calsalia-com-client\calsalia.com.client\Client\App\BusinessLogic\AffiliatedPurchasesView.razor"
                      Loc["Subscription Purchases"]
 
-#line default
-#line hidden
-#nullable disable
             );
             __builder.CloseElement();
             __builder.AddMarkupContent(6, "\r\n        ");
@@ -92,35 +62,20 @@ __builder.AddAttribute(1, "class", "card " + (
             // reports the requested index through OnSelectedPageIndexChanged, and the new page
             // shows once the parent passes a new PageIndex back in.
             __builder.AddAttribute(8, "SelectedPageIndex", (int)(
-#nullable restore
-#line 6 "C:\repos\calsalia-com-client\calsalia.com.client\Client\App\BusinessLogic\AffiliatedPurchasesView.razor"
                                           PageIndex
 
-#line default
-#line hidden
-#nullable disable
             ));
             // The page count comes from the collection itself, not from the PageCount property of
             // this class.
             __builder.AddAttribute(9, "PageCount", (int)(
-#nullable restore
-#line 6 "C:\repos\calsalia-com-client\calsalia.com.client\Client\App\BusinessLogic\AffiliatedPurchasesView.razor"
                                                            Purchases.PageCount
 
-#line default
-#line hidden
-#nullable disable
             ));
             // The parent's callback is passed straight through, so the index the pager chooses
             // reaches the parent unchanged.
             __builder.AddAttribute(10, "OnSelectedPageIndexChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<int>(this, 
-#nullable restore
-#line 6 "C:\repos\calsalia-com-client\calsalia.com.client\Client\App\BusinessLogic\AffiliatedPurchasesView.razor"
                                                                                                                        OnSelectedPageIndexChanged
 
-#line default
-#line hidden
-#nullable disable
             ));
             __builder.CloseComponent();
             __builder.CloseElement();
@@ -129,53 +84,30 @@ __builder.AddAttribute(1, "class", "card " + (
             // of the grid.
             __builder.OpenComponent<calsalia.com.client.Components.Loader>(12);
             __builder.AddAttribute(13, "IsLoading", (bool)(
-#nullable restore
-#line 8 "C:\repos\calsalia-com-client\calsalia.com.client\Client\App\BusinessLogic\AffiliatedPurchasesView.razor"
                             !IsPageResolved
 
-#line default
-#line hidden
-#nullable disable
             ));
             __builder.AddAttribute(14, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
-#nullable restore
-#line 9 "C:\repos\calsalia-com-client\calsalia.com.client\Client\App\BusinessLogic\AffiliatedPurchasesView.razor"
                  // This guard keeps GetPageItems from being called for a page that is not
                  // resolved, however the loader treats its child content.
                  if (IsPageResolved)
                 {
 
-#line default
-#line hidden
-#nullable disable
                 __builder2.OpenComponent<calsalia.com.client.Components.AffiliatePurchaseGrid>(15);
                 // Only the items of the current page are handed to the grid, not the whole
                 // collection.
-                __builder2.AddAttribute(16, "Purchases", (System.Collections.Generic.IEnumerable<calsalia.com.client.Components.AffiliatedPurchase>)(
-#nullable restore
-#line 11 "C:\repos\calsalia-com-client\calsalia.com.client\Client\App\BusinessLogic\AffiliatedPurchasesView.razor"
+                __builder2.AddAttribute(16, "Purchases", (System.Collections.Generic.IEnumerable<global::AffiliatedPurchase>)(
                                                Purchases.GetPageItems(PageIndex)
 
-#line default
-#line hidden
-#nullable disable
                 ));
                 __builder2.CloseComponent();
-#nullable restore
-#line 12 "C:\repos\calsalia-com-client\calsalia.com.client\Client\App\BusinessLogic\AffiliatedPurchasesView.razor"
                 }
 
-#line default
-#line hidden
-#nullable disable
             }
             ));
             __builder.CloseComponent();
             __builder.CloseElement();
         }
-        #pragma warning restore 1998
-#nullable restore
-#line 14 "C:\repos\calsalia-com-client\calsalia.com.client\Client\App\BusinessLogic\AffiliatedPurchasesView.razor"
        
     [Parameter]
     public int PageIndex { get; set; }
@@ -216,9 +148,5 @@ __builder.AddAttribute(1, "class", "card " + (
         yield return new DataGridBoolColumn(Loc["Payouted"], nameof(AffiliatedPurchase.IsPayouted));
     }
 
-#line default
-#line hidden
-#nullable disable
     }
 }
-#pragma warning restore 1591

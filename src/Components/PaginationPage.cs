@@ -33,3 +33,10 @@ public class PaginationPage : BaseComponent
         }
     }
 }
+
+/// <summary>
+/// The page numbers alone: a PaginationPage with no content.
+/// </summary>
+public class PaginationView : PaginationPage
+{
+}

@@ -12,7 +12,7 @@ namespace calsalia.com.client.Pages
     public class AffiliateDashboardPage : BaseComponent
     {
         /// <summary>
-        /// Cascaded from the application root and not read in this render method.
+        /// Cascaded from the application root; the view is shown once the current user is loaded.
         /// </summary>
         [CascadingParameter] public App App { get; set; }
 
@@ -36,7 +36,13 @@ namespace calsalia.com.client.Pages
             builder.CloseElement();
             builder.AddMarkupContent(9, "\r\n    ");
             // Opened with no attributes, so the view must load its own data.
-            builder.OpenComponent<AffiliateDashboardView>(10);
+            builder.OpenComponent<Loader>(11);
+            builder.AddAttribute(12, "IsLoading", !App.IsCurrenUserResolved);
+            builder.AddAttribute(13, "ChildContent", (RenderFragment)(view =>
+            {
+                view.OpenComponent<AffiliateDashboardView>(10);
+                view.CloseComponent();
+            }));
             builder.CloseComponent();
             builder.CloseElement();
         }

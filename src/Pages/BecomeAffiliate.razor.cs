@@ -15,6 +15,8 @@ namespace calsalia.com.client.Pages
         [Inject]
         private IStringLocalizer<BecomeAffiliatePageResources> Loc { get; set; }
 
+        public AffiliateFormInput Input { get; } = new AffiliateFormInput(string.Empty, string.Empty, string.Empty, PaymentSystem.PayPal);
+
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
             builder.OpenElement(0, "div");
@@ -36,8 +38,11 @@ namespace calsalia.com.client.Pages
             builder.OpenElement(11, "div");
             builder.AddAttribute(12, "class", "card shadow_level_three");
             builder.OpenComponent<AffiliateFormView>(13);
-            // Cast to object to use the general AddAttribute overload; null is forwarded as is.
-            builder.AddAttribute(14, "Model", (object)Model);
+            // The errors of a prior submit are shown on the form.
+            builder.AddAttribute(14, "FormErrors", Model);
+            builder.AddAttribute(15, "Input", Input);
+            builder.AddAttribute(16, "SubmitCommand", new Command<App>(app => app.RegisterAffiliate(Input)));
+            builder.AddAttribute(17, "SubmitButtonHeader", Loc["Become Affiliate"].Value);
             builder.CloseComponent();
             builder.CloseElement();
             builder.CloseElement();

@@ -83,6 +83,15 @@ public class Affiliate
     public CalsaLiaBalance CalsaLiaBalance => Store.CalsaLiaBalances.GetValueOrDefault(CalsaLiaBalanceId);
     public List<PromoCode> PromoCodes => Store.PromoCodes.Where(promoCode => promoCode.AffiliateId == Id).ToList();
 
+    /// <summary>
+    /// The summary is computed from the purchases and entries of the affiliate.
+    /// </summary>
+    public decimal UnpaidComission => MyPurchases.Where(p => !p.IsRefunded && !p.IsPayouted).Sum(p => p.Comission);
+    public decimal LifetimeComission => MyPurchases.Where(p => !p.IsRefunded).Sum(p => p.Comission);
+    public int AffiliatedUserCount => MyPurchases.Select(p => p.TargetUserEmail).Distinct().Count();
+    public int UniqueEntryCount => Store.AffiliateEntries.Where(e => e.AffiliateId == Id).Select(e => e.GuestId).Distinct().Count();
+    private IEnumerable<AffiliatedPurchase> MyPurchases => Store.AffiliatedPurchases.Where(purchase => purchase.AffiliateId == Id);
+
     public Page<AffiliatedPurchase> Purchases(int pageIndex) =>
         Page<AffiliatedPurchase>.Of(Store.AffiliatedPurchases.Where(purchase => purchase.AffiliateId == Id), pageIndex);
 
@@ -91,4 +100,12 @@ public class Affiliate
 
     public Page<AffiliateEntry> Entries(int pageIndex) =>
         Page<AffiliateEntry>.Of(Store.AffiliateEntries.Where(entry => entry.AffiliateId == Id), pageIndex);
+}
+
+public class AffiliateInput
+{
+    public string WebsiteUrl { get; set; }
+    public string Contacts { get; set; }
+    public string PayoutAccount { get; set; }
+    public PaymentSystem PayoutPaymentSystem { get; set; }
 }

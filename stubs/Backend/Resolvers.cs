@@ -17,6 +17,14 @@ public static class Errors
         return error;
     }
 
+    public static Affiliate GetOwnAffiliate(this Store store, IResolveFieldContext context, int affiliateId)
+    {
+        var user = store.GetCurrentUser(context);
+        var affiliate = store.Affiliates.GetValueOrDefault(affiliateId) ?? throw new ExecutionError("Affiliate not found");
+
+        return user.AffiliateId == affiliateId || user.Role >= Role.Manager ? affiliate : throw new ExecutionError("This is not your affiliate account");
+    }
+
     public static User GetCurrentUser(this Store store, IResolveFieldContext context) =>
         context.UserContext.TryGetValue("token", out var token) && token is string key && store.Sessions.TryGetValue(key, out var userId)
             ? store.Users[userId]
@@ -34,6 +42,27 @@ public class Query
     {
         lock (_store.Lock)
             return _store.GetCurrentUser(context);
+    }
+
+    /// <summary>
+    /// An affiliate is seen by its own user and by the staff.
+    /// </summary>
+    public Affiliate Affiliate(IResolveFieldContext context, int affiliateId)
+    {
+        lock (_store.Lock)
+            return _store.GetOwnAffiliate(context, affiliateId);
+    }
+
+    public Page<AffiliatedPurchase> AffiliatedPurchases(IResolveFieldContext context, int affiliateId, int pageIndex)
+    {
+        lock (_store.Lock)
+            return _store.GetOwnAffiliate(context, affiliateId).Purchases(pageIndex);
+    }
+
+    public List<PromoCode> PromoCodes(IResolveFieldContext context, int affiliateId)
+    {
+        lock (_store.Lock)
+            return _store.GetOwnAffiliate(context, affiliateId).PromoCodes;
     }
 
     public User User(string email, int? userId)
@@ -106,6 +135,40 @@ public partial class Mutation
             var address = $"{_configuration["ClientUri"]}/SetNewPasswordAfterRecover?email={Uri.EscapeDataString(user.Email)}&password={Uri.EscapeDataString(user.Password)}";
             _logger.LogInformation("Mail to {Email}: set your new password at {Address}", user.Email, address);
             return true;
+        }
+    }
+
+    /// <summary>
+    /// The current user becomes an affiliate with the given details.
+    /// </summary>
+    public User RegisterAffiliate(IResolveFieldContext context, AffiliateInput properties)
+    {
+        lock (_store.Lock)
+        {
+            var user = _store.GetCurrentUser(context);
+
+            if (user.AffiliateId != 0)
+                throw new ExecutionError("You are an affiliate already");
+
+            _store.CreateAffiliate(user, properties.WebsiteUrl, properties.Contacts, properties.PayoutAccount, properties.PayoutPaymentSystem);
+            return user;
+        }
+    }
+
+    public Affiliate PatchAffiliate(IResolveFieldContext context, int affiliateId, AffiliateInput properties)
+    {
+        lock (_store.Lock)
+        {
+            var affiliate = _store.GetOwnAffiliate(context, affiliateId);
+
+            if (string.IsNullOrWhiteSpace(properties.PayoutAccount))
+                throw Errors.Field("PayoutAccount", "The payout account is required");
+
+            affiliate.WebsiteUrl = properties.WebsiteUrl;
+            affiliate.Contacts = properties.Contacts;
+            affiliate.PayoutAccount = properties.PayoutAccount;
+            affiliate.PayoutPaymentSystem = properties.PayoutPaymentSystem;
+            return affiliate;
         }
     }
 

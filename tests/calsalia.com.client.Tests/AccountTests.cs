@@ -27,9 +27,13 @@ public class AccountTests : AppTestContext, IClassFixture<BackendFixture>
 
     private static void Submit(IRenderedComponent<AppRoot> root, string email, string password)
     {
-        root.WaitForElement("#email").Change(email);
-        root.Find("#password").Change(password);
-        root.Find("form").Submit();
+        root.WaitForElement("#email");
+        root.InvokeAsync(() =>
+        {
+            root.Find("#email").Change(email);
+            root.Find("#password").Change(password);
+            root.Find("form").Submit();
+        }).Wait();
     }
 
     private void Register(string email, string password) =>
@@ -144,12 +148,12 @@ public class AccountTests : AppTestContext, IClassFixture<BackendFixture>
         var root = Open("/Login");
         var button = root.FindComponent<FacebookLoginButton>();
 
-        root.InvokeAsync(() => button.Instance.FacebookLogin("signed", " "));
+        root.InvokeAsync(() => button.Instance.FacebookLogin("signed", " ")).Wait();
         root.WaitForAssertion(() => Assert.Contains("We have't received your email. Please, try another provider", root.Markup));
         Assert.False(Dispatcher.App.IsRequesting);
 
         var email = NewEmail();
-        root.InvokeAsync(() => button.Instance.FacebookLogin("signed", email));
+        root.InvokeAsync(() => button.Instance.FacebookLogin("signed", email)).Wait();
         root.WaitForAssertion(() => Assert.Equal(email, Dispatcher.App.CurrentUser.Email), TimeSpan.FromSeconds(10));
     }
 }

@@ -76,12 +76,18 @@ public class StaffTests : AppTestContext, IClassFixture<BackendFixture>
         root.Find("form").Submit();
         Assert.False(Dispatcher.App.IsRequesting);
 
-        root.Find("#email").Change("nobody@example.com");
-        root.Find("form").Submit();
+        root.InvokeAsync(() =>
+        {
+            root.Find("#email").Change("nobody@example.com");
+            root.Find("form").Submit();
+        }).Wait();
         root.WaitForAssertion(() => Assert.Contains("User \"nobody@example.com\" not found", root.Markup), Wait);
 
-        root.Find("#email").Change(user.Email);
-        root.Find("form").Submit();
+        root.InvokeAsync(() =>
+        {
+            root.Find("#email").Change(user.Email);
+            root.Find("form").Submit();
+        }).Wait();
         root.WaitForAssertion(() => Assert.Contains(user.Email, root.Find(".card").TextContent), Wait);
         Assert.Equal(new UserAdminLocator(user.Id, UserAdminTab.User, 0), Dispatcher.App.Locator);
     }
@@ -112,7 +118,7 @@ public class StaffTests : AppTestContext, IClassFixture<BackendFixture>
         root.WaitForAssertion(() => Assert.Equal(25, root.FindAll(".stretched tbody tr").Count), Wait);
         Assert.Equal(2, root.FindAll(".pagination__page").Count);
 
-        root.InvokeAsync(() => root.FindAll(".pagination__page")[1].Click());
+        root.InvokeAsync(() => root.FindAll(".pagination__page")[1].Click()).Wait();
 
         root.WaitForAssertion(() => Assert.Equal(5, root.FindAll(".stretched tbody tr").Count), Wait);
         Assert.Equal(new UserAdminLocator(user.Id, UserAdminTab.SubscriptionPayments, 1), Dispatcher.App.Locator);

@@ -51,7 +51,7 @@ public class StaffToolTests : AppTestContext, IClassFixture<BackendFixture>
         Services.GetRequiredService<NavigationManager>().NavigateTo($"/UserAdmin/{user.Id}/Tools");
         var root = Render<AppRoot>();
         root.WaitForAssertion(() => Assert.True(Dispatcher.App.IsUserResolved(user.Id) && !Dispatcher.App.IsRequesting), Wait);
-        root.InvokeAsync(() => root.FindAll(".admin-tool-button").First(button => button.TextContent.Trim() == tool).Click());
+        root.InvokeAsync(() => root.FindAll(".admin-tool-button").First(button => button.TextContent.Trim() == tool).Click()).Wait();
         root.WaitForElement(".app-dialog");
         return root;
     }
@@ -77,9 +77,12 @@ public class StaffToolTests : AppTestContext, IClassFixture<BackendFixture>
         var user = SeedUser();
         var root = OpenTool(user, tool);
 
-        foreach (var field in fields.Select(field => field.Split('=')))
-            root.Find("#" + field[0]).Change(field[1].Replace("TOOLCODE", "C" + user.Id));
-        root.Find(".admin-form__submit").Click();
+        root.InvokeAsync(() =>
+        {
+            foreach (var field in fields.Select(field => field.Split('=')))
+                root.Find("#" + field[0]).Change(field[1].Replace("TOOLCODE", "C" + user.Id));
+            root.Find(".admin-form__submit").Click();
+        }).Wait();
 
         root.WaitForAssertion(() => Assert.True(changed(user)), Wait);
         root.WaitForAssertion(() => Assert.Contains("blazored-toast-success", root.Markup), Wait);
@@ -105,7 +108,7 @@ public class StaffToolTests : AppTestContext, IClassFixture<BackendFixture>
 
         DispatcherHelper.Dispatch(new Command<App>(app => app.NavigateTo(new UserAdminLocator(plain.Id, UserAdminTab.Tools, 0))), Dispatcher);
         root.WaitForAssertion(() => Assert.True(Dispatcher.App.IsUserResolved(plain.Id) && !Dispatcher.App.IsRequesting), Wait);
-        root.InvokeAsync(() => root.FindAll(".admin-tool-button").First(button => button.TextContent.Trim() == "Register as affiliate").Click());
+        root.InvokeAsync(() => root.FindAll(".admin-tool-button").First(button => button.TextContent.Trim() == "Register as affiliate").Click()).Wait();
         root.WaitForElement(".admin-form__submit").Click();
         root.WaitForAssertion(() => Assert.True(Dispatcher.App.GetUser(plain.Id).IsAffiliate), Wait);
 
@@ -145,7 +148,7 @@ public class StaffToolTests : AppTestContext, IClassFixture<BackendFixture>
         DispatcherHelper.Dispatch(new Command<App>(app => app.ReplaceModal(new ActivateUserEmailDialog(user.Id))), Dispatcher);
         Assert.Contains(JSInterop.Invocations, call => call.Identifier == "calsalia.setupAppDialog");
         // The script calls CloseDialog back for Escape and for a click outside the dialog.
-        root.InvokeAsync(() => root.FindComponent<AppDialog>().Instance.CloseDialog());
+        root.InvokeAsync(() => root.FindComponent<AppDialog>().Instance.CloseDialog()).Wait();
 
         Assert.IsType<NullDialog>(Dispatcher.App.Modal);
         Assert.False(user.IsEmailConfirmed);
@@ -160,14 +163,14 @@ public class StaffToolTests : AppTestContext, IClassFixture<BackendFixture>
         var root = Render<AppRoot>();
 
         root.WaitForAssertion(() => Assert.True(Dispatcher.App.IsUserSubscriptionPaymentPageResolved(user.Id, 0) && !Dispatcher.App.IsRequesting), Wait);
-        root.InvokeAsync(() => root.Find(".stretched tbody button").Click());
+        root.InvokeAsync(() => root.Find(".stretched tbody button").Click()).Wait();
         Assert.Contains($"Are you sure you want to refund the payment #{payment.Id}", root.WaitForElement(".app-dialog").TextContent);
-        root.InvokeAsync(() => root.FindAll(".yes-no-cancel-dialog button")[1].Click());
+        root.InvokeAsync(() => root.FindAll(".yes-no-cancel-dialog button")[1].Click()).Wait();
         Assert.IsType<NullDialog>(Dispatcher.App.Modal);
         Assert.False(payment.IsRefunded);
 
-        root.InvokeAsync(() => root.Find(".stretched tbody button").Click());
-        root.InvokeAsync(() => root.FindAll(".yes-no-cancel-dialog button")[0].Click());
+        root.InvokeAsync(() => root.Find(".stretched tbody button").Click()).Wait();
+        root.InvokeAsync(() => root.FindAll(".yes-no-cancel-dialog button")[0].Click()).Wait();
 
         root.WaitForAssertion(() => Assert.True(payment.IsRefunded), Wait);
         Assert.Contains(_store.SubscriptionRefunds, refund => refund.SubscriptionPaymentId == payment.Id);

@@ -13,9 +13,10 @@ window.calsalia = {
         document.body.className = pageType;
     },
 
-    // A new history entry for an address of the same page, without navigating.
+    // A new history entry for an address of the same page. It goes through Blazor, so that the
+    // app's NavigationManager knows the address; the page stays as it is.
     navigateToState: function (url) {
-        window.history.pushState(null, "", url);
+        Blazor.navigateTo(url);
     },
 
     containsElementId: function (id) {
