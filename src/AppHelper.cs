@@ -73,6 +73,23 @@ public static class AppHelper
                     (response, app) => app.AddErrorResponseToast(response)))
             };
 
+    /// <summary>
+    /// The profile shows the current user and their subscription, and the packages form.
+    /// </summary>
+    public static App NavigateToProfile(this App app, ILocator locator) =>
+        app with
+        {
+            Locator = locator,
+            CurrentPageModel = BindPackageForm.Default,
+            Request = app.Request.Merge(new Request<App>(
+                new object[] { OperationHelper.WithSelection("me", "...user"), OperationHelper.WithSelection("subscription", "...subscription") }.Merge(),
+                (response, s) => s.ReplaceUser(response.GetRootQueryResponse().Me.Value.ToUser()) with
+                {
+                    Subscriptions = s.Subscriptions.SetItemById(response.GetRootQueryResponse().Subscription.Value)
+                },
+                (response, s) => s.AddErrorResponseToast(response)))
+        };
+
     public static App Register(App app, string email, string password) =>
         app.SignIn($"Register(email: {email.Quoted()}, password: {password.Quoted()})");
 

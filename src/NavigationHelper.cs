@@ -151,6 +151,9 @@ public static class NavigationHelper
             BlogLocator blog => newApp.NavigateToBlog(blog),
             BlogArticleLocator article => newApp.NavigateToBlogArticle(article),
             UserAdminLocator userAdmin => newApp.NavigateToUserAdmin(userAdmin),
+            PurchaseDialogLocator purchase => newApp.OpenPurchaseDialog(purchase, app.CurrentPageModel as AppPurchaseDialog),
+            SubscriptionCheckoutLocator checkout => newApp.NavigateToSubscriptionCheckout(checkout),
+            PageLocator { PageType: PageType.Profile } profile => newApp.NavigateToProfile(profile),
             // The dashboard reads the current user; until it is loaded the page waits for it.
             AffiliateDashboardLocator dashboard when newApp.IsCurrenUserResolved => newApp.NavigateToAffiliateDashboard(dashboard),
             _ => newApp with { Locator = locator }

@@ -35,14 +35,14 @@ public static class PurchaseDialogHelper
     private static Request<PurchaseDialog> PriceQuery(this PurchaseDialog dialog, SubscriptionLimit limit) 
         => new
         (
-            query: new object[]
+            operation: new object[]
             {
                 $"subscriptionYearlyPrice(limit: {limit})",
                 $"subscriptionMonthlyPrice(limit: {limit})",
                 "activePromotion { ... promotion }",
                 "eurToUsdRate",
             }.Merge(),
-            successHandler: (response, dialog) => dialog with
+            onSuccess: (response, dialog) => dialog with
             {
                 SubscriptionPrices = dialog.SubscriptionPrices.SetItem(limit,
                     new SubscriptionPrice(response.GetRootQueryResponse().SubscriptionMonthlyPrice.Value,
@@ -50,7 +50,7 @@ public static class PurchaseDialogHelper
                 ActivePromotion = response.GetRootQueryResponse().ActivePromotion,
                 EurToUsdRate = response.GetRootQueryResponse().EurToUsdRate
             },
-            errorHandler: (response, dialog) => dialog with
+            onError: (response, dialog) => dialog with
             {
                 FormErrors = response.GetFormErrors()
             });
@@ -74,7 +74,7 @@ public static class PurchaseDialogHelper
                         "eurToUsdRate"
                     }
                     .Merge(),
-                successHandler: (response, app) => app with
+                onSuccess: (response, app) => app with
                 {
                     SubscriptionPrices = app.SubscriptionPrices.SetItem(locator.Limit,
                         new SubscriptionPrice(response.GetRootQueryResponse().SubscriptionMonthlyPrice.Value,
@@ -84,10 +84,37 @@ public static class PurchaseDialogHelper
                     ActivePromotion = response.GetRootQueryResponse().ActivePromotion,
                     EurToUsdRate = response.GetRootQueryResponse().EurToUsdRate
                 },
-                errorHandler: (response, x) => x.NavigateTo((ILocator)new ErrorLocation(response.GetSingleErrorOrUnknown())))
+                onError: (response, x) => x.NavigateTo((ILocator)new ErrorLocation(response.GetSingleErrorOrUnknown())))
             )
         };
     
+    /// <summary>
+    /// Opens the dialog on the locator's limit, keeping the other choices of a dialog that is open
+    /// already, and loads what its price needs.
+    /// </summary>
+    public static App OpenPurchaseDialog(this App app, PurchaseDialogLocator locator, AppPurchaseDialog previous)
+    {
+        var opened = app with { Locator = locator, CurrentPageModel = previous ?? AppPurchaseDialog.Default(locator.Limit) };
+
+        return opened.TranslatePurchaseDialog(opened.CurrentPageModel.VerifyType<AppPurchaseDialog>().GetPurchaseDialog(opened).NavigateToPurchaseDialog(locator.Limit));
+    }
+
+    /// <summary>
+    /// Sends the order of the checkout. Paying is up to the billing service; its answer comes back
+    /// as a toast.
+    /// </summary>
+    public static App CreateSubscriptionOrder(this App app, SubscriptionCheckoutLocator locator) =>
+        app with
+        {
+            Request = new Request<App>(
+                OperationHelper.ToMutationWithEmptySelection(
+                    $"CreateSubscriptionOrder(limit: {locator.Limit}, months: {(locator.TimeSpan is MonthlyPurchaseTimeSpan monthly ? monthly.Months : 12)}, " +
+                    $"yearly: {(locator.TimeSpan is YearlyPurchaseTimeSpan ? "true" : "false")}, " +
+                    $"paymentSystem: {locator.PaymentSystem}, currency: {locator.Currency})"),
+                onSuccess: (response, app) => app.AddSuccessToast("The order has been paid"),
+                onError: (response, app) => app.AddErrorResponseToast(response))
+        };
+
     /// <summary>
     /// Lifts a dialog action into an app command by rebuilding the dialog from current app state at
     /// run time, so the action sees the latest state rather than a stale copy.
@@ -143,7 +170,7 @@ public static class PurchaseDialogHelper
             app.SubscriptionPrices,
             app.VatFee,
             app.TryGetUser(app.UserId, out var user) ? user.ToResolvable() : Resolvable<User>.Unresolved,
-            app.IsCurrentAffiliateResolved ? app.GetCurrentAffiliate().ToResolvable() : Resolvable<Affiliate>.Unresolved,
+            app.IsCurrenUserResolved && app.IsCurrentAffiliateResolved ? app.GetCurrentAffiliate().ToResolvable() : Resolvable<Affiliate>.Unresolved,
             app.ActivePromotion,
             app.EurToUsdRate
         );
@@ -159,13 +186,13 @@ public static class PurchaseDialogHelper
             {
                 PromoCode = newPromoCode,
                 Request = new Request<PurchaseDialog>(
-                    query: ("promoCodeStatus(promoCodeString: " + newPromoCode.Quoted() + ")").WithSelection(
+                    operation: ("promoCodeStatus(promoCodeString: " + newPromoCode.Quoted() + ")").WithSelection(
                         "... on AcceptedPromoCodeStatus { discount } ... on DeclinedPromoCodeStatus { reason }").ToQueryOperation(),
-                    successHandler: (response, dialog) => dialog with
+                    onSuccess: (response, dialog) => dialog with
                     {
                         PromoCodeStatuses = dialog.PromoCodeStatuses.SetItem(newPromoCode, response.GetData<RootQueryResponse>().PromoCodeStatus.Value)
                     },
-                    errorHandler: (response, dialog) => dialog with
+                    onError: (response, dialog) => dialog with
                     {
                         FormErrors = response.GetFormErrors()
                     })
@@ -285,9 +312,9 @@ public static class PurchaseDialogHelper
             locator.PaymentSystem,
             locator.Currency,
             locator.TimeSpan,
-            totalPrice: locator.TimeSpan.GetTotalPrice(app.GetSubscriptionPrice(locator.Limit), locator.Currency, app.EurToUsdRate.Value)
+            basePrice: locator.TimeSpan.GetTotalPrice(app.GetSubscriptionPrice(locator.Limit), locator.Currency, app.EurToUsdRate.Value)
                 .GetPriceAfterDiscount(app.ActivePromotion.Value?.DiscountPercent ?? 0d),
-            subscriptionFee: locator.TimeSpan.GetTotalPriceBeforeDiscount(app.GetSubscriptionPrice(locator.Limit), locator.Currency, app.EurToUsdRate.Value),
+            basePriceBeforeDiscount: locator.TimeSpan.GetTotalPriceBeforeDiscount(app.GetSubscriptionPrice(locator.Limit), locator.Currency, app.EurToUsdRate.Value),
             paymentSystemFee: app.GetPaymentSystemFee(locator.PaymentSystem),
             vatFee: app.VatFee.Value
         );

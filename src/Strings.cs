@@ -7,6 +7,8 @@ public static class Strings
 {
     public static bool IsNullOrWhitespace(this string value) => string.IsNullOrWhiteSpace(value);
 
+    public static bool IsNotNullOrWhiteSpace(this string value) => !string.IsNullOrWhiteSpace(value);
+
     public static bool EqualCaseInsensitive(this string value, string other) =>
         string.Equals(value, other, StringComparison.OrdinalIgnoreCase);
 

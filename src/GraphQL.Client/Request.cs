@@ -31,11 +31,6 @@ public class Request<T> : IRequest, IMergeableRequest
         ErrorHandler = onError;
     }
 
-    public Request(QueryOperation query, Func<SuccessfulGraphQLResponse, T, T> successHandler, Func<ErrorGraphQLResponse, T, T> errorHandler)
-        : this((Operation)query, successHandler, errorHandler)
-    {
-    }
-
     public Operation Operation { get; }
     public Func<SuccessfulGraphQLResponse, T, T> SuccessHandler { get; }
     public Func<ErrorGraphQLResponse, T, T> ErrorHandler { get; }

@@ -1,6 +1,6 @@
 // Stand-in backend: the records of the real backend's subscriptions, payments and affiliates, as
 // the client's queries read them. Nothing makes payments here (billing is not rebuilt): they exist
-// where a test records them in-process.
+// where a test records them in-process; CreateSubscriptionOrder records its orders unpaid.
 namespace Backend;
 
 public class SubscriptionOrder

@@ -10,6 +10,7 @@ using System.Text.Json;
 
 var builder = WebApplication.CreateBuilder(args);
 builder.Services.AddSingleton<Store>();
+builder.Services.AddSingleton<Prices>();
 builder.Services.AddSingleton<Query>();
 builder.Services.AddSingleton<Mutation>();
 builder.Services.AddCors(options => options.AddDefaultPolicy(policy =>
@@ -28,6 +29,10 @@ var schema = Schema.For(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, 
     schemaBuilder.Types.For("PaymentSystem").Type = typeof(PaymentSystem);
     schemaBuilder.Types.For("Currency").Type = typeof(Currency);
     schemaBuilder.Types.For("CalsaLiaBalanceTransactionType").Type = typeof(CalsaLiaBalanceTransactionType);
+    // The PromoCodeStatus union has no resolver of its own: each member type says which objects
+    // it is of, and the union takes the member whose IsTypeOf accepts the returned object.
+    schemaBuilder.Types.For("AcceptedPromoCodeStatus").IsTypeOfFunc = value => value is AcceptedPromoCodeStatus;
+    schemaBuilder.Types.For("DeclinedPromoCodeStatus").IsTypeOfFunc = value => value is DeclinedPromoCodeStatus;
 });
 // Field names are the client's, as written: root queries in camel case, mutations in Pascal case.
 schema.NameConverter = DefaultNameConverter.Instance;

@@ -35,8 +35,13 @@ public static class Errors
 public class Query
 {
     private readonly Store _store;
+    private readonly Prices _prices;
 
-    public Query(Store store) => _store = store;
+    public Query(Store store, Prices prices)
+    {
+        _store = store;
+        _prices = prices;
+    }
 
     public User Me(IResolveFieldContext context)
     {
@@ -71,6 +76,44 @@ public class Query
             return (userId is { } id ? _store.Users.GetValueOrDefault(id) : _store.FindUser(email))
                    ?? throw new ExecutionError("User not found");
     }
+
+    /// <summary>
+    /// The current user's own subscription.
+    /// </summary>
+    public Subscription Subscription(IResolveFieldContext context)
+    {
+        lock (_store.Lock)
+            return _store.GetCurrentUser(context).Subscription;
+    }
+
+    public decimal SubscriptionYearlyPrice(SubscriptionLimit limit) => _prices.YearlyPrice(limit);
+
+    public decimal SubscriptionMonthlyPrice(SubscriptionLimit limit) => _prices.MonthlyPrice(limit);
+
+    public Promotion ActivePromotion() => _prices.ActivePromotion;
+
+    public decimal EurToUsdRate() => _prices.EurToUsdRate;
+
+    public Fee PaymentSystemFee(PaymentSystem paymentSystem) => _prices.PaymentSystemFee(paymentSystem);
+
+    public Fee VatFee() => _prices.VatFee;
+
+    /// <summary>
+    /// Any affiliate's promo code is accepted, whatever its case; the discount is answered as a
+    /// fraction of the price.
+    /// </summary>
+    public IPromoCodeStatus PromoCodeStatus(string promoCodeString)
+    {
+        lock (_store.Lock)
+        {
+            var promoCode = _store.PromoCodes.FirstOrDefault(p =>
+                string.Equals(p.PromoCodeString, promoCodeString, StringComparison.OrdinalIgnoreCase));
+
+            return promoCode is null
+                ? new DeclinedPromoCodeStatus("Promo code not found")
+                : new AcceptedPromoCodeStatus(promoCode.Discount / 100);
+        }
+    }
 }
 
 [GraphQLMetadata("Mutation")]
@@ -79,12 +122,14 @@ public partial class Mutation
     private readonly Store _store;
     private readonly ILogger<Mutation> _logger;
     private readonly IConfiguration _configuration;
+    private readonly Prices _prices;
 
-    public Mutation(Store store, ILogger<Mutation> logger, IConfiguration configuration)
+    public Mutation(Store store, ILogger<Mutation> logger, IConfiguration configuration, Prices prices)
     {
         _store = store;
         _logger = logger;
         _configuration = configuration;
+        _prices = prices;
     }
 
     public Session Register(string email, string password)
@@ -169,6 +214,38 @@ public partial class Mutation
             affiliate.PayoutAccount = properties.PayoutAccount;
             affiliate.PayoutPaymentSystem = properties.PayoutPaymentSystem;
             return affiliate;
+        }
+    }
+
+    /// <summary>
+    /// Billing is a billing service that cannot be had: the current user's order is recorded
+    /// unpaid at the price of the client's invoice, and then the payment always fails. Nothing
+    /// marks the order paid, and the subscription stays as it was.
+    /// </summary>
+    public bool CreateSubscriptionOrder(IResolveFieldContext context, SubscriptionLimit limit, int months, bool yearly, PaymentSystem paymentSystem, Currency currency)
+    {
+        lock (_store.Lock)
+        {
+            var user = _store.GetCurrentUser(context);
+
+            if (months < 1)
+                throw Errors.Field("Months", "At least one month must be bought");
+
+            _store.SubscriptionOrders.Add(new SubscriptionOrder
+            {
+                Store = _store,
+                Id = _store.NextId(),
+                UserId = user.Id,
+                TargetUserId = user.Id,
+                Limit = limit,
+                Months = months,
+                PaymentSystem = paymentSystem,
+                Currency = currency,
+                Date = DateTime.UtcNow,
+                TotalPrice = _prices.TotalPrice(limit, months, yearly, paymentSystem, currency),
+                IsPaid = false
+            });
+            throw new ExecutionError("The payment was not completed: billing is not available here");
         }
     }
 

@@ -27,6 +27,10 @@ window.calsalia = {
         document.getElementById(id).scrollIntoView();
     },
 
+    copyToClipboard: function (text) {
+        return navigator.clipboard.writeText(text);
+    },
+
     // Escape, or a click outside the dialog's container, asks the dialog to close.
     setupAppDialog: function (root, dotnetReference, methodName) {
         var onKeyDown = function (e) {
