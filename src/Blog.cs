@@ -16,7 +16,7 @@ public record Blog(ImmutableList<BlogArticle> Articles, ImmutableList<PressAutho
             : throw new InvalidOperationException($"Blog author {name} is not found");
 }
 
-public record BlogArticle(string ArticleId, string Category, string Title, DateTime Date);
+public record BlogArticle(string ArticleId, string Category, string Title, DateTime Date, ImmutableList<string> Tags, string Author);
 
 public record PressAuthor(string Name, string Title, string PhotoPath, ImmutableList<SocialLink> SocialLinks);
 
@@ -25,12 +25,14 @@ public record SocialLink(string SocialNetworkName, string Link);
 /// <summary>
 /// The manual's table of contents; IndexArticleId is the article the manual opens with.
 /// </summary>
-public record ManualContents(string IndexArticleId);
+public record ManualContents(string IndexArticleId, ImmutableList<ManualArticle> Articles);
+
+public record ManualArticle(string ArticleId, string Title);
 
 /// <summary>
 /// A comment under an article; ParentCommentId 0 marks a top-level comment, Date is UTC.
 /// </summary>
-public record BlogComment(int Id, string ArticleId, int ParentCommentId, string Nickname, string MarkupString, string UserSecret, DateTime Date);
+public record BlogComment(int Id, string ArticleId, int ParentCommentId, string Nickname, string MarkupString, string UserSecret, string AvatarBase64, DateTime Date);
 
 public record BlogCommentDraft(string ArticleId, Language Language, int ParentCommentId, string Message);
 

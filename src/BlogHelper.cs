@@ -39,7 +39,7 @@ namespace calsalia.com.client
             {
                 Locator = locator,
                 Request = app.Request.Merge(new Request<App>(GraphQLHelper
-                    .WithSelectionOfType($"blogComments(blogArticleId: {locator.ArticleId.Quoted()}, languageAbbreviation: {app.Language.GetLanguageAbbreviation()})", typeof(BlogCommentResponse))
+                    .WithSelectionOfType($"blogComments(blogArticleId: {locator.ArticleId.Quoted()}, languageAbbreviation: {app.Language.GetLanguageAbbreviation().Quoted()})", typeof(BlogCommentResponse))
                     .ToQueryOperation(),
                         (r, s) => s with
                         {

@@ -154,6 +154,8 @@ public static class NavigationHelper
             PurchaseDialogLocator purchase => newApp.OpenPurchaseDialog(purchase, app.CurrentPageModel as AppPurchaseDialog),
             SubscriptionCheckoutLocator checkout => newApp.NavigateToSubscriptionCheckout(checkout),
             PageLocator { PageType: PageType.Profile } profile => newApp.NavigateToProfile(profile),
+            PageLocator { PageType: PageType.BlogCategories or PageType.BlogTopics or PageType.BlogAuthors } blogIndex => newApp.NavigateToBlog(blogIndex),
+            HelpLocator help => newApp.NavigateToHelp(help),
             // The dashboard reads the current user; until it is loaded the page waits for it.
             AffiliateDashboardLocator dashboard when newApp.IsCurrenUserResolved => newApp.NavigateToAffiliateDashboard(dashboard),
             _ => newApp with { Locator = locator }

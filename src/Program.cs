@@ -18,6 +18,9 @@ builder.Services.AddLocalization();
 builder.Services.AddBlazoredToast();
 
 AppRouter.IsWasm = true;
+var pressHost = new calsalia.com.client.Press.HttpPressHost(new HttpClient(), builder.Configuration["PressUri"]);
+BlogHelper.Host = pressHost;
+ManualHelper.Host = pressHost;
 NavigationHelper.BaseUri = builder.HostEnvironment.BaseAddress;
 
 var host = builder.Build();

@@ -5,7 +5,7 @@ namespace calsalia.com.client.Press;
 /// </summary>
 public class BlogCommentResponse
 {
-    public BlogCommentResponse(int id, string articleId, int parentCommentId, string nickname, string markup, string userSecret, DateTime date)
+    public BlogCommentResponse(int id, string articleId, int parentCommentId, string nickname, string markup, string userSecret, string avatarBase64, DateTime date)
     {
         Id = id;
         ArticleId = articleId;
@@ -13,6 +13,7 @@ public class BlogCommentResponse
         Nickname = nickname;
         Markup = markup;
         UserSecret = userSecret;
+        AvatarBase64 = avatarBase64;
         Date = date;
     }
 
@@ -22,7 +23,8 @@ public class BlogCommentResponse
     public string Nickname { get; }
     public string Markup { get; }
     public string UserSecret { get; }
+    public string AvatarBase64 { get; }
     public DateTime Date { get; }
 
-    public BlogComment ToBlogComment() => new(Id, ArticleId, ParentCommentId, Nickname, Markup, UserSecret, Date);
+    public BlogComment ToBlogComment() => new(Id, ArticleId, ParentCommentId, Nickname, Markup, UserSecret, AvatarBase64, Date);
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Web;
 using Microsoft.AspNetCore.Components;
@@ -38,6 +39,16 @@ public class MarkupView : BaseComponent
         var blocks = MarkupHelper.GetBlocks(Markup).ToList();
         builder.OpenElement(0, "div");
         builder.AddAttribute(1, "class", "h2npress-markup " + Class);
+        RenderBlocks(builder, blocks);
+        builder.CloseElement();
+    }
+
+    /// <summary>
+    /// Block rendering of the root; nested views send their block items here too, without the
+    /// root's wrapper div.
+    /// </summary>
+    private void RenderBlocks(RenderTreeBuilder builder, List<IBlock> blocks)
+    {
         for (var index = 0; index < blocks.Count; index++)
         {
             var block = blocks[index];
@@ -170,7 +181,6 @@ public class MarkupView : BaseComponent
                 default: throw new ArgumentOutOfRangeException(nameof(block));
             }
         }
-        builder.CloseElement();
     }
 
     /// <summary>
@@ -266,6 +276,11 @@ public class MarkupView : BaseComponent
                 builder.OpenComponent<ListItemMarkupView>(107);
                 builder.AddAttribute(108, "ListItem", listItem);
                 builder.CloseComponent();
+                break;
+            // Block items in a nested view (attention block content, titles) render as the root
+            // renders them.
+            case IBlock block:
+                RenderBlocks(builder, Collections.ToSingleList(block));
                 break;
             // Unhandled inline types throw rather than silently drop content.
             default: throw new ArgumentOutOfRangeException(nameof(item));

@@ -109,3 +109,21 @@ public class AffiliateInput
     public string PayoutAccount { get; set; }
     public PaymentSystem PayoutPaymentSystem { get; set; }
 }
+
+/// <summary>
+/// A comment on a blog article in one language; ParentCommentId is 0 for a top-level comment. A
+/// deleted comment stays, with its Markup empty. Email is kept but never sent back.
+/// </summary>
+public class BlogComment
+{
+    public int Id { get; init; }
+    public string ArticleId { get; init; }
+    public string LanguageAbbreviation { get; init; }
+    public int ParentCommentId { get; init; }
+    public string Nickname { get; init; }
+    public string Email { get; init; }
+    public string Markup { get; set; }
+    public string UserSecret { get; init; }
+    public string AvatarBase64 { get; init; }
+    public DateTime Date { get; init; }
+}

@@ -6,6 +6,8 @@ using GraphQL.Conversion;
 using GraphQL.Execution;
 using GraphQL.SystemTextJson;
 using GraphQL.Types;
+using Microsoft.AspNetCore.StaticFiles;
+using Microsoft.Extensions.FileProviders;
 using System.Text.Json;
 
 var builder = WebApplication.CreateBuilder(args);
@@ -18,6 +20,20 @@ builder.Services.AddCors(options => options.AddDefaultPolicy(policy =>
 
 var app = builder.Build();
 app.UseCors();
+
+// The press server (blog and manual) is a host that cannot be had: its files are served from the
+// "press" folder of the project, or of the output folder when the content root has none.
+var pressFolder = new[] { Path.Combine(app.Environment.ContentRootPath, "press"), Path.Combine(AppContext.BaseDirectory, "press") }
+    .First(Directory.Exists);
+var pressContentTypes = new FileExtensionContentTypeProvider();
+pressContentTypes.Mappings[".md"] = "text/plain; charset=utf-8";
+pressContentTypes.Mappings[".json"] = "application/json; charset=utf-8";
+app.UseStaticFiles(new StaticFileOptions
+{
+    FileProvider = new PhysicalFileProvider(pressFolder),
+    RequestPath = "/press",
+    ContentTypeProvider = pressContentTypes
+});
 
 var schema = Schema.For(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "schema.graphql")), schemaBuilder =>
 {

@@ -86,6 +86,19 @@ public class Query
             return _store.GetCurrentUser(context).Subscription;
     }
 
+    /// <summary>
+    /// The comments of one article in one language, oldest first, deleted ones included.
+    /// </summary>
+    public List<BlogComment> BlogComments(string blogArticleId, string languageAbbreviation)
+    {
+        lock (_store.Lock)
+            return _store.BlogComments
+                .Where(comment => comment.ArticleId == blogArticleId && comment.LanguageAbbreviation == languageAbbreviation)
+                .OrderBy(comment => comment.Date)
+                .ThenBy(comment => comment.Id)
+                .ToList();
+    }
+
     public decimal SubscriptionYearlyPrice(SubscriptionLimit limit) => _prices.YearlyPrice(limit);
 
     public decimal SubscriptionMonthlyPrice(SubscriptionLimit limit) => _prices.MonthlyPrice(limit);

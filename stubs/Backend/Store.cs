@@ -107,6 +107,8 @@ public class Store
     public List<AffiliatePayout> AffiliatePayouts { get; } = new();
     public List<AffiliateEntry> AffiliateEntries { get; } = new();
     public List<CalsaLiaBalanceTransaction> CalsaLiaBalanceTransactions { get; } = new();
+    public List<BlogComment> BlogComments { get; } = new();
+    public HashSet<string> BlogSubscriptions { get; } = new(StringComparer.OrdinalIgnoreCase);
 
     public int NextId() => _nextId++;
 
