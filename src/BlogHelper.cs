@@ -420,7 +420,7 @@ namespace calsalia.com.client
 
         public static bool IsUserCanEditOrDeleteComment(this App app, BlogComment comment)
         {
-            if (app.IsUserLoggedIn && app.CurrentUser.Role >= Role.Admin)
+            if (app.IsCurrenUserResolved && app.CurrentUser.Role >= Role.Admin)
                 return true;
 
             // Anonymous authors can change their own comment only when the stored user secret
@@ -438,10 +438,10 @@ namespace calsalia.com.client
         {
             // Known email addresses map to fixed avatars first, then administrators get a fixed
             // one, then the stored anonymous avatar.
-            if (app.IsUserLoggedIn && app.CurrentUser.Email.TryGetAvatarBase64ByEmail(out result))
+            if (app.IsCurrenUserResolved && app.CurrentUser.Email.TryGetAvatarBase64ByEmail(out result))
                 return true;
 
-            if (app.IsUserLoggedIn && app.CurrentUser.Role >= Role.Admin)
+            if (app.IsCurrenUserResolved && app.CurrentUser.Role >= Role.Admin)
             {
                 result = BlogAvatar.CalsaLia.GetAvatarBase64();
                 return true;
