@@ -10,9 +10,11 @@ public class AffiliateTests : AppTestContext, IClassFixture<BackendFixture>
 {
     private static readonly TimeSpan Wait = TimeSpan.FromSeconds(10);
     private readonly Store _store;
+    private readonly BackendFixture _backend;
 
     public AffiliateTests(BackendFixture backend) : base(backend.CreateHost())
     {
+        _backend = backend;
         _store = backend.Services.GetRequiredService<Store>();
     }
 
@@ -23,12 +25,7 @@ public class AffiliateTests : AppTestContext, IClassFixture<BackendFixture>
             var user = _store.CreateUser($"aff{Guid.NewGuid():N}@example.com", "secret1");
             if (affiliate)
                 _store.CreateAffiliate(user, "https://site.example", "tg", "paypal-account", Backend.PaymentSystem.PayPal);
-            LocalStorageService.LocalStorage = LocalStorage.Default with
-            {
-                UserId = user.Id,
-                UserClaims = new UserClaims(Role.User, affiliate, false),
-                Token = _store.OpenSession(user).Token
-            };
+            LocalStorageService.LocalStorage = _backend.GetSession(user);
             return user;
         }
     }

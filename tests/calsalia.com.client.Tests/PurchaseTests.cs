@@ -22,12 +22,7 @@ public class PurchaseTests : AppTestContext, IClassFixture<BackendFixture>
         lock (_store.Lock)
         {
             _user = _store.CreateUser($"buyer{Guid.NewGuid():N}@example.com", "secret1");
-            LocalStorageService.LocalStorage = LocalStorage.Default with
-            {
-                UserId = _user.Id,
-                UserClaims = new UserClaims(Role.User, false, false),
-                Token = _store.OpenSession(_user).Token
-            };
+            LocalStorageService.LocalStorage = backend.GetSession(_user);
         }
     }
 

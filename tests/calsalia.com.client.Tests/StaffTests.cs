@@ -14,13 +14,7 @@ public class StaffTests : AppTestContext, IClassFixture<BackendFixture>
     public StaffTests(BackendFixture backend) : base(backend.CreateHost())
     {
         _store = backend.Services.GetRequiredService<Store>();
-        var manager = _store.FindUser("manager@calsalia.example");
-        LocalStorageService.LocalStorage = LocalStorage.Default with
-        {
-            UserId = manager.Id,
-            UserClaims = new UserClaims(Role.Manager, false, false),
-            Token = _store.OpenSession(manager).Token
-        };
+        LocalStorageService.LocalStorage = backend.GetSession(_store.FindUser("manager@calsalia.example"));
     }
 
     private IRenderedComponent<AppRoot> Open(string address)

@@ -15,13 +15,7 @@ public class StaffToolTests : AppTestContext, IClassFixture<BackendFixture>
     public StaffToolTests(BackendFixture backend) : base(backend.CreateHost())
     {
         _store = backend.Services.GetRequiredService<Store>();
-        var manager = _store.FindUser("manager@calsalia.example");
-        LocalStorageService.LocalStorage = LocalStorage.Default with
-        {
-            UserId = manager.Id,
-            UserClaims = new UserClaims(Role.Manager, false, false),
-            Token = _store.OpenSession(manager).Token
-        };
+        LocalStorageService.LocalStorage = backend.GetSession(_store.FindUser("manager@calsalia.example"));
     }
 
     /// <summary>

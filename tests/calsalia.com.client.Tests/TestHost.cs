@@ -43,6 +43,21 @@ public class BackendFixture : WebApplicationFactory<Program>, ILoggerProvider
         return new HttpClientHost(client, configuration);
     }
 
+    /// <summary>
+    /// What the browser keeps after the user of the stand-in has logged in.
+    /// </summary>
+    public LocalStorage GetSession(Backend.User user)
+    {
+        var store = Services.GetRequiredService<Backend.Store>();
+        lock (store.Lock)
+            return LocalStorage.Default with
+            {
+                UserId = user.Id,
+                UserClaims = new UserClaims((Role)user.Role, user.AffiliateId != 0, user.HasEnterpriseAccount),
+                Token = store.OpenSession(user).Token
+            };
+    }
+
     ILogger ILoggerProvider.CreateLogger(string categoryName) => new QueueLogger(Log);
 
     private class QueueLogger(ConcurrentQueue<string> log) : ILogger
