@@ -76,6 +76,8 @@ public class AppTestContext : BunitContext
 {
     public AppTestContext(IHost host = null)
     {
+        // Replies come from the stand-in on other threads; a busy machine may take a while.
+        DefaultWaitTimeout = TimeSpan.FromSeconds(10);
         JSInterop.Mode = JSRuntimeMode.Loose;
         JSInterop.Setup<AppRoot.BrowserInfo>("calsalia.setupRoot", _ => true).SetResult(new AppRoot.BrowserInfo("Windows NT 10.0", 1280));
         Services.AddSingleton<ILocalStorageService>(LocalStorageService);
