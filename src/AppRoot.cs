@@ -127,9 +127,8 @@ public class AppRoot : ComponentBase, IDisposable
     /// </summary>
     private static void BuildPage(RenderTreeBuilder builder, App app)
     {
-        var pageComponentType = PageHelper.GetPageComponentType(app.PageType) ?? typeof(NotFoundPage);
         var page = PageHelper.GetPageComponentType(app.PageType) is null ? PageType.NotFound : app.PageType;
-        var hasModel = pageComponentType.GetProperty("Model")?.GetCustomAttribute<ParameterAttribute>() is not null;
+        var hasModel = PageHelper.GetPageComponentType(page).GetProperty("Model")?.GetCustomAttribute<ParameterAttribute>() is not null;
 
         builder.OpenComponent<CascadingValue<App>>(0);
         builder.SetKey(page);

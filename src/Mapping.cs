@@ -12,7 +12,7 @@ public static class Mapping
     /// </summary>
     public static T CopyPropertiesTo<T>(this object source, bool allowMissing = false)
     {
-        var constructor = typeof(T).GetConstructors().OrderByDescending(c => c.GetParameters().Length).First();
+        var constructor = GraphQLSerializer.GetConstructor(typeof(T));
         var properties = source.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance);
 
         var arguments = constructor.GetParameters().Select(parameter =>

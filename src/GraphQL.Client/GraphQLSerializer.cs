@@ -72,7 +72,10 @@ public static class GraphQLSerializer
             ? type.GetProperty(nameof(Resolvable<object>.Unresolved)).GetValue(null)
             : type.IsValueType ? Activator.CreateInstance(type) : null;
 
-    private static ConstructorInfo GetConstructor(Type type) =>
+    /// <summary>
+    /// The widest constructor of a type: the one that reply data and copies are built through.
+    /// </summary>
+    public static ConstructorInfo GetConstructor(Type type) =>
         type.GetConstructors().OrderByDescending(constructor => constructor.GetParameters().Length).First();
 
     private static bool TryGetField(JsonElement json, string name, out JsonElement field)

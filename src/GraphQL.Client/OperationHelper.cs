@@ -36,9 +36,7 @@ public static class OperationHelper
     /// </summary>
     public static SelectionSet GetSelectionSet(Type type)
     {
-        var names = type.GetConstructors()
-                        .OrderByDescending(constructor => constructor.GetParameters().Length)
-                        .First()
+        var names = GraphQLSerializer.GetConstructor(type)
                         .GetParameters()
                         .Where(parameter => IsScalar(parameter.ParameterType))
                         .Select(parameter => char.ToLowerInvariant(parameter.Name[0]) + parameter.Name[1..]);

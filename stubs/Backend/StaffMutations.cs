@@ -14,6 +14,19 @@ public partial class Mutation
         return _store.Users.GetValueOrDefault(targetUserId) ?? throw new ExecutionError("User not found");
     }
 
+    /// <summary>
+    /// Changes the target user and answers with it.
+    /// </summary>
+    private User ChangeTarget(IResolveFieldContext context, int targetUserId, Action<User> change)
+    {
+        lock (_store.Lock)
+        {
+            var user = GetTarget(context, targetUserId);
+            change(user);
+            return user;
+        }
+    }
+
     private static decimal ParseAmount(string field, string value) =>
         decimal.TryParse(value, NumberStyles.Number, CultureInfo.InvariantCulture, out var amount)
             ? amount
@@ -103,15 +116,8 @@ public partial class Mutation
         }
     }
 
-    public User ConfirmUserEmail(IResolveFieldContext context, int targetUserId)
-    {
-        lock (_store.Lock)
-        {
-            var user = GetTarget(context, targetUserId);
-            user.IsEmailConfirmed = true;
-            return user;
-        }
-    }
+    public User ConfirmUserEmail(IResolveFieldContext context, int targetUserId) =>
+        ChangeTarget(context, targetUserId, user => user.IsEmailConfirmed = true);
 
     public User RegisterAffiliateManually(IResolveFieldContext context, int targetUserId)
     {
@@ -127,35 +133,14 @@ public partial class Mutation
         }
     }
 
-    public User EnablePaymentForOtherUsers(IResolveFieldContext context, int targetUserId)
-    {
-        lock (_store.Lock)
-        {
-            var user = GetTarget(context, targetUserId);
-            user.IsPaymentForOtherUsersAllowed = true;
-            return user;
-        }
-    }
+    public User EnablePaymentForOtherUsers(IResolveFieldContext context, int targetUserId) =>
+        ChangeTarget(context, targetUserId, user => user.IsPaymentForOtherUsersAllowed = true);
 
-    public User EnableSmallPayments(IResolveFieldContext context, int targetUserId)
-    {
-        lock (_store.Lock)
-        {
-            var user = GetTarget(context, targetUserId);
-            user.IsPaymentToCalsaLiaBalanceAllowed = true;
-            return user;
-        }
-    }
+    public User EnableSmallPayments(IResolveFieldContext context, int targetUserId) =>
+        ChangeTarget(context, targetUserId, user => user.IsPaymentToCalsaLiaBalanceAllowed = true);
 
-    public User OpenEnterpriseAccount(IResolveFieldContext context, int targetUserId)
-    {
-        lock (_store.Lock)
-        {
-            var user = GetTarget(context, targetUserId);
-            user.HasEnterpriseAccount = true;
-            return user;
-        }
-    }
+    public User OpenEnterpriseAccount(IResolveFieldContext context, int targetUserId) =>
+        ChangeTarget(context, targetUserId, user => user.HasEnterpriseAccount = true);
 
     public User DisableCalsaLiaBalance(IResolveFieldContext context, int targetUserId)
     {
