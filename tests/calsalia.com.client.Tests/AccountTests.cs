@@ -19,12 +19,6 @@ public class AccountTests : AppTestContext, IClassFixture<BackendFixture>
 
     private static string NewEmail() => $"user{Guid.NewGuid():N}@example.com";
 
-    private IRenderedComponent<AppRoot> Open(string address)
-    {
-        NavigationManager.NavigateTo(new Uri(address).PathAndQuery);
-        return Render<AppRoot>();
-    }
-
     private static void Submit(IRenderedComponent<AppRoot> root, string email, string password)
     {
         root.WaitForElement("#email");

@@ -30,12 +30,6 @@ public class AffiliateTests : AppTestContext, IClassFixture<BackendFixture>
         }
     }
 
-    private IRenderedComponent<AppRoot> Open(string address)
-    {
-        Services.GetRequiredService<NavigationManager>().NavigateTo(address);
-        return Render<AppRoot>();
-    }
-
     [Fact]
     public void Non_affiliate_fills_the_form_and_lands_on_the_dashboard()
     {

@@ -21,12 +21,6 @@ public class PressTests : AppTestContext, IClassFixture<BackendFixture>
         ManualHelper.Host = host;
     }
 
-    private IRenderedComponent<AppRoot> Open(string address)
-    {
-        Services.GetRequiredService<NavigationManager>().NavigateTo(address);
-        return Render<AppRoot>();
-    }
-
     private static void Act(IRenderedComponent<AppRoot> root, Action action) => root.InvokeAsync(action).Wait();
 
     [Fact]

@@ -26,12 +26,6 @@ public class PurchaseTests : AppTestContext, IClassFixture<BackendFixture>
         }
     }
 
-    private IRenderedComponent<AppRoot> Open(string address)
-    {
-        Services.GetRequiredService<NavigationManager>().NavigateTo(address);
-        return Render<AppRoot>();
-    }
-
     private static string Prices(IRenderedComponent<AppRoot> root) => string.Join(" ", root.FindAll(".price").Select(price => price.TextContent));
 
     [Fact]

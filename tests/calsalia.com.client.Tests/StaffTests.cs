@@ -17,12 +17,6 @@ public class StaffTests : AppTestContext, IClassFixture<BackendFixture>
         LocalStorageService.LocalStorage = backend.GetSession(_store.FindUser("manager@calsalia.example"));
     }
 
-    private IRenderedComponent<AppRoot> Open(string address)
-    {
-        Services.GetRequiredService<NavigationManager>().NavigateTo(address);
-        return Render<AppRoot>();
-    }
-
     /// <summary>
     /// A user with 30 paid orders, and an affiliate whose id differs from the user's, with a
     /// purchase, a payout, a promo code and a balance with a transaction.

@@ -42,8 +42,7 @@ public class StaffToolTests : AppTestContext, IClassFixture<BackendFixture>
 
     private IRenderedComponent<AppRoot> OpenTool(Backend.User user, string tool)
     {
-        Services.GetRequiredService<NavigationManager>().NavigateTo($"/UserAdmin/{user.Id}/Tools");
-        var root = Render<AppRoot>();
+        var root = Open($"/UserAdmin/{user.Id}/Tools");
         root.WaitForAssertion(() => Assert.True(Dispatcher.App.IsUserResolved(user.Id) && !Dispatcher.App.IsRequesting), Wait);
         root.InvokeAsync(() => root.FindAll(".admin-tool-button").First(button => button.TextContent.Trim() == tool).Click()).Wait();
         root.WaitForElement(".app-dialog");

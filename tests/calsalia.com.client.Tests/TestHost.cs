@@ -3,6 +3,7 @@ using Blazored.Toast;
 using Bunit;
 using calsalia.com.client.Components;
 using GraphQL.Client;
+using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Mvc.Testing;
 using Microsoft.Extensions.Configuration;
@@ -91,4 +92,13 @@ public class AppTestContext : BunitContext
     public MemoryLocalStorageService LocalStorageService { get; } = new();
 
     public AppDispatcher Dispatcher => Services.GetRequiredService<AppDispatcher>();
+
+    /// <summary>
+    /// Starts the app on an address, as the browser does on a deep link.
+    /// </summary>
+    protected IRenderedComponent<AppRoot> Open(string address)
+    {
+        Services.GetRequiredService<NavigationManager>().NavigateTo(address);
+        return Render<AppRoot>();
+    }
 }
