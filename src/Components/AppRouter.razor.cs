@@ -15,9 +15,10 @@ public class AppRouter: BaseComponent
     #region F
     
     /// <summary>
-    /// Compared with the target in NavigateToUrl, and an equal url returns early.
+    /// The address last pushed by NavigateToUrl or reported by the browser. NavigateToUrl returns
+    /// early for an equal url, so a render before the browser reports a push does not push it again.
     /// </summary>
-    private static string _previousUrl;
+    private string _previousUrl;
 
     /// <summary>
     /// The app's url when the address was found to map to no page; until the app moves elsewhere
@@ -162,6 +163,7 @@ public class AppRouter: BaseComponent
     private async void OnNavigationManagerLocationChanged(object sender, LocationChangedEventArgs args)
     {
         string relativeLocation = NavigationManagerHelper.GetRelativeUri(NavigationManager);
+        _previousUrl = relativeLocation;
         
         // We need to navigate only when app state doesn't correspond to URI to escape recursion: 
         // (app state, url) => OnParametersSet => navigate to anchor => app state, url) => navigate to anchor => ...
@@ -236,6 +238,7 @@ public class AppRouter: BaseComponent
             {
                 return;
             }
+            _previousUrl = url;
             
             // An address that maps to no page has no page type to compare.
             PageType pageType = !LocationFound ? PageType.NotFound : NavigationHelper.GetPage(

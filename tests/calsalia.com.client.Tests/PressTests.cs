@@ -38,6 +38,28 @@ public class PressTests : AppTestContext, IClassFixture<BackendFixture>
     }
 
     [Fact]
+    public void Contents_link_adds_one_history_entry_and_after_back_adds_it_again()
+    {
+        var navigation = Services.GetRequiredService<NavigationManager>();
+        var root = Open("/Help/Features/notes");
+        root.WaitForAssertion(() => Assert.Equal("notes", root.Find(".help-page h1").Id), Wait);
+        int Pushes() => JSInterop.Invocations.Count(call => call.Identifier == "calsalia.navigateToState"
+            && (string)call.Arguments[0] == "/Help/Features/reports");
+
+        // The article's reply renders again before the browser reports the pushed address.
+        Act(root, () => root.FindAll(".help-page__contents a").First(link => link.TextContent == "Reports").Click());
+        root.WaitForAssertion(() => Assert.Equal("reports", root.Find(".help-page h1").Id), Wait);
+        Assert.Equal(1, Pushes());
+
+        // The browser reports the push, then Back.
+        navigation.NavigateTo("/Help/Features/reports");
+        navigation.NavigateTo("/Help/Features/notes");
+        root.WaitForAssertion(() => Assert.Equal("notes", root.Find(".help-page h1").Id), Wait);
+        Act(root, () => root.FindAll(".help-page__contents a").First(link => link.TextContent == "Reports").Click());
+        root.WaitForAssertion(() => Assert.Equal(2, Pushes()), Wait);
+    }
+
+    [Fact]
     public void Help_anchor_scrolls_to_its_header_once_the_article_is_there()
     {
         JSInterop.Setup<bool>("calsalia.containsElementId", call => (string)call.Arguments[0] == "filters")
