@@ -18,11 +18,11 @@ public static class PurchaseDialogHelper
         };
 
     /// <summary>
-    /// Yields nothing once prices are resolved, so reopening the dialog does not fetch them again.
+    /// Yields nothing once the limit's prices are resolved, so reopening the dialog does not fetch them again.
     /// </summary>
     private static IEnumerable<Request<PurchaseDialog>> Queries(this PurchaseDialog dialog, SubscriptionLimit limit)
     {
-        if (!dialog.IsPriceResolved)
+        if (!dialog.SubscriptionPrices.ContainsKey(limit))
         {
             yield return dialog.PriceQuery(limit);
         }

@@ -44,13 +44,21 @@ public class PurchaseTests : AppTestContext, IClassFixture<BackendFixture>
     }
 
     [Fact]
-    public void Dialog_price_follows_period_currency_promotion_and_promo_code()
+    public void Dialog_price_follows_plan_period_currency_promotion_and_promo_code()
     {
         lock (_store.Lock)
             _store.PromoCodes.Add(new(_store.NextId(), 0, "SAVE" + _user.Id, 15));
-        var root = Open("/PurchaseDialog/Pro");
+        var root = Open("/PurchaseDialog/Edge");
+        void Plan(string limit) => root.InvokeAsync(() => root.Find(".purchase-dialog-page select").Change(limit)).Wait();
 
+        root.WaitForAssertion(() => Assert.Contains("$180", Prices(root)), Wait);
+        Plan("Pro");
         root.WaitForAssertion(() => Assert.Contains("$360", Prices(root)), Wait);
+        // Both plans' prices are loaded now, so a switch shows them at once.
+        Plan("Edge");
+        Assert.Contains("$180", Prices(root));
+        Plan("Pro");
+        Assert.Contains("$360", Prices(root));
         root.InvokeAsync(() => root.Find(".purchase-dialog__period select").Change("1 month")).Wait();
         Assert.Contains("$36", Prices(root));
         root.InvokeAsync(() => root.Find(".purchase-dialog__currency select").Change("Euro")).Wait();
