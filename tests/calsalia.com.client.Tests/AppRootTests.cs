@@ -1,5 +1,7 @@
 using Bunit;
+using GraphQL.Client;
 using Microsoft.AspNetCore.Components;
+using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Xunit;
 
@@ -85,6 +87,26 @@ public class AppRootTests : AppTestContext
         NavigationManager.NavigateTo("/AboutUs/extra");
 
         root.WaitForAssertion(() => Assert.Contains("Page not found", root.Markup));
+    }
+
+    [Fact]
+    public void Checkout_whose_prices_cannot_be_fetched_shows_the_error_page()
+    {
+        var settings = new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string> { ["BackendUri"] = "http://backend" }).Build();
+        Services.AddSingleton<IHost>(new HttpClientHost(new HttpClient(new StoppedBackend()), settings));
+        LocalStorageService.LocalStorage = LocalStorage.Default with { UserId = 1, UserClaims = new UserClaims(Role.User, false, false), Token = "token" };
+        var root = Open("/SubscriptionCheckout/Pro/PayPal/1/Dollar");
+
+        root.WaitForAssertion(() => Assert.Equal(PageType.Error, Dispatcher.App.PageType));
+        var message = ((ErrorLocation)Dispatcher.App.Locator).Message;
+        Assert.NotEmpty(message);
+        root.WaitForAssertion(() => Assert.Contains(message, root.Find(".error-page").TextContent));
+    }
+
+    private class StoppedBackend : HttpMessageHandler
+    {
+        protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken) =>
+            Task.FromException<HttpResponseMessage>(new HttpRequestException("Failed to fetch"));
     }
 
     [Fact]

@@ -53,6 +53,6 @@ public class NavigationHelperTests
     public void Page_component_is_found_by_page_type_and_locators_are_skipped()
     {
         Assert.Equal(typeof(Pages.HomePage), PageHelper.GetPageComponentType(PageType.Home));
-        Assert.Null(PageHelper.GetPageComponentType(PageType.Error));
+        Assert.Equal(typeof(Pages.ErrorPage), PageHelper.GetPageComponentType(PageType.Error));
     }
 }
