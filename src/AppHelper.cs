@@ -109,7 +109,7 @@ public static class AppHelper
         app with
         {
             Request = new Request<App>(OperationHelper.ToMutationWithEmptySelection($"RecoverPassword(email: {email.Quoted()})"),
-                (response, app) => app.AddSuccessToast("We have sent you the new password"),
+                (response, app) => app.AddSuccessToast("We have sent you the new password").ReplaceCurrentPageModel(FormErrors.Default),
                 (response, app) => app.ReplaceCurrentPageModel(response.GetFormErrors()))
         };
 

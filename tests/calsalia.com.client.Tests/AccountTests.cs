@@ -118,11 +118,19 @@ public class AccountTests : AppTestContext, IClassFixture<BackendFixture>
         Register(email, "oldpass1");
         var root = Open("/RecoverPassword");
 
-        root.WaitForElement("#email").Change(email);
+        root.WaitForElement("#email").Change(NewEmail());
+        root.Find("form").Submit();
+        root.WaitForAssertion(() => Assert.Contains("No account has this e-mail", root.Markup), TimeSpan.FromSeconds(10));
+        root.Find("#email").Change(email);
         root.Find("form").Submit();
         var address = "";
         root.WaitForAssertion(() => address = Assert.Single(_backend.Log, line => line.Contains(Uri.EscapeDataString(email))).Split(" at ")[1],
             TimeSpan.FromSeconds(10));
+        root.WaitForAssertion(() =>
+        {
+            Assert.Contains("We have sent you the new password", root.Markup);
+            Assert.DoesNotContain("No account has this e-mail", root.Markup);
+        }, TimeSpan.FromSeconds(10));
 
         NavigationManager.NavigateTo(new Uri(address).PathAndQuery);
         root.WaitForElement("input").Change("newpass1");
