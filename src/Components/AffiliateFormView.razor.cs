@@ -48,6 +48,8 @@ public class AffiliateFormView : BaseComponent
                 __builder3.AddContent(23, GraphHelper.GetName(PaymentSystem.CoinPayments));
                 __builder3.CloseElement();
             }));
+            // Renders this form again, so the account title below follows the selection.
+            __builder2.AddAttribute(46, "OnSelectedItemChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<PaymentSystem>(this, () => { }));
             __builder2.CloseComponent();
             __builder2.AddMarkupContent(24, "\r\n\r\n        ");
             __builder2.OpenComponent<calsalia.com.client.Components.Common.FormTextField>(25);

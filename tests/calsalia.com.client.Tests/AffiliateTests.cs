@@ -55,6 +55,19 @@ public class AffiliateTests : AppTestContext, IClassFixture<BackendFixture>
         Assert.True(LocalStorageService.LocalStorage.UserClaims.IsAffiliate);
     }
 
+    [Fact]
+    public void Account_title_follows_the_chosen_payout_system()
+    {
+        LogIn(affiliate: false);
+        var root = Open("/RegisterAffiliate");
+        root.WaitForAssertion(() => Assert.Contains("PayPal Account:", root.Markup), Wait);
+
+        root.InvokeAsync(() => root.Find("select").Change("Skrill")).Wait();
+        Assert.Contains("Skrill Account:", root.Markup);
+        root.InvokeAsync(() => root.Find("select").Change("CoinPayments")).Wait();
+        Assert.Contains("Cryprocurrency Account:", root.Markup);
+    }
+
     [Theory]
     [InlineData("/AffiliateDashboard/Home", "paypal-account")]
     [InlineData("/AffiliateDashboard/Links", "?a=")]

@@ -42,13 +42,15 @@ public class FormTextField : BaseComponent {
 
 /// <summary>
 /// A titled select of the enclosing form over the options in ChildContent, bound like
-/// FormTextField.
+/// FormTextField. OnSelectedItemChanged runs after a new value is written, so the form that owns
+/// the select can render what follows from it.
 /// </summary>
 public class FormSelectInput<T> : BaseComponent {
     [Parameter] public string Title { get; set; }
     [Parameter] public Expression<Func<T>> For { get; set; }
     [Parameter] public FormErrors FormErrors { get; set; }
     [Parameter] public RenderFragment ChildContent { get; set; }
+    [Parameter] public EventCallback<T> OnSelectedItemChanged { get; set; }
 
     protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder) {
         var (target, property) = FormFieldHelper.GetProperty(For);
@@ -63,7 +65,7 @@ public class FormSelectInput<T> : BaseComponent {
         __builder.AddAttribute(6, "id", property.Name);
         __builder.AddAttribute(7, "class", "form__select-input");
         __builder.AddAttribute(8, "Value", (T)property.GetValue(target));
-        __builder.AddAttribute(9, "ValueChanged", EventCallback.Factory.Create<T>(this, value => property.SetValue(target, value)));
+        __builder.AddAttribute(9, "ValueChanged", EventCallback.Factory.Create<T>(this, value => { property.SetValue(target, value); return OnSelectedItemChanged.InvokeAsync(value); }));
         __builder.AddAttribute(10, "ValueExpression", For);
         __builder.AddAttribute(11, "ChildContent", ChildContent);
         __builder.CloseComponent();
