@@ -127,9 +127,11 @@ public class PressTests : AppTestContext, IClassFixture<BackendFixture>
             root.Find(".blog-article-page__replies .blog-comment-form__message").Change("My reply");
             root.Find(".blog-article-page__replies .blog-comment-form__post").Click();
         });
-        root.WaitForAssertion(() => Assert.Contains("My reply", root.Markup), Wait);
+        // The reply is posted once it shows as a comment, not only as the draft of its form.
+        root.WaitForAssertion(() => Assert.Contains(root.FindAll(".blog-comment"), comment => comment.TextContent.Contains("My reply")), Wait);
 
         Act(root, () => root.Find($"#{mine} .blog-comment__edit-button").Click());
+        root.WaitForElement($"#{mine} .blog-comment__edit", Wait);
         Act(root, () =>
         {
             root.Find($"#{mine} .blog-comment__edit").Change("Edited text");
