@@ -22,13 +22,12 @@ public static class EntityGridHelper
 	}
 
 	/// <summary>
-	/// For amount columns the record's "Currency" property is paired with the amount; VerifyType
-	/// expects a Currency and a decimal, so a CurrencyAmount-typed column on a record with Currency
-	/// goes through that check.
+	/// For decimal amount columns the record's "Currency" property is paired with the amount; a
+	/// CurrencyAmount-typed column already carries its currency and is shown as it is.
 	/// </summary>
 	public static object GetColumnValue(this object @object, IDataGridColumn column) =>
 		column is EditActionColumn ? @object :
-		column is DataGridAmountColumn ? Reflection.TryGetProperty(@object.GetType(), "Currency", out var currencyProperty)
+		column is DataGridAmountColumn ? Reflection.GetPropertyValue(@object, column.Path) is not CurrencyAmount && Reflection.TryGetProperty(@object.GetType(), "Currency", out var currencyProperty)
 			? new CurrencyAmount(Verification.VerifyType<Currency>(currencyProperty.GetValue(@object)),
 				Verification.VerifyType<decimal>(Reflection.GetPropertyValue(@object, column.Path))) :
 			Reflection.GetPropertyValue(@object, column.Path) :

@@ -11,9 +11,11 @@ namespace calsalia.com.client.Components
     /// Renders the button, then hands it to script after the first render so that script can attach
     /// sign-in to the element with id facebookLogin.
     /// </summary>
-    public class FacebookLoginButton : BaseComponent
+    public class FacebookLoginButton : BaseComponent, IDisposable
     {
         private const string FacebookAppId = "YOUR_FACEBOOK_APP_ID";
+
+        private DotNetObjectReference<FacebookLoginButton> _reference;
 
         [CascadingParameter]
         public App App { get; set; }
@@ -52,15 +54,18 @@ namespace calsalia.com.client.Components
             {
                 var abbreviation = LanguageHelper.GetLanguageAbbreviation(App.Language);
 
-                // The object reference created here is never disposed, so script can call
-                // FacebookLogin for as long as the page keeps it.
+                // Script can call FacebookLogin until the button leaves the page and the reference
+                // is disposed.
+                _reference = DotNetObjectReference.Create(this);
                 await Runtime.InvokeVoidAsync("calsalia.facebookLoginSetup",
-                    DotNetObjectReference.Create(this), nameof(FacebookLogin), "facebookLogin",
+                    _reference, nameof(FacebookLogin), "facebookLogin",
                     FacebookAppId, abbreviation);
             }
 
             await base.OnAfterRenderAsync(firstRender);
         }
+
+        public void Dispose() => _reference?.Dispose();
 
         /// <summary>
         /// Invoked from script by name, so renaming this method requires changing the nameof

@@ -101,9 +101,10 @@ public static class MarkupHelper
             {
                 // A non-inline opening tag may be closed anywhere ahead; an inline tag must be
                 // closed before the next line break, otherwise its literal is kept as plain text.
-                // The matched closing tag is recorded so that it is kept when it is reached later.
-                if ((!current.IsInlineTag() && reader.TryGetClosingTagNext(current, out ITag? lastTag_))
-                    || reader.TryGetClosingTagUntilLineBreak(current, out lastTag_))
+                // The matched closing tag is recorded so that it is kept when it is reached later;
+                // a tag already recorded so closes its pair and opens nothing.
+                if (!verifiedClosingTags.Contains(current) && ((!current.IsInlineTag() && reader.TryGetClosingTagNext(current, out ITag? lastTag_))
+                    || reader.TryGetClosingTagUntilLineBreak(current, out lastTag_)))
                 {
                     verifiedClosingTags.Add(lastTag_);
                     FlushPlainText();

@@ -59,12 +59,20 @@ public class TagParser
 			var initialPosition = Position;
 
 			// An HTML block is yielded as OpenHtml, its raw inner text, CloseHtml, so markup
-			// inside it is never split into tags.
+			// inside it is never split into tags. Text read before it comes first.
 			if (TryReadHtml(out var html))
 			{
+				if (plainText.Length > 0)
+				{
+					yield return new PlainTextTag(plainText.ToString());
+					plainText = new StringBuilder();
+				}
+
 				yield return MarkupHelper.ToStaticTag(TagType.OpenHtml, string.Empty);
 				yield return new PlainTextTag(html);
 				yield return MarkupHelper.ToStaticTag(TagType.CloseHtml, string.Empty);
+				// At the end of the text the loop stops here, so EndOfFile is yielded once below.
+				continue;
 			}
 
 			if (TryReadTag(out var tag))

@@ -485,14 +485,16 @@ public class TagTreeReader
 	}
 
 	/// <summary>
-	/// Walks only the current list; it does not step out into NextOutsidePosition.
+	/// Walks only the current list, from the next item to its last; it does not step out into
+	/// NextOutsidePosition.
 	/// </summary>
 	public IEnumerable<ITagTreeItem> ReadAllSiblingsTillEnd()
 	{
+		yield return Position.NextItem;
 		while (Position.HasNextSibling)
 		{
-			yield return Position.NextItem;
 			MoveTo(Position.MoveNextSibling());
+			yield return Position.NextItem;
 		}
 	}
 

@@ -59,4 +59,29 @@ public class MarkupHelperTests
     {
         Assert.Equal(new PlainTextItem(input), Assert.Single(input.ParseMarkup().Items));
     }
+
+    [Fact]
+    public void Marker_after_a_closed_pair_stays_text()
+    {
+        Markup markup = "*a*b*".ParseMarkup();
+
+        Assert.Collection(markup.Items,
+            item => Assert.Equal(new IMarkupItem[] { new PlainTextItem("a") }, Assert.IsType<ItalicItem>(item).Content.Items),
+            item => Assert.Equal(new PlainTextItem("b*"), item));
+    }
+
+    [Fact]
+    public void Text_before_an_html_block_keeps_its_place_and_the_tags_end_once()
+    {
+        Assert.Equal(new[] { TagType.PlainText, TagType.OpenHtml, TagType.PlainText, TagType.CloseHtml, TagType.EndOfFile },
+            "see <html><b>x</b></html>".ParseTags().Select(tag => tag.GetTagType()));
+    }
+
+    [Fact]
+    public void Siblings_till_end_include_the_last_one()
+    {
+        var tree = new TagTree(new List<ITagTreeItem> { new PlainTagTreeItem(new PlainTextTag("a")), new PlainTagTreeItem(new PlainTextTag("b")) });
+
+        Assert.Equal("ab", string.Concat(tree.GetTagTreeReader().GetAllSiblingsTillEnd()));
+    }
 }

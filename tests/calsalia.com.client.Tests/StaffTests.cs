@@ -1,4 +1,6 @@
 using Bunit;
+using calsalia.com.client.Components;
+using calsalia.com.client.Components.Common;
 using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.DependencyInjection;
 using Xunit;
@@ -126,5 +128,37 @@ public class StaffTests : AppTestContext, IClassFixture<BackendFixture>
 
         root.WaitForAssertion(() => Assert.Contains(plain.Email, root.Find(".card").TextContent), Wait);
         Assert.DoesNotContain("Affiliate Payouts", root.Markup);
+    }
+
+    [Fact]
+    public void Tabs_selected_by_locator_skip_an_item_without_one()
+    {
+        var locator = new PageLocator(PageType.AboutUs);
+        var tabs = Render<Tabs>(parameters => parameters
+            .Add(view => view.SelectedLocator, locator)
+            .Add(view => view.ChildContent, builder =>
+            {
+                builder.OpenComponent<TabItem>(0);
+                builder.AddAttribute(1, nameof(TabItem.Header), "Located");
+                builder.AddAttribute(2, nameof(TabItem.Locator), locator);
+                builder.AddAttribute(3, nameof(TabItem.ChildContent), (RenderFragment)(content => content.AddContent(0, "located content")));
+                builder.CloseComponent();
+                builder.OpenComponent<TabItem>(4);
+                builder.AddAttribute(5, nameof(TabItem.Header), "Plain");
+                builder.CloseComponent();
+            }));
+
+        Assert.Equal("Located", tabs.Find(".tab-item.selected").TextContent);
+        Assert.Contains("Plain", tabs.Markup);
+        Assert.Contains("located content", tabs.Markup);
+    }
+
+    [Fact]
+    public void Amount_column_of_a_currency_amount_shows_it_beside_a_currency()
+    {
+        var row = new { Currency = Currency.Euro, Total = new CurrencyAmount(Currency.Euro, 5) };
+        var column = Assert.IsType<DataGridAmountColumn>(row.GetType().GetEntityGridColumns().Last());
+
+        Assert.Same(row.Total, row.GetColumnValue(column));
     }
 }

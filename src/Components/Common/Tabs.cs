@@ -36,8 +36,8 @@ public class Tabs : BaseComponent {
     }
 
     protected override void OnParametersSet() {
-        // At least one selection key is required; IsSelected dereferences SelectedItem whenever
-        // the locator path does not apply.
+        // At least one selection key is required; without the locator path an item is selected
+        // only when SelectedItem equals its Model.
         if(SelectedItem == null && SelectedLocator == null) throw new InvalidOperationException("SelectedItem can't be null at any time");
         base.OnParametersSet();
     }
@@ -68,8 +68,8 @@ public class Tabs : BaseComponent {
     private bool IsSelected(TabItem item) {
         if(SelectedLocator != null && item.Locator != null)
             return item.Locator.Equals(SelectedLocator);
-        // This throws if only SelectedLocator was given and an item lacks a Locator.
-        return SelectedItem.Equals(item.Model);
+        // With only SelectedLocator given, an item without a Locator is not selected.
+        return SelectedItem?.Equals(item.Model) ?? false;
     }
 
     protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder) {
