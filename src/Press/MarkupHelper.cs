@@ -87,7 +87,7 @@ public static class MarkupHelper
             // rather than a matching closing tag.
             if (current.IsFreeEndTag())
             {
-                if (reader.TryGetEndingTagNext(current, out ITag? closingTag))
+                if (reader.TryGetEndingTagNext(current, out _))
                 {
                     FlushPlainText();
                     result.Add(current);
@@ -103,10 +103,10 @@ public static class MarkupHelper
                 // closed before the next line break, otherwise its literal is kept as plain text.
                 // The matched closing tag is recorded so that it is kept when it is reached later;
                 // a tag already recorded so closes its pair and opens nothing.
-                if (!verifiedClosingTags.Contains(current) && ((!current.IsInlineTag() && reader.TryGetClosingTagNext(current, out ITag? lastTag_))
-                    || reader.TryGetClosingTagUntilLineBreak(current, out lastTag_)))
+                if (!verifiedClosingTags.Contains(current) && ((!current.IsInlineTag() && reader.TryGetClosingTagNext(current, out ITag? closingTag))
+                    || reader.TryGetClosingTagUntilLineBreak(current, out closingTag)))
                 {
-                    verifiedClosingTags.Add(lastTag_);
+                    verifiedClosingTags.Add(closingTag);
                     FlushPlainText();
                     result.Add(current);
                 }
@@ -391,10 +391,10 @@ public static class MarkupHelper
     {
         foreach (TagType tagType in Enum.GetValues<TagType>())
         {
-            if (Attributes.TryGetEnumAttribute(tagType, out LiteralAttribute? literal)
+            if (Attributes.TryGetEnumAttribute(tagType, out LiteralAttribute? literalAttribute)
                 && !Attributes.EnumHasAttribute<EncloseLineAttribute>(tagType))
             {
-                yield return (literal.Value, new Func<string, ITag>(literal => new StaticTag(tagType, literal)));
+                yield return (literalAttribute.Value, new Func<string, ITag>(literal => new StaticTag(tagType, literal)));
             }
         }
     }
@@ -610,8 +610,8 @@ public static class MarkupHelper
         };
 
     /// <summary>
-    /// Fallback output for item types with no text form, for example a type named LinkItem becomes
-    /// "[Link, Prop=value]content[/Link]". Markup-typed properties are left out of the header, and
+    /// Fallback output for item types with no text form, for example an AttentionBlockItem becomes
+    /// "[AttentionBlock, Type=Tip]content[/AttentionBlock]". Markup-typed properties are left out of the header, and
     /// the first of them, if any, is rendered as the body; with none the output ends with "/]".
     /// </summary>
     private static string Render(IMarkupItem item)

@@ -144,7 +144,6 @@ public class TagParser
 			return true;
 		}
 
-		// "# " is tried before "## ", so a "## " at line start never reaches the "## " check.
 		if (IsNewLine() && TryReadNext("# "))
 		{
 			result = MarkupHelper.ToStaticTag(TagType.HeaderOne, "# ");
@@ -175,8 +174,6 @@ public class TagParser
 			return true;
 		}
 
-		// "\n" is tried before "\r\n", so a CRLF yields the "\r" inside the preceding plain text
-		// and then a "\n" line break.
 		if (TryReadNext("\n"))
 		{
 			result = MarkupHelper.ToStaticTag(TagType.LineBreak, "\n");
@@ -272,7 +269,7 @@ public class TagParser
 
 	public bool TryReadEndOfLineToken()
 	{
-		if (Next('\n') || Next('\n') || Next('\r'))
+		if (Next('\n') || Next('\r'))
 			return true;
 
 		return false;
@@ -288,7 +285,7 @@ public class TagParser
 
 		if (Next(NewLine))
 		{
-			Skip(2);
+			Skip(NewLine.Length);
 			return true;
 		}
 
@@ -302,12 +299,12 @@ public class TagParser
 			var literal = literalTag.Item1;
 			var func    = literalTag.Item2;
 
-			// escapedLiteral keeps the original casing from String, so the tag's literal can be
+			// typedLiteral keeps the original casing from String, so the tag's literal can be
 			// written back as typed.
-			if (NextCaseInsensitive(literal, out var escapedLiteral))
+			if (NextCaseInsensitive(literal, out var typedLiteral))
 			{
 				Skip(literal.Length);
-				result = func(escapedLiteral);
+				result = func(typedLiteral);
 				return true;
 			}
 		}
@@ -510,7 +507,6 @@ public class TagParser
 
 	public bool TryReadUntil(string @string, out string result)
 	{
-		var position = Position;
 		var next     = String.IndexOf(@string, Position, StringComparison.Ordinal);
 
 		if (next == -1)

@@ -23,7 +23,7 @@ public enum TagType
 
 	/// <summary>
 	/// Each line-level literal ends with a space, so "* " differs from the inline "*" only by that
-	/// space. Both carry EncloseLine, marking them as spanning the rest of the line.
+	/// space. The line-level types carry EncloseLine, marking them as spanning the rest of the line.
 	/// </summary>
 	[Static][Opening][EncloseLine][Literal("* ")] ListItemBullet,
 	[Static][Opening][EncloseLine][Literal("# ")] HeaderOne,

@@ -62,20 +62,19 @@ namespace calsalia.com.client.Press
             return videoId.Length == VideoIdLength && !videoId.Contains(' ');
         }
 
-        private static bool TryGetVideoIdAfterString(this string url, string @string, 
+        private static bool TryGetVideoIdAfterString(this string url, string marker, 
             [NotNullWhen(true)] out string? result)
         {
             result = null;
             
-            if (url.Contains(@string))
+            if (url.Contains(marker))
             {
-                int endOfId = url.GetIndexOfWordsEnd(@string);
+                int endOfId = url.GetIndexOfWordsEnd(marker);
                 // The id must have all 11 characters after the marker; a shorter tail makes the
                 // link get turned down rather than letting Substring throw.
                 if (endOfId + VideoIdLength > url.Length)
                     return false;
-                result = url.Substring(endOfId,
-                    url.GetIndexOfWordsEnd(@string) + VideoIdLength - endOfId);
+                result = url.Substring(endOfId, VideoIdLength);
                 if (result.IsVideoIdValid())
                     return true;
             }
@@ -88,9 +87,8 @@ namespace calsalia.com.client.Press
             startTime = 0;
             if (source.Contains("?start="))
             {
-                string temp = source;
                 int startIndex = source.GetIndexOfWordsEnd("?start=");
-                startTime = temp.Substring(startIndex, temp.Length - startIndex).ToFluentParser().ReadNextInt();
+                startTime = source.Substring(startIndex).ToFluentParser().ReadNextInt();
                 return true;
             }
 
