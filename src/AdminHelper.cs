@@ -20,7 +20,7 @@ public static class AdminHelper {
       Request = new Request<App>(OperationHelper.ToQueryOperation(OperationHelper.WithSelection($"user(email: {userEmail.Quoted()})", "...user")),
           (response, app) => app.ReplaceUser(response.GetRootQueryResponse().User.Value.ToUser())
             .NavigateToUserAdmin(new UserAdminLocator(response.GetRootQueryResponse().User.Value.Id, UserAdminTab.User, 0)),
-          (response, admin) => admin.AddErrorToast($"User {userEmail.Quoted()} not found"))
+          (response, app) => app.AddErrorToast($"User {userEmail.Quoted()} not found"))
     };
   }
 
@@ -32,10 +32,10 @@ public static class AdminHelper {
   /// </summary>
   public static App NavigateToUserAdmin(this App app, UserAdminLocator locator) {
     var request = new Request<App>(OperationHelper.ToQueryOperation(OperationHelper.WithSelection($"user(userId: {locator.UserId})", "...user")),
-        (response, e) => e with {
-          Users = e.Users.SetItemById(response.GetRootQueryResponse().User.Value.ToUser())
+        (response, app) => app with {
+          Users = app.Users.SetItemById(response.GetRootQueryResponse().User.Value.ToUser())
         },
-        (response, admin) => admin with {
+        (response, app) => app with {
           Locator = NavigationHelper.GetLocator(PageType.NotFound)
         });
 
@@ -82,55 +82,55 @@ public static class AdminHelper {
                   app.PromoCodes.AddRangeById(
                     span.Items.Select(payment => payment.SubscriptionOrder.Value.PromoCode.Value).NotNull())
               };
-            }, (response, me) => me.AddErrorResponseToast(response)),
+            }, (response, app) => app.AddErrorResponseToast(response)),
         UserAdminTab.SubscriptionOrders => new Request<App>(OperationHelper.ToQueryOperation(OperationHelper.WithSelection(
             $"user(userId: {locator.UserId})",
             GraphQLHelper.WithCollectionSpanSelection($"subscriptionOrders(pageIndex: {locator.PageIndex})",
               OperationHelper.GetSelectionSet(typeof(SubscriptionOrder)),
               GraphQLHelper.WithSelectionOfType("promoCode", typeof(PromoCode))))
-          ), (response, or) => {
+          ), (response, app) => {
           // The promo code of each order is added only when it is present. NotNull() drops orders
           // that have none, so the promo code collection never holds null entries.
           var span = response.GetRootQueryResponse().User.Value.SubscriptionOrders.Value;
-          return or with {
+          return app with {
             SubscriptionOrders =
-              or.SubscriptionOrders.AddRangeById(span.Items.Select(item => item.CopyPropertiesTo<SubscriptionOrder>())),
+              app.SubscriptionOrders.AddRangeById(span.Items.Select(item => item.CopyPropertiesTo<SubscriptionOrder>())),
             SubscriptionOrdersByUserId =
-              or.SubscriptionOrdersByUserId.SetOrAddSpanById(locator.UserId, span, locator.PageIndex),
-            PromoCodes = or.PromoCodes.AddRangeById(span.Items.Select(order => order.PromoCode.Value).NotNull())
+              app.SubscriptionOrdersByUserId.SetOrAddSpanById(locator.UserId, span, locator.PageIndex),
+            PromoCodes = app.PromoCodes.AddRangeById(span.Items.Select(order => order.PromoCode.Value).NotNull())
           };
         },
-          (response, to) => to.AddErrorResponseToast(response)
+          (response, app) => app.AddErrorResponseToast(response)
         ),
         UserAdminTab.SubscriptionRefunds => new Request<App>(OperationHelper.ToQueryOperation(OperationHelper.WithSelection(
             $"user(userId: {locator.UserId})",
             GraphQLHelper.WithCollectionSpanSelectionOfType(
               $"subscriptionRefunds(pageIndex: {locator.PageIndex})",
               typeof(SubscriptionRefund)))
-          ), (response, add) => {
+          ), (response, app) => {
           var span = response.GetRootQueryResponse().User.Value.SubscriptionRefunds.Value;
-          return add with {
+          return app with {
             SubscriptionRefunds =
-              add.SubscriptionRefunds.AddRangeById(span.Items.Select(item => item.CopyPropertiesTo<SubscriptionRefund>())),
-            SubscriptionRefundsByUserId = add.SubscriptionRefundsByUserId.SetOrAddSpanById(locator.UserId, span,
+              app.SubscriptionRefunds.AddRangeById(span.Items.Select(item => item.CopyPropertiesTo<SubscriptionRefund>())),
+            SubscriptionRefundsByUserId = app.SubscriptionRefundsByUserId.SetOrAddSpanById(locator.UserId, span,
               locator.PageIndex)
           };
-        }, (response, and) => and.AddErrorResponseToast(response)),
+        }, (response, app) => app.AddErrorResponseToast(response)),
         UserAdminTab.SubscriptionExtensions => new Request<App>(OperationHelper.ToQueryOperation(OperationHelper.WithSelection(
             $"user(userId: {locator.UserId})",
             GraphQLHelper.WithCollectionSpanSelectionOfType(
               $"subscriptionExtensions(pageIndex: {locator.PageIndex})",
               typeof(SubscriptionExtension)))
-          ), (response, bsc) => {
+          ), (response, app) => {
           var span = response.GetRootQueryResponse().User.Value.SubscriptionExtensions.Value;
-          return bsc with {
+          return app with {
             SubscriptionExtensions =
-              bsc.SubscriptionExtensions.AddRangeById(span.Items.Select(item => item.CopyPropertiesTo<SubscriptionExtension>())),
-            SubscriptionExtensionsByUserId = bsc.SubscriptionExtensionsByUserId.SetOrAddSpanById(locator.UserId, span,
+              app.SubscriptionExtensions.AddRangeById(span.Items.Select(item => item.CopyPropertiesTo<SubscriptionExtension>())),
+            SubscriptionExtensionsByUserId = app.SubscriptionExtensionsByUserId.SetOrAddSpanById(locator.UserId, span,
               locator.PageIndex)
           };
         },
-          (response, bsd) => bsd.AddErrorResponseToast(response)
+          (response, app) => app.AddErrorResponseToast(response)
         ),
         UserAdminTab.SubscriptionFreezes =>
           new Request<App>(OperationHelper.ToQueryOperation(OperationHelper.WithSelection(
@@ -139,30 +139,30 @@ public static class AdminHelper {
                 $"subscriptionFreezes(pageIndex: {locator.PageIndex})",
                 typeof(SubscriptionFreeze)))
             ),
-            (response, bse) => {
+            (response, app) => {
               var span = response.GetRootQueryResponse().User.Value.SubscriptionFreezes.Value;
-              return bse with {
+              return app with {
                 SubscriptionFreezes =
-                  bse.SubscriptionFreezes.AddRangeById(span.Items.Select(item => item.CopyPropertiesTo<SubscriptionFreeze>())),
-                SubscriptionFreezesByUserId = bse.SubscriptionFreezesByUserId.SetOrAddSpanById(locator.UserId, span,
+                  app.SubscriptionFreezes.AddRangeById(span.Items.Select(item => item.CopyPropertiesTo<SubscriptionFreeze>())),
+                SubscriptionFreezesByUserId = app.SubscriptionFreezesByUserId.SetOrAddSpanById(locator.UserId, span,
                   locator.PageIndex)
               };
             },
-            (response, bsf) => bsf.AddErrorResponseToast(response)
+            (response, app) => app.AddErrorResponseToast(response)
           ),
         UserAdminTab.Affiliate => new Request<App>(
           OperationHelper.ToQueryOperation(OperationHelper.WithSelection($"user(userId: {locator.UserId})",
             OperationHelper.WithSelection(OperationHelper.ToField("affiliate"), "... affiliate"))),
-            (response, bsg) => {
+            (response, app) => {
               // The Affiliate tab reads Affiliate.Value without a check. It relies on the server
               // returning an affiliate for this user; when it does not, the error handler is
               // expected to handle the response.
               var value = response.GetRootQueryResponse().User.Value.Affiliate.Value;
-              return bsg with {
-                Affiliates = bsg.Affiliates.SetItemById(value.CopyPropertiesTo<Affiliate>())
+              return app with {
+                Affiliates = app.Affiliates.SetItemById(value.CopyPropertiesTo<Affiliate>())
               };
             },
-            (response, bsh) => bsh.AddErrorResponseToast(response)
+            (response, app) => app.AddErrorResponseToast(response)
           ),
         UserAdminTab.AffiliatePurchases => new Request<App>(OperationHelper.ToQueryOperation(OperationHelper.WithSelection(
             $"user(userId: {locator.UserId})", 
@@ -171,17 +171,17 @@ public static class AdminHelper {
               GraphQLHelper.WithCollectionSpanSelectionOfType($"purchases(pageIndex: {locator.PageIndex})",
                 typeof(AffiliatedPurchase))))
             ),
-            (response, bsi) => {
+            (response, app) => {
               // The affiliate tabs index their pages by the affiliate Id from the response, not by
               // locator.UserId. Code that reads these spans must look them up by affiliate Id.
               var value = response.GetRootQueryResponse().User.Value.Affiliate.Value;
               var span = value.Purchases.Value;
-              return bsi with {
-                AffiliatePurchases = bsi.AffiliatePurchases.AddRangeById(span.Items.Select(item => item.CopyPropertiesTo<AffiliatedPurchase>())),
-                AffiliatePurchasesByAffiliateId = bsi.AffiliatePurchasesByAffiliateId.SetOrAddSpanById(value.Id, span, locator.PageIndex)
+              return app with {
+                AffiliatePurchases = app.AffiliatePurchases.AddRangeById(span.Items.Select(item => item.CopyPropertiesTo<AffiliatedPurchase>())),
+                AffiliatePurchasesByAffiliateId = app.AffiliatePurchasesByAffiliateId.SetOrAddSpanById(value.Id, span, locator.PageIndex)
               };
             },
-            (response, bsj) => bsj.AddErrorResponseToast(response)
+            (response, app) => app.AddErrorResponseToast(response)
           ),
         UserAdminTab.AffiliateEntries => new Request<App>(OperationHelper.ToQueryOperation(OperationHelper.WithSelection(
             $"user(userId: {locator.UserId})",
@@ -190,15 +190,15 @@ public static class AdminHelper {
               GraphQLHelper.WithCollectionSpanSelectionOfType($"entries(pageIndex: {locator.PageIndex})",
                 typeof(AffiliateEntry))))
           ),
-            (response, bsk) => {
+            (response, app) => {
               var value = response.GetRootQueryResponse().User.Value.Affiliate.Value;
               var span = value.Entries.Value;
-              return bsk with {
-                AffiliateEntries = bsk.AffiliateEntries.AddRangeById(span.Items.Select(item => item.CopyPropertiesTo<AffiliateEntry>())),
-                AffiliateEntriesByAffiliateId = bsk.AffiliateEntriesByAffiliateId.SetOrAddSpanById(value.Id, span, locator.PageIndex)
+              return app with {
+                AffiliateEntries = app.AffiliateEntries.AddRangeById(span.Items.Select(item => item.CopyPropertiesTo<AffiliateEntry>())),
+                AffiliateEntriesByAffiliateId = app.AffiliateEntriesByAffiliateId.SetOrAddSpanById(value.Id, span, locator.PageIndex)
               };
             },
-            (response, bsl) => bsl.AddErrorResponseToast(response)
+            (response, app) => app.AddErrorResponseToast(response)
           ),
         UserAdminTab.AffiliatePayouts => new Request<App>(OperationHelper.ToQueryOperation(OperationHelper.WithSelection(
             $"user(userId: {locator.UserId})",
@@ -207,17 +207,17 @@ public static class AdminHelper {
               GraphQLHelper.WithCollectionSpanSelectionOfType($"payouts(pageIndex: {locator.PageIndex})",
                 typeof(AffiliatePayout))))
           ),
-            (response, bsm) => {
+            (response, app) => {
               // Payout items are stored exactly as they come back. Other tabs first copy each item
               // into the model type with CopyPropertiesTo, but this one does not.
               var value = response.GetRootQueryResponse().User.Value.Affiliate.Value;
               var span = value.Payouts.Value;
-              return bsm with {
-                AffiliatePayouts = bsm.AffiliatePayouts.AddRangeById(span.Items),
-                AffiliatePayoutsByAffiliateId = bsm.AffiliatePayoutsByAffiliateId.SetOrAddSpanById(value.Id, span, locator.PageIndex)
+              return app with {
+                AffiliatePayouts = app.AffiliatePayouts.AddRangeById(span.Items),
+                AffiliatePayoutsByAffiliateId = app.AffiliatePayoutsByAffiliateId.SetOrAddSpanById(value.Id, span, locator.PageIndex)
               };
             },
-            (response, bsn) => bsn.AddErrorResponseToast(response)
+            (response, app) => app.AddErrorResponseToast(response)
           ),
         UserAdminTab.PromoCodes => new Request<App>(OperationHelper.ToQueryOperation(OperationHelper.WithSelection(
             $"user(userId: {locator.UserId})",
@@ -225,18 +225,18 @@ public static class AdminHelper {
                 "... affiliate",
                 GraphQLHelper.WithSelectionOfType("promoCodes", typeof(PromoCode))))
           ),
-            (response, bso) => {
+            (response, app) => {
               // Promo codes of an affiliate come as one whole list, not as pages. The affiliate's
               // list is replaced with SetItem on each load, and each code is also merged into the
               // shared PromoCodes collection.
               var value = response.GetRootQueryResponse().User.Value.Affiliate.Value;
               var promoCodes = value.PromoCodes.Value;
-              return bso with {
-                PromoCodes = bso.PromoCodes.AddRangeById(promoCodes),
-                AffiliatePromoCodes = bso.AffiliatePromoCodes.SetItem(value.Id, promoCodes)
+              return app with {
+                PromoCodes = app.PromoCodes.AddRangeById(promoCodes),
+                AffiliatePromoCodes = app.AffiliatePromoCodes.SetItem(value.Id, promoCodes)
               };
             },
-            (response, bsp) => bsp.AddErrorResponseToast(response)
+            (response, app) => app.AddErrorResponseToast(response)
           ),
         UserAdminTab.CalsaLiaBalance => new Request<App>(OperationHelper.ToQueryOperation(OperationHelper.WithSelection(
             $"user(userId: {locator.UserId})",
@@ -244,17 +244,17 @@ public static class AdminHelper {
               "... affiliate",
               GraphQLHelper.WithSelectionOfType("calsaLiaBalance", typeof(CalsaLiaBalance))))
           ),
-            (response, bsq) => {
+            (response, app) => {
               // The path under GetRootQueryResponse, User, then Affiliate, then CalsaLiaBalance,
               // must match the nested selection above.
               var value = response.GetRootQueryResponse().User.Value.Affiliate.Value.CalsaLiaBalance.Value;
-              return bsq with {
+              return app with {
                 // The affiliate comes too: the balance tabs are shown only for a known affiliate.
-                Affiliates = bsq.Affiliates.SetItemById(response.GetRootQueryResponse().User.Value.Affiliate.Value.CopyPropertiesTo<Affiliate>()),
-                CalsaLiaBalances = bsq.CalsaLiaBalances.SetItemById(value.CopyPropertiesTo<CalsaLiaBalance>())
+                Affiliates = app.Affiliates.SetItemById(response.GetRootQueryResponse().User.Value.Affiliate.Value.CopyPropertiesTo<Affiliate>()),
+                CalsaLiaBalances = app.CalsaLiaBalances.SetItemById(value.CopyPropertiesTo<CalsaLiaBalance>())
               };
             },
-            (response, bsr) => bsr.AddErrorResponseToast(response)
+            (response, app) => app.AddErrorResponseToast(response)
           ),
         UserAdminTab.CalsaLiaBalanceTransactions => new Request<App>(OperationHelper.ToQueryOperation(OperationHelper.WithSelection(
             $"user(userId: {locator.UserId})",
@@ -264,20 +264,20 @@ public static class AdminHelper {
                 OperationHelper.GetSelectionSet(typeof(CalsaLiaBalance)),
                 GraphQLHelper.WithCollectionSpanSelectionOfType($"transactions(pageIndex: {locator.PageIndex})", typeof(CalsaLiaBalanceTransaction)))))
           ),
-            (response, bss) => {
+            (response, app) => {
               // Transaction pages are indexed by the balance Id, not by the user or affiliate Id.
               // The balance's own fields are selected next to the page so that this Id is
               // available.
               var value = response.GetRootQueryResponse().User.Value.Affiliate.Value.CalsaLiaBalance.Value;
               var span = value.Transactions.Value;
-              return bss with {
-                Affiliates = bss.Affiliates.SetItemById(response.GetRootQueryResponse().User.Value.Affiliate.Value.CopyPropertiesTo<Affiliate>()),
-                CalsaLiaBalanceTransactions = bss.CalsaLiaBalanceTransactions.AddRangeById(span.Items.Select(transaction => transaction.CopyPropertiesTo<CalsaLiaBalanceTransaction>())),
-                CalsaLiaBalanceTransactionByBalanceId = bss.CalsaLiaBalanceTransactionByBalanceId.SetOrAddSpanById(
+              return app with {
+                Affiliates = app.Affiliates.SetItemById(response.GetRootQueryResponse().User.Value.Affiliate.Value.CopyPropertiesTo<Affiliate>()),
+                CalsaLiaBalanceTransactions = app.CalsaLiaBalanceTransactions.AddRangeById(span.Items.Select(transaction => transaction.CopyPropertiesTo<CalsaLiaBalanceTransaction>())),
+                CalsaLiaBalanceTransactionByBalanceId = app.CalsaLiaBalanceTransactionByBalanceId.SetOrAddSpanById(
                   value.Id, span, locator.PageIndex)
               };
             },
-            (response, bst) => bst.AddErrorResponseToast(response)
+            (response, app) => app.AddErrorResponseToast(response)
           ),
         UserAdminTab.Tools => NullRequest.Instance,
         UserAdminTab.AffiliateLinks => NullRequest.Instance,

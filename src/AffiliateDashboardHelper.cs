@@ -45,8 +45,8 @@ public static class AffiliateDashboardHelper
                    onError: (response, app) => app.AddErrorResponseToast(response)
                ) : NullRequest.Instance;
         // The affiliate fetch is merged with the tab's own query so that both go out with one
-        // navigation; the Home tab adds only the affiliate fetch.
-        var dashboard = app with
+        // navigation; the tabs other than Purchases and PromoCodes add only the affiliate fetch.
+        return app with
         {
             Locator = locator,
             Request = fetchAffiliate.Merge(
@@ -91,15 +91,14 @@ public static class AffiliateDashboardHelper
             }
             )
         };
-        return dashboard;
     }
 
 
     /// <summary>
     /// The form is seeded from the affiliate's current values with no errors shown.
     /// </summary>
-    public static App OpenEditAffiliateDetailsModal(this App dashboard, Affiliate affiliate) =>
-        dashboard with
+    public static App OpenEditAffiliateDetailsModal(this App app, Affiliate affiliate) =>
+        app with
         {
             Modal = new EditAffiliateDialog(
                  input: new AffiliateFormInput(affiliate.WebsiteUrl, affiliate.Contacts,
@@ -155,13 +154,13 @@ public static class AffiliateDashboardHelper
                 onError: (response, app) => app.ReplaceCurrentPageModel(response.GetFormErrors()))
         };
 
-    public static EditAffiliateDialog ReplaceErrors(this EditAffiliateDialog dialog, FormErrors @new) =>
-        new EditAffiliateDialog(dialog.Input, @new, dialog.SubmitCommand, dialog.CancelCommand);
+    public static EditAffiliateDialog ReplaceErrors(this EditAffiliateDialog dialog, FormErrors errors) =>
+        new EditAffiliateDialog(dialog.Input, errors, dialog.SubmitCommand, dialog.CancelCommand);
 
-    public static RegisterAffiliateDialog ReplaceErrors(this RegisterAffiliateDialog dialog, FormErrors @new) =>
-        new RegisterAffiliateDialog(dialog.Input, @new, dialog.SubmitCommand, dialog.CancelCommand);
+    public static RegisterAffiliateDialog ReplaceErrors(this RegisterAffiliateDialog dialog, FormErrors errors) =>
+        new RegisterAffiliateDialog(dialog.Input, errors, dialog.SubmitCommand, dialog.CancelCommand);
 
-    public static App CloseDialog(this App dashboard) => dashboard with { Modal = NullDialog.Instance };
+    public static App CloseDialog(this App app) => app with { Modal = NullDialog.Instance };
 
     /// <summary>
     /// The first path segment names the tab, and an empty path means Home; pageIndex defaults to 0

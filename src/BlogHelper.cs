@@ -221,8 +221,6 @@ namespace calsalia.com.client
 
         public static BlogArticlePageModel GetBlogArticlePageModel(this App app, string articleId, Language language)
         {
-            var nickname = app.LocalStorage.BlogCommentsNickname;
-            var email = app.LocalStorage.BlogCommentsEmail;
             // Only reply drafts (parent id not 0) reopen reply forms; the top-level draft fills
             // the main comment form instead.
             return new BlogArticlePageModel(CommentForm: app.GetBlogCommentForm(articleId, parentCommentId: 0),
@@ -314,9 +312,6 @@ namespace calsalia.com.client
                         .ToMutationOperation(),
                     (r, s) => 
                     {
-                        var _ = r.GetData<BlogCommentResponse>();
-
-
                         // On success the nickname comes from the server response rather than the
                         // typed value, the email is remembered, and only the draft for this
                         // article, language and parent is dropped.
@@ -339,17 +334,13 @@ namespace calsalia.com.client
 
         public static App DeleteComment(this App app, int commentId)
         {
-            var newApp = app with
+            return app with
             {
                 Request = new Request<App>(GraphQLHelper
                     .WithSelectionOfType($"DeleteBlogComment(commentId: {commentId}, userSecret: {app.LocalStorage.UserSecret.Quoted()})", typeof(BlogCommentResponse))
                     .ToMutationOperation(),
                     (r, s) => s.ReplaceBlogComment(r.GetData<BlogCommentResponse>().ToBlogComment()), (r, s) => AppHelper.AddErrorToast(s, r.GetFormErrors().Error))
             };
-
-            
-
-            return newApp;
         }
 
         private static App ReplaceBlogComment(this App app, BlogComment newComment)
@@ -391,14 +382,12 @@ namespace calsalia.com.client
 
             // The edit form closes before the response arrives; an error only raises a toast and
             // the old comment stays.
-            var newApp = app.StopEditingBlogComment() with {
+            return app.StopEditingBlogComment() with {
                 Request = new Request<App>(GraphQLHelper
                     .WithSelectionOfType($"EditBlogComment(commentId: {commentId}, userSecret: {app.LocalStorage.UserSecret.Quoted()}, markup: {newMessage.Quoted()})", typeof(BlogCommentResponse))
                     .ToMutationOperation(),
                     (r, s) => s.ReplaceBlogComment(r.GetData<BlogCommentResponse>().ToBlogComment()), (r, s) => AppHelper.AddErrorToast(s, r.GetFormErrors().Error)),
             };
-
-            return newApp;
         }
 
         public static BlogComment GetBlogCommentById(this int commentId, App app)

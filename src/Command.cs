@@ -5,14 +5,14 @@ namespace calsalia.com.client;
 // A Command does what it is ordered to do
 public record Command<T>(Func<T, T> Execute, Func<T, bool> CanExecute = null) : IAction<T>
 {
-    public T Reduce(T report)
+    public T Reduce(T state)
     {
-        return Execute(report);
+        return Execute(state);
     }
 
-    public bool CanReduce(T app)
+    public bool CanReduce(T state)
     {
         // With no CanExecute given, the command is always allowed to run.
-        return CanExecute?.Invoke(app) ?? true;
+        return CanExecute?.Invoke(state) ?? true;
     }
 }

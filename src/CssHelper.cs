@@ -3,9 +3,9 @@ namespace calsalia.com.client;
 public static class CssHelper
 {
     /// <summary>
-    /// The class when the condition holds, else nothing.
+    /// The value when the condition holds, else nothing.
     /// </summary>
-    public static string T(bool condition, string value) => condition ? value : "";
+    public static string If(bool condition, string value) => condition ? value : "";
 
     public static string GetAmountClass(decimal amount) => amount switch
     {

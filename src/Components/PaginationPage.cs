@@ -24,7 +24,7 @@ public class PaginationPage : BaseComponent
             {
                 var index = pageIndex;
                 __builder.OpenElement(3, "button");
-                __builder.AddAttribute(4, "class", "pagination__page" + CssHelper.T(index == SelectedPageIndex, " selected"));
+                __builder.AddAttribute(4, "class", "pagination__page" + CssHelper.If(index == SelectedPageIndex, " selected"));
                 __builder.AddAttribute(5, "onclick", EventCallback.Factory.Create(this, () => OnSelectedPageIndexChanged.InvokeAsync(index)));
                 __builder.AddContent(6, index + 1);
                 __builder.CloseElement();

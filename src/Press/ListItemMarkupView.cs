@@ -16,8 +16,8 @@ public class ListItemMarkupView : BaseComponent
     {
         builder.OpenElement(0, "ul");
         builder.AddAttribute(1, "class", "h2npress-ul"
-            + CssHelper.T(ListItem.Style == MarkupListStyle.Hyphens, " h2npress-ul_style_hyphens")
-            + CssHelper.T(!string.IsNullOrEmpty(Class), " " + Class));
+            + CssHelper.If(ListItem.Style == MarkupListStyle.Hyphens, " h2npress-ul_style_hyphens")
+            + CssHelper.If(!string.IsNullOrEmpty(Class), " " + Class));
         foreach (var item in ListItem.Items)
         {
             builder.OpenElement(2, "li");

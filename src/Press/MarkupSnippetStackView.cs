@@ -16,7 +16,7 @@ public class MarkupSnippetStackView : BaseComponent
     protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
         builder.OpenElement(0, "div");
-        builder.AddAttribute(1, "class", "h2npress-snippets" + CssHelper.T(!string.IsNullOrEmpty(Class), " " + Class));
+        builder.AddAttribute(1, "class", "h2npress-snippets" + CssHelper.If(!string.IsNullOrEmpty(Class), " " + Class));
         foreach (var snippetItem in SnippetItems)
         {
             builder.OpenElement(2, "div");

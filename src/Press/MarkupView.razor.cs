@@ -133,7 +133,7 @@ public class MarkupView : BaseComponent
                         builder.OpenElement(43, "iframe");
                         builder.AddAttribute(44, "class", "h2npress-youtube-video");
                         builder.AddAttribute(45, "src", "https://www.youtube.com/embed/" + videoId
-                            + CssHelper.T(YouTube.TryGetYoutubeStartTime(youTubeItem.Source, out var startTime), $"?start={startTime}"));
+                            + CssHelper.If(YouTube.TryGetYoutubeStartTime(youTubeItem.Source, out var startTime), $"?start={startTime}"));
                         builder.CloseElement();
                     }
                     else
