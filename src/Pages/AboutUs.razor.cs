@@ -52,7 +52,7 @@ namespace calsalia.com.client.Pages
             // include user input.
             builder.AddMarkupContent(15, "<span>Email: <b>support@calsalia.example</b></span>\r\n                ");
             builder.OpenComponent<LiveChatButton>(16);
-            // The child fragment reuses sequence 18 inside its own builder scope; the numbers only
+            // The child fragment numbers its content inside its own builder scope; the numbers only
             // need to be unique within each fragment.
             builder.AddAttribute(17, "ChildContent", (RenderFragment)(content => content.AddContent(18, Loc["Open Live Chat"])));
             builder.CloseComponent();

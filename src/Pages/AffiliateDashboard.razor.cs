@@ -35,11 +35,11 @@ namespace calsalia.com.client.Pages
             builder.CloseElement();
             builder.CloseElement();
             builder.AddMarkupContent(9, "\r\n    ");
-            // Opened with no attributes, so the view must load its own data.
             builder.OpenComponent<Loader>(11);
             builder.AddAttribute(12, "IsLoading", !App.IsCurrenUserResolved);
             builder.AddAttribute(13, "ChildContent", (RenderFragment)(view =>
             {
+                // Opened with no attributes, so the view must load its own data.
                 view.OpenComponent<AffiliateDashboardView>(10);
                 view.CloseComponent();
             }));

@@ -35,7 +35,7 @@ public abstract class BlogIndexPage : BaseComponent
             foreach (var name in GetNames(App.Blog).Distinct().Order())
             {
                 list.OpenComponent<HyperLink>(9);
-                list.AddAttribute(10, "Locator", (ILocator)new BlogLocator(GetFilter(name)));
+                list.AddAttribute(10, "Locator", new BlogLocator(GetFilter(name)));
                 list.AddAttribute(11, "ChildContent", (RenderFragment)(link => link.AddContent(12, name)));
                 list.CloseComponent();
             }

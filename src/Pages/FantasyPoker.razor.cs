@@ -59,20 +59,20 @@ namespace calsalia.com.client.Pages
 
         public static List<FantasyCharacter> GetRandomCharacters()
         {
-            var chars = new List<FantasyCharacter>();
+            var characters = new List<FantasyCharacter>();
             // Loops until four distinct characters are found, so the enum must have at least four
             // values or this never ends.
-            while (chars.Count < 4)
+            while (characters.Count < 4)
             {
                 // Assumes enum values are contiguous from 0 to the last one; a gap would produce
                 // an undefined value that the stats switch rejects. A fresh Random per pass is
                 // used here rather than the shared one.
                 var next = (FantasyCharacter)new Random().Next(0, (int)Enum.GetValues<FantasyCharacter>().Last() + 1);
-                chars.AddIfNotContains(next);
+                characters.AddIfNotContains(next);
 
             }
 
-            return chars;
+            return characters;
         }
 
         /// <summary>
@@ -156,22 +156,22 @@ namespace calsalia.com.client.Pages
                 builder.AddAttribute(10, "class", "row bottom-aligned space-between");
                 // Seats come from the cascaded App so both layouts show the same characters; count
                 // limits how many are drawn.
-                foreach (var (nr, character) in App.FantasyPokerSeats.WithIndex().Take(count))
+                foreach (var (index, seat) in App.FantasyPokerSeats.WithIndex().Take(count))
                 {
-                    string cssClass = "fantasy-poker__hud seat" + nr;
+                    string cssClass = "fantasy-poker__hud seat" + index;
                     builder.OpenElement(11, "div");
-                    builder.AddAttribute(12, "class", "column centered fantasy-poker__character seat" + nr);
+                    builder.AddAttribute(12, "class", "column centered fantasy-poker__character seat" + index);
                     builder.OpenComponent<HudSample>(13);
                     builder.AddAttribute(14, "Class", cssClass);
-                    builder.AddAttribute(15, "Vpip", character.Vpip);
-                    builder.AddAttribute(16, "Pfr", character.Pfr);
-                    builder.AddAttribute(17, "Hands", character.Hands);
-                    builder.AddAttribute(18, "ColorMarker", character.ColorMarker);
+                    builder.AddAttribute(15, "Vpip", seat.Vpip);
+                    builder.AddAttribute(16, "Pfr", seat.Pfr);
+                    builder.AddAttribute(17, "Hands", seat.Hands);
+                    builder.AddAttribute(18, "ColorMarker", seat.ColorMarker);
                     builder.CloseComponent();
                     builder.AddMarkupContent(19, "\r\n                        ");
                     builder.OpenElement(20, "img");
-                    builder.AddAttribute(21, "class", "fantasy-poker__character-img seat" + nr);
-                    builder.AddAttribute(22, "src", GetImage(character.Character));
+                    builder.AddAttribute(21, "class", "fantasy-poker__character-img seat" + index);
+                    builder.AddAttribute(22, "src", GetImage(seat.Character));
                     builder.CloseElement();
                     builder.CloseElement();
                 }

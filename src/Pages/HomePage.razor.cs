@@ -110,7 +110,7 @@ namespace calsalia.com.client.Pages
             builder.AddAttribute(28, "class", "column gap_2x home__supported-games-list");
             // All supported-games rows share sequences 29 to 34; as a fixed list built in the same
             // order each render, positional matching is enough and no keys are set.
-            foreach (var x in SupportedGames)
+            foreach (var game in SupportedGames)
             {
                 builder.OpenElement(29, "div");
                 builder.AddAttribute(30, "class", "row centered gap_1x");
@@ -118,7 +118,7 @@ namespace calsalia.com.client.Pages
                 builder.AddAttribute(32, "CheckmarkStyle", CheckmarkStyle.Primary);
                 builder.CloseComponent();
                 builder.OpenElement(33, "span");
-                builder.AddContent(34, x);
+                builder.AddContent(34, game);
                 builder.CloseElement();
                 builder.CloseElement();
             }
@@ -163,7 +163,7 @@ namespace calsalia.com.client.Pages
             builder.CloseElement();
             builder.OpenComponent<HyperLink>(62);
             builder.AddAttribute(63, "LinkStyle", LinkStyle.Primary);
-            builder.AddAttribute(64, "Locator", (ILocator)new HelpLocator("Features/reports"));
+            builder.AddAttribute(64, "Locator", new HelpLocator("Features/reports"));
             builder.AddAttribute(65, "ChildContent", (RenderFragment)(link =>
                 link.AddContent(66, Loc["More About Reports"].Value)));
             builder.CloseComponent();
@@ -187,7 +187,7 @@ namespace calsalia.com.client.Pages
             builder.OpenComponent<SupportedRoomSpinner>(77);
             builder.CloseComponent();
             builder.OpenComponent<HyperLink>(78);
-            builder.AddAttribute(79, "Locator", (ILocator)new HelpLocator("supported-rooms"));
+            builder.AddAttribute(79, "Locator", new HelpLocator("supported-rooms"));
             builder.AddAttribute(80, "LinkStyle", LinkStyle.Primary);
             builder.AddAttribute(81, "ChildContent", (RenderFragment)(link =>
                 link.AddContent(82, Loc["Full List of Supported Sites"].Value)));
@@ -237,7 +237,7 @@ namespace calsalia.com.client.Pages
             builder.CloseElement();
 
             builder.OpenComponent<HyperLink>(105);
-            builder.AddAttribute(106, "Locator", (ILocator)HelpLocator.Default);
+            builder.AddAttribute(106, "Locator", HelpLocator.Default);
             builder.AddAttribute(107, "LinkStyle", LinkStyle.Primary);
             builder.AddAttribute(108, "ChildContent", (RenderFragment)(link =>
                 link.AddContent(109, Loc["Full List of Features"].Value)));

@@ -72,7 +72,7 @@ public class LoginPage : BaseComponent
             form.OpenComponent<HyperLink>(24);
             form.AddAttribute(25, "Class", "caption");
             form.AddAttribute(26, "LinkStyle", LinkStyle.Primary);
-            form.AddAttribute(27, "Locator", (ILocator)new RegistrationLocator(Locator.ReturnTo));
+            form.AddAttribute(27, "Locator", new RegistrationLocator(Locator.ReturnTo));
             form.AddAttribute(28, "ChildContent", (RenderFragment)(link => link.AddContent(29, (string)Loc["Create an account"])));
             form.CloseComponent();
             form.OpenComponent<HyperLink>(30);

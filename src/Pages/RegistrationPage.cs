@@ -158,7 +158,7 @@ public class RegistrationPage : BaseComponent
             form.AddAttribute(79, "LinkStyle", LinkStyle.Primary);
             // The sign-in link keeps the same ReturnTo, so the destination after sign-in survives
             // switching between the two pages.
-            form.AddAttribute(80, "Locator", (ILocator)new LoginLocator(Locator.ReturnTo));
+            form.AddAttribute(80, "Locator", new LoginLocator(Locator.ReturnTo));
             form.AddAttribute(81, "ChildContent", (RenderFragment)(link => link.AddContent(82, (string)Loc["I have an account"])));
             form.CloseComponent();
             form.CloseElement();

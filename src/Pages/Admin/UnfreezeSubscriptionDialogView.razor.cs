@@ -51,8 +51,7 @@ namespace calsalia.com.client.Pages.Admin
 
             builder.OpenComponent<AdminForm>(10);
             builder.AddAttribute(11, "Model", this);
-            // Unlike the other dialogs, this goes through AdminHelper, and it sends only the user
-            // id.
+            // It goes through AdminHelper and sends only the user id.
             builder.AddAttribute(12, "SubmitCommand",
                 new Command<App>(app => AdminHelper.UnfreezeSubscription(app, UserId), null));
             builder.CloseComponent();

@@ -15,8 +15,7 @@ public class RangeResearchCard : BaseComponent
     {
         builder.OpenElement(0, "div");
         builder.AddAttribute(1, "class", "home__range-research-card home__feature-card  column gap_2x");
-        // The image is inlined as raw markup, so it is not diffed and needs no sequence numbers of
-        // its own.
+        // The image is inlined as one raw-markup frame.
         builder.AddMarkupContent(2, "<img src=\"./images/home/RangeResearchCard.png\">\r\n\r\n    ");
 
         builder.OpenElement(3, "div");
