@@ -207,7 +207,7 @@ public record App(
     public PageType PageType => GetPage(Locator);
     // A UserId of 0 means nobody is logged in.
     public bool IsUserLoggedIn => UserId != 0;
-    public bool IsCurrenUserResolved => IsUserResolved(UserId);
+    public bool IsCurrentUserResolved => IsUserResolved(UserId);
     // Throws when the logged-in user is not yet in Users. This also applies while logged out,
     // because id 0 is looked up.
     public User CurrentUser
@@ -247,7 +247,7 @@ public record App(
     public bool IsCurrentAffiliateResolved => IsUserLoggedIn && CurrentUser.IsAffiliate && IsAffiliateResolved(CurrentUser.AffiliateId);
     public bool IsCurrentUserSubscriptionResolved => IsUserLoggedIn && ContainsSubscription(UserId);
     // Reads CurrentAffiliateId, so it throws when the current user is not resolved. Check
-    // IsCurrenUserResolved first.
+    // IsCurrentUserResolved first.
     public bool IsCurrentAffiliatePurchasesResolved => IsAffiliatePurchasesResolved(CurrentAffiliateId);
     public bool IsAffiliateResolved(int affiliateId) => Affiliates.ContainsKey(affiliateId);
     public bool IsAffiliatePromoCodesResolved(int affiliateId) => AffiliatePromoCodes.ContainsKey(affiliateId);
@@ -367,13 +367,13 @@ public record App(
     }
 
     // Only says the paged collection exists, not that any given page has been loaded.
-    public bool IsUserSubscriptionPaymentsResovled(int userId)
+    public bool IsUserSubscriptionPaymentsResolved(int userId)
     {
         return SubscriptionPaymentsByUserId.ContainsKey(userId);
     }
     
     // The indexer throws KeyNotFoundException for a user whose payments are not resolved.
-    public PagedCollection<int> GetUserSusbcriptionPaymentIds(int userId)
+    public PagedCollection<int> GetUserSubscriptionPaymentIds(int userId)
     {
         return SubscriptionPaymentsByUserId[userId];
     }
@@ -391,12 +391,12 @@ public record App(
         return SubscriptionOrdersByUserId.TryGetValue(userId, out var paged) && paged.IsPageResolved(pageIndex);
     }
 
-    public bool IsUserSubscriptionOrdersResovled(int userId)
+    public bool IsUserSubscriptionOrdersResolved(int userId)
     {
         return SubscriptionOrdersByUserId.ContainsKey(userId);
     }
     
-    public PagedCollection<int> GetUserSusbcriptionOrderIds(int userId)
+    public PagedCollection<int> GetUserSubscriptionOrderIds(int userId)
     {
         return SubscriptionOrdersByUserId[userId];
     }
@@ -411,12 +411,12 @@ public record App(
         return SubscriptionExtensionsByUserId.TryGetValue(userId, out var paged) && paged.IsPageResolved(pageIndex);
     }
 
-    public bool IsUserSubscriptionExtensionsResovled(int userId)
+    public bool IsUserSubscriptionExtensionsResolved(int userId)
     {
         return SubscriptionExtensionsByUserId.ContainsKey(userId);
     }
     
-    public PagedCollection<int> GetUserSusbcriptionExtensionIds(int userId)
+    public PagedCollection<int> GetUserSubscriptionExtensionIds(int userId)
     {
         return SubscriptionExtensionsByUserId[userId];
     }
@@ -431,12 +431,12 @@ public record App(
         return SubscriptionFreezesByUserId.TryGetValue(userId, out var paged) && paged.IsPageResolved(pageIndex);
     }
 
-    public bool IsUserSubscriptionFreezesResovled(int userId)
+    public bool IsUserSubscriptionFreezesResolved(int userId)
     {
         return SubscriptionFreezesByUserId.ContainsKey(userId);
     }
     
-    public PagedCollection<int> GetUserSusbcriptionFreezesIds(int userId)
+    public PagedCollection<int> GetUserSubscriptionFreezesIds(int userId)
     {
         return SubscriptionFreezesByUserId[userId];
     }
@@ -451,12 +451,12 @@ public record App(
         return SubscriptionRefundsByUserId.TryGetValue(userId, out var paged) && paged.IsPageResolved(pageIndex);
     }
 
-    public bool IsUserSubscriptionRefundsResovled(int userId)
+    public bool IsUserSubscriptionRefundsResolved(int userId)
     {
         return SubscriptionRefundsByUserId.ContainsKey(userId);
     }
     
-    public PagedCollection<int> GetUserSusbcriptionRefundIds(int userId)
+    public PagedCollection<int> GetUserSubscriptionRefundIds(int userId)
     {
         return SubscriptionRefundsByUserId[userId];
     }
@@ -485,7 +485,7 @@ public record App(
         return AffiliatePurchasesByAffiliateId[affiliateId][pageIndex].MapToImmutableList(purchaseId => AffiliatePurchases[purchaseId]);
     }
     
-    public bool IsAffiliatePayoutsResovled(int affiliateId)
+    public bool IsAffiliatePayoutsResolved(int affiliateId)
     {
         return AffiliatePayoutsByAffiliateId.ContainsKey(affiliateId);
     }
@@ -586,7 +586,7 @@ public record App(
 
     // Keyed by (articleId, Language), so an article loaded in one language is unresolved in
     // another.
-    public bool IsBlogArticleResovled(string articleId)
+    public bool IsBlogArticleResolved(string articleId)
     {
         return BlogArticles.ContainsKey((articleId, Language));
     }

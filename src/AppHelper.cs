@@ -15,7 +15,7 @@ public static class AppHelper
 
     public static bool IsTabletOrMobile(Screens screen) => screen <= Screens.Tablet;
 
-    public static bool IsTabletOrWinder(Screens screen) => screen >= Screens.Tablet;
+    public static bool IsTabletOrWider(Screens screen) => screen >= Screens.Tablet;
 
     public static bool IsLaptopOrWider(Screens screen) => screen >= Screens.Laptop;
 
@@ -61,7 +61,7 @@ public static class AppHelper
     /// Asks the backend who is logged in, unless nobody is or the user is already known.
     /// </summary>
     public static App LoadCurrentUser(this App app) =>
-        !app.IsUserLoggedIn || app.IsCurrenUserResolved
+        !app.IsUserLoggedIn || app.IsCurrentUserResolved
             ? app
             : app with
             {
@@ -214,7 +214,7 @@ public static class AppHelper
     /// <summary>
     /// A positive amount adds to the balance and a negative one subtracts from it.
     /// </summary>
-    public static App AddSubtracCalsaLiaBalance(App app, int userId, string amount) =>
+    public static App AddSubtractCalsaLiaBalance(App app, int userId, string amount) =>
         app with
         {
             Request = new Request<App>(

@@ -76,7 +76,7 @@ public static class Auth
     /// <summary>
     /// Pages without an authorize attribute are open to everyone, guests included.
     /// </summary>
-    public static bool IsAuthorzed(this PageType page, UserClaims userClaims)
+    public static bool IsAuthorized(this PageType page, UserClaims userClaims)
     {
         return !Attributes.TryGetEnumAttribute<AuthorizeAttribute>(page, out var authorizeAttribute) ||
         authorizeAttribute.IsAuthorized(userClaims);

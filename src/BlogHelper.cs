@@ -51,7 +51,7 @@ namespace calsalia.com.client
 
             // Article markup is fetched and parsed only when not already cached for this article
             // and language.
-            if (!app.IsBlogArticleResovled(locator.ArticleId))
+            if (!app.IsBlogArticleResolved(locator.ArticleId))
             {
                 AppHelper.WaitIfPrerendering(Task.Run(async () =>
                 {
@@ -409,7 +409,7 @@ namespace calsalia.com.client
 
         public static bool IsUserCanEditOrDeleteComment(this App app, BlogComment comment)
         {
-            if (app.IsCurrenUserResolved && app.CurrentUser.Role >= Role.Admin)
+            if (app.IsCurrentUserResolved && app.CurrentUser.Role >= Role.Admin)
                 return true;
 
             // Anonymous authors can change their own comment only when the stored user secret
@@ -427,10 +427,10 @@ namespace calsalia.com.client
         {
             // Known email addresses map to fixed avatars first, then administrators get a fixed
             // one, then the stored anonymous avatar.
-            if (app.IsCurrenUserResolved && app.CurrentUser.Email.TryGetAvatarBase64ByEmail(out result))
+            if (app.IsCurrentUserResolved && app.CurrentUser.Email.TryGetAvatarBase64ByEmail(out result))
                 return true;
 
-            if (app.IsCurrenUserResolved && app.CurrentUser.Role >= Role.Admin)
+            if (app.IsCurrentUserResolved && app.CurrentUser.Role >= Role.Admin)
             {
                 result = BlogAvatar.CalsaLia.GetAvatarBase64();
                 return true;

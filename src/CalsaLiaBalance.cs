@@ -57,7 +57,7 @@ public class CalsaLiaBalance : IHasId
     public class CalsaLiaBalanceTransaction : IHasId
     {
         public int Id { get; set; }
-        public CalsaLiaBalanaceTransanctionTypes Type { get; set; }
+        public CalsaLiaBalanceTransactionTypes Type { get; set; }
         public decimal Amount { get; set; }
         public DateTime Date { get; set; }
         public int UserId { get; set; }
@@ -67,7 +67,7 @@ public class CalsaLiaBalance : IHasId
         
 
         public CalsaLiaBalanceTransaction(int id,
-                                        CalsaLiaBalanaceTransanctionTypes type,
+                                        CalsaLiaBalanceTransactionTypes type,
                                         decimal amount,
                                         DateTime date,
                                         int userId,

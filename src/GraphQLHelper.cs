@@ -35,7 +35,7 @@ namespace calsalia.com.client
             $"items {{ {itemQuery} }}\r\nfirstItemCursor\r\nlastItemCursor\r\nnextItemCount\r\npreviousItemCount";
 
         public static RootQueryResponse GetRootQueryResponse(this SuccessfulGraphQLResponse response) =>
-            ((object)response.Data).VerifyType<RootQueryResponse>();
+            response.Data.VerifyType<RootQueryResponse>();
 
         #endregion
 

@@ -143,7 +143,7 @@ public static class NavigationHelper
 
         // A logged-in user who is not an affiliate is sent on by the dashboard itself, to become
         // one.
-        if (!GetPage(locator).IsAuthorzed(app.UserClaims) && !(locator is AffiliateDashboardLocator && app.IsUserLoggedIn))
+        if (!GetPage(locator).IsAuthorized(app.UserClaims) && !(locator is AffiliateDashboardLocator && app.IsUserLoggedIn))
             locator = new LoginLocator(locator);
 
         return locator switch
@@ -157,7 +157,7 @@ public static class NavigationHelper
             PageLocator { PageType: PageType.BlogCategories or PageType.BlogTopics or PageType.BlogAuthors } blogIndex => newApp.NavigateToBlog(blogIndex),
             HelpLocator help => newApp.NavigateToHelp(help),
             // The dashboard reads the current user; until it is loaded the page waits for it.
-            AffiliateDashboardLocator dashboard when newApp.IsCurrenUserResolved => newApp.NavigateToAffiliateDashboard(dashboard),
+            AffiliateDashboardLocator dashboard when newApp.IsCurrentUserResolved => newApp.NavigateToAffiliateDashboard(dashboard),
             _ => newApp with { Locator = locator }
         };
     }

@@ -12,17 +12,17 @@ namespace calsalia.com.client
             // A changed collection size means the cached pages may no longer line up, so every
             // loaded page is dropped and only this span is kept; otherwise the page at pageIndex
             // is replaced or added.
-            ImmutableDictionary<int, ImmutableList<T>> immutableDictionary = ((collection.CollectionSize != span.CollectionSize) ? ImmutableDictionary.Create<int, ImmutableList<T>>().Add(pageIndex, span.Items) : collection.Pages.SetItem(pageIndex, span.Items));
-            return new PagedCollection<T>(immutableDictionary, span.CollectionSize);
+            ImmutableDictionary<int, ImmutableList<T>> pages = (collection.CollectionSize != span.CollectionSize) ? ImmutableDictionary.Create<int, ImmutableList<T>>().Add(pageIndex, span.Items) : collection.Pages.SetItem(pageIndex, span.Items);
+            return new PagedCollection<T>(pages, span.CollectionSize);
         }
 
         /// <summary>
         /// The head is the end the list starts from: the earliest time for ascending order, the
         /// latest for descending.
         /// </summary>
-        public static ICursor GetHeadCursor(this ISortOrder cursor)
+        public static ICursor GetHeadCursor(this ISortOrder sortOrder)
         {
-            if (cursor is DateTimeSortOrder dateTimeSortOrder)
+            if (sortOrder is DateTimeSortOrder dateTimeSortOrder)
             {
                 if (dateTimeSortOrder.Order == SortOrder.Ascending)
                 {
@@ -37,12 +37,12 @@ namespace calsalia.com.client
 
             // Reached for any sort order other than DateTimeSortOrder, and also for a
             // DateTimeSortOrder whose Order is neither Ascending nor Descending.
-            throw new NotImplementedException(cursor.GetType().Name);
+            throw new NotImplementedException(sortOrder.GetType().Name);
         }
 
-        public static ICursor GetTailCursor(this ISortOrder cursor)
+        public static ICursor GetTailCursor(this ISortOrder sortOrder)
         {
-            if (cursor is DateTimeSortOrder dateTimeSortOrder)
+            if (sortOrder is DateTimeSortOrder dateTimeSortOrder)
             {
                 if (dateTimeSortOrder.Order == SortOrder.Ascending)
                 {
@@ -55,7 +55,7 @@ namespace calsalia.com.client
                 }
             }
 
-            throw new NotImplementedException(cursor.GetType().Name);
+            throw new NotImplementedException(sortOrder.GetType().Name);
         }
 
         public static DateTimeCursor ToDateTimeCursor(this DateTime date)

@@ -25,9 +25,9 @@ public record PurchaseDialog(SubscriptionLimit Limit, Currency Currency, IPurcha
     /// Any span that is not monthly counts as 12 single-month prices, so a yearly purchase shows
     /// its undiscounted twelve-month cost.
     /// </summary>
-    public decimal PirceBeforeDiscount => TimeSpan is MonthlyPurchaseTimeSpan m ? GetMonthlyPrice() * m.Months : GetMonthlyPrice() * 12;
+    public decimal PriceBeforeDiscount => TimeSpan is MonthlyPurchaseTimeSpan m ? GetMonthlyPrice() * m.Months : GetMonthlyPrice() * 12;
 
-    public string PriceBeforeDiscountString => $"{Currency.GetSymbol()}{PirceBeforeDiscount.Rounded(2)}";
+    public string PriceBeforeDiscountString => $"{Currency.GetSymbol()}{PriceBeforeDiscount.Rounded(2)}";
 
     /// <summary>
     /// Divides by the twelve-monthly total, so a zero price throws DivideByZeroException. For
@@ -97,9 +97,8 @@ public record PurchaseDialog(SubscriptionLimit Limit, Currency Currency, IPurcha
 
     public decimal GetMonthlyPrice()
     {
-        var totalPriceMonthly = PurchaseDialogHelper.GetTotalPrice(MonthlyPurchaseTimeSpan.SingleMonth, SubscriptionPrice,
+        return PurchaseDialogHelper.GetTotalPrice(MonthlyPurchaseTimeSpan.SingleMonth, SubscriptionPrice,
             Currency, EurToUsdRatio);
-        return totalPriceMonthly;
     }
 
     public PurchaseDialog Verify() => this;

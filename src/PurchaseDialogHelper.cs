@@ -84,7 +84,7 @@ public static class PurchaseDialogHelper
                     ActivePromotion = response.GetRootQueryResponse().ActivePromotion,
                     EurToUsdRate = response.GetRootQueryResponse().EurToUsdRate
                 },
-                onError: (response, x) => x.NavigateTo((ILocator)new ErrorLocation(response.GetSingleErrorOrUnknown())))
+                onError: (response, app) => app.NavigateTo(new ErrorLocation(response.GetSingleErrorOrUnknown())))
             )
         };
     
@@ -119,7 +119,7 @@ public static class PurchaseDialogHelper
     /// Lifts a dialog action into an app command by rebuilding the dialog from current app state at
     /// run time, so the action sees the latest state rather than a stale copy.
     /// </summary>
-    public static IAction<App> TranslatePurchasDialogAction(this IAction<PurchaseDialog> action)
+    public static IAction<App> TranslatePurchaseDialogAction(this IAction<PurchaseDialog> action)
     {
         return new Command<App>(app =>
         {
@@ -145,7 +145,7 @@ public static class PurchaseDialogHelper
             ActivePromotion = newDialog.ActivePromotion,
             EurToUsdRate = newDialog.EurToUsdRate,
             Request = newDialog.Request is Request<PurchaseDialog> purchaseDialogRequest
-                ? purchaseDialogRequest.TranslateRequest(TranslatePurchasDialogAction)
+                ? purchaseDialogRequest.TranslateRequest(TranslatePurchaseDialogAction)
                 : app.Request
         };
     }
@@ -170,7 +170,7 @@ public static class PurchaseDialogHelper
             app.SubscriptionPrices,
             app.VatFee,
             app.TryGetUser(app.UserId, out var user) ? user.ToResolvable() : Resolvable<User>.Unresolved,
-            app.IsCurrenUserResolved && app.IsCurrentAffiliateResolved ? app.GetCurrentAffiliate().ToResolvable() : Resolvable<Affiliate>.Unresolved,
+            app.IsCurrentUserResolved && app.IsCurrentAffiliateResolved ? app.GetCurrentAffiliate().ToResolvable() : Resolvable<Affiliate>.Unresolved,
             app.ActivePromotion,
             app.EurToUsdRate
         );

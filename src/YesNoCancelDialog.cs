@@ -1,7 +1,7 @@
 using calsalia.com.client;
 
 /// <summary>
-/// Three-way prompt: the caller supplies both the confirm and the cancel actions.
+/// Yes/Cancel prompt: the caller supplies both the confirm and the cancel actions.
 /// </summary>
 public class YesNoCancelDialog : IDialog, IHasCancelCommand
 {

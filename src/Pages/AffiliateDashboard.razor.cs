@@ -36,7 +36,7 @@ namespace calsalia.com.client.Pages
             builder.CloseElement();
             builder.AddMarkupContent(9, "\r\n    ");
             builder.OpenComponent<Loader>(11);
-            builder.AddAttribute(12, "IsLoading", !App.IsCurrenUserResolved);
+            builder.AddAttribute(12, "IsLoading", !App.IsCurrentUserResolved);
             builder.AddAttribute(13, "ChildContent", (RenderFragment)(view =>
             {
                 // Opened with no attributes, so the view must load its own data.

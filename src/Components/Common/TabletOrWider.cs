@@ -12,7 +12,7 @@ public class TabletOrWider : BaseComponent {
     protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder) {
         if(
             App.Screen is null ||
-            AppHelper.IsTabletOrWinder(App.Screen.Value)
+            AppHelper.IsTabletOrWider(App.Screen.Value)
             ) {
             __builder.OpenElement(0, "div");
             __builder.AddAttribute(1, "class", "tablet-or-wider " + Class);

@@ -61,7 +61,7 @@ public class AddSubtractCalsaLiaBalanceDialogView : BaseComponent
 			content.OpenComponent<AdminForm>(16);
 			content.AddAttribute(17, "Model", this);
 			// The amount is passed on unparsed, as the validated string.
-			content.AddAttribute(18, "SubmitCommand", new Command<App>(app => AppHelper.AddSubtracCalsaLiaBalance(app, UserId, AddSubtractBalance), null));
+			content.AddAttribute(18, "SubmitCommand", new Command<App>(app => AppHelper.AddSubtractCalsaLiaBalance(app, UserId, AddSubtractBalance), null));
 			content.CloseComponent();
 			content.CloseElement();
 		};

@@ -4,7 +4,7 @@ namespace calsalia.com.client;
 /// Explicit numbers from 1 to 10; keep them stable, since they are stored and exchanged outside the
 /// client.
 /// </summary>
-public enum CalsaLiaBalanaceTransanctionTypes {
+public enum CalsaLiaBalanceTransactionTypes {
     AffiliateSubscriptionPurchase = 1,
     AffiliatePokerMasterSubscriptionPurchase = 2,
     UserSubscriptionPurchase = 3,

@@ -6,7 +6,7 @@ namespace calsalia.com.client.Components.Common;
 /// Dropdown of subscription limits. Free is never offered, so with the current enum only Edge and
 /// Pro appear.
 /// </summary>
-public class SubsriptionLimitSelectBox : BaseComponent {
+public class SubscriptionLimitSelectBox : BaseComponent {
     private SubscriptionLimit _value;
 
     [Parameter] public SubscriptionLimit SelectedSubscription { get; set; }

@@ -4,5 +4,5 @@ namespace calsalia.com.client
     /// Records without fields: any two instances of one type compare equal.
     /// </summary>
     public record AcceptedTargetUserStatus() : ITargetUserStatus { }
-    public record DeclinedTargetUserSTatus() : ITargetUserStatus { }
+    public record DeclinedTargetUserStatus() : ITargetUserStatus { }
 }
