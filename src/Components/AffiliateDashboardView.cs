@@ -21,11 +21,8 @@ namespace calsalia.com.client.Components
     using calsalia.com.client.Components.Common;
     using calsalia.com.client;
     using calsalia.com.client.Components;
-    using calsalia.com.client;
-    using calsalia.com.client;
     using calsalia.com.client.Pages;
     using calsalia.com.client.Pages.Admin;
-    using calsalia.com.client;
 
     public partial class AffiliateDashboardView : BaseComponent
     {
@@ -83,10 +80,7 @@ namespace calsalia.com.client.Components
                     {
 
                     __builder3.OpenComponent<calsalia.com.client.Components.Common.Button>(16);
-                    __builder3.AddAttribute(17, "ButtonStyle", (calsalia.com.client.Components.Common.ButtonStyle)(
-                                             Common.ButtonStyle.Secondary
-
-                    ));
+                    __builder3.AddAttribute(17, "ButtonStyle", Common.ButtonStyle.Secondary);
                     // The lambda reads this.Affiliate when the command runs, not when the button
                     // renders. It therefore passes the affiliate current at click time.
                     __builder3.AddAttribute(18, "Command", (IAction<App>)new Command<App>(app => AffiliateDashboardHelper.OpenEditAffiliateDetailsModal(app, this.Affiliate)));
@@ -105,10 +99,7 @@ namespace calsalia.com.client.Components
                     __builder3.OpenComponent<calsalia.com.client.Components.Loader>(22);
                     // The account details and the summary both wait on the same resolved flag, so
                     // they appear together.
-                    __builder3.AddAttribute(23, "IsLoading", (bool)(
-                                !IsAffiliateResolved
-
-                    ));
+                    __builder3.AddAttribute(23, "IsLoading", !IsAffiliateResolved);
                     __builder3.AddAttribute(24, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder4) => {
                         __builder4.OpenComponent<calsalia.com.client.Components.KeyValueList>(25);
                         __builder4.AddAttribute(26, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder5) => {
@@ -202,10 +193,7 @@ namespace calsalia.com.client.Components
                     __builder3.CloseElement();
                     __builder3.AddMarkupContent(57, "\r\n                ");
                     __builder3.OpenComponent<calsalia.com.client.Components.Loader>(58);
-                    __builder3.AddAttribute(59, "IsLoading", (bool)(
-                                !IsAffiliateResolved
-
-                    ));
+                    __builder3.AddAttribute(59, "IsLoading", !IsAffiliateResolved);
                     __builder3.AddAttribute(60, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder4) => {
                         __builder4.OpenComponent<calsalia.com.client.Components.KeyValueList>(61);
                         __builder4.AddAttribute(62, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder5) => {
@@ -314,17 +302,11 @@ namespace calsalia.com.client.Components
                     __builder3.OpenComponent<calsalia.com.client.Components.AffiliatedPurchasesView>(96);
                     // The page index comes from the locator, so the page shown always matches the
                     // current navigation state.
-                    __builder3.AddAttribute(97, "PageIndex", (int)(
-                                  Locator.PageIndex
-
-                    ));
+                    __builder3.AddAttribute(97, "PageIndex", Locator.PageIndex);
                     // The purchases collection is looked up from App on every render for the
                     // current affiliate id. The child view decides whether the requested page is
                     // loaded.
-                    __builder3.AddAttribute(98, "Purchases", (PagedCollection<AffiliatedPurchase>)(
-                                                              this.App.GetAffiliatePurchases(this.App.CurrentAffiliateId)
-
-                    ));
+                    __builder3.AddAttribute(98, "Purchases", this.App.GetAffiliatePurchases(this.App.CurrentAffiliateId));
                     // A page change builds a new locator that pins the Purchases tab and the new
                     // index, then navigates. The next render then passes the new index back down
                     // through Locator.PageIndex.
@@ -386,10 +368,7 @@ namespace calsalia.com.client.Components
                     __builder3.AddMarkupContent(119, "\r\n            ");
                     __builder3.OpenComponent<calsalia.com.client.Components.AffiliateLinksView>(120);
                     // The links view receives only the id and works with it from there.
-                    __builder3.AddAttribute(121, "AffiliateId", (int)(
-                                    AffiliateId
-
-                    ));
+                    __builder3.AddAttribute(121, "AffiliateId", AffiliateId);
                     __builder3.CloseComponent();
                     __builder3.CloseElement();
                 }
@@ -412,10 +391,7 @@ namespace calsalia.com.client.Components
                     var isResolved = this.App.AffiliatePromoCodes.TryGetValue(AffiliateId, out var promoCodes);
 
                     __builder3.OpenComponent<calsalia.com.client.Components.Loader>(127);
-                    __builder3.AddAttribute(128, "IsLoading", (bool)(
-                                !isResolved
-
-                    ));
+                    __builder3.AddAttribute(128, "IsLoading", !isResolved);
                     __builder3.AddAttribute(129, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder4) => {
                          // The list is built only when the lookup succeeded, so promoCodes is
                          // never enumerated when the lookup failed.

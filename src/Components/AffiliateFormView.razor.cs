@@ -12,10 +12,10 @@ public class AffiliateFormView : BaseComponent
     protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
     {
         __builder.OpenComponent<Microsoft.AspNetCore.Components.Forms.EditForm>(0);
-        __builder.AddAttribute(1, "Model", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.Object>(this.Input));
+        __builder.AddAttribute(1, "Model", this.Input);
         // OnValidSubmit fires only after the DataAnnotationsValidator below passes, so
         // SubmitCommand is dispatched only for input that satisfies the model's annotations.
-        __builder.AddAttribute(2, "OnValidSubmit", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Microsoft.AspNetCore.Components.EventCallback<Microsoft.AspNetCore.Components.Forms.EditContext>>(Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Forms.EditContext>(this, () => { DispatcherHelper.Dispatch(SubmitCommand, AppDispatcher); })));
+        __builder.AddAttribute(2, "OnValidSubmit", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Forms.EditContext>(this, () => { DispatcherHelper.Dispatch(SubmitCommand, AppDispatcher); }));
         __builder.AddAttribute(3, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment<Microsoft.AspNetCore.Components.Forms.EditContext>)((context) => (__builder2) => {
             // The validator must sit inside the EditForm so it attaches to the form's EditContext;
             // without it OnValidSubmit would fire with no annotation checks.
@@ -55,28 +55,28 @@ public class AffiliateFormView : BaseComponent
             __builder2.OpenComponent<calsalia.com.client.Components.Common.FormTextField>(25);
             // The title follows the selected payment system, e.g. the PayPal name followed by the
             // localized "Account", and it changes when the selection changes.
-            __builder2.AddAttribute(26, "Title", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>(GraphHelper.GetName(Input.PayoutPaymentSystem) + " " + (string)(Loc["Account"])));
-            __builder2.AddAttribute(27, "For", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.Linq.Expressions.Expression<System.Func<System.String>>>(() => Input.PayoutAccount));
+            __builder2.AddAttribute(26, "Title", GraphHelper.GetName(Input.PayoutPaymentSystem) + " " + (string)(Loc["Account"]));
+            __builder2.AddAttribute(27, "For", (System.Linq.Expressions.Expression<System.Func<System.String>>)(() => Input.PayoutAccount));
             // All fields share one FormErrors instance, so field errors and the summary below read
             // from the same set.
-            __builder2.AddAttribute(28, "FormErrors", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<FormErrors>(FormErrors));
+            __builder2.AddAttribute(28, "FormErrors", FormErrors);
             __builder2.CloseComponent();
             __builder2.AddMarkupContent(29, "\r\n            \r\n        ");
             __builder2.OpenComponent<calsalia.com.client.Components.Common.FormTextField>(30);
-            __builder2.AddAttribute(31, "Title", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>(((string)(Loc["Website Url"]))));
-            __builder2.AddAttribute(32, "For", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.Linq.Expressions.Expression<System.Func<System.String>>>(() => Input.WebsiteUrl));
-            __builder2.AddAttribute(33, "FormErrors", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<FormErrors>(FormErrors));
+            __builder2.AddAttribute(31, "Title", (string)(Loc["Website Url"]));
+            __builder2.AddAttribute(32, "For", (System.Linq.Expressions.Expression<System.Func<System.String>>)(() => Input.WebsiteUrl));
+            __builder2.AddAttribute(33, "FormErrors", FormErrors);
             __builder2.CloseComponent();
             __builder2.AddMarkupContent(34, "\r\n            \r\n        ");
             __builder2.OpenComponent<calsalia.com.client.Components.Common.FormTextField>(35);
-            __builder2.AddAttribute(36, "Title", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>(((string)(Loc["Contacts"]))));
-            __builder2.AddAttribute(37, "For", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.Linq.Expressions.Expression<System.Func<System.String>>>(() => Input.Contacts));
-            __builder2.AddAttribute(38, "FormErrors", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<FormErrors>(FormErrors));
+            __builder2.AddAttribute(36, "Title", (string)(Loc["Contacts"]));
+            __builder2.AddAttribute(37, "For", (System.Linq.Expressions.Expression<System.Func<System.String>>)(() => Input.Contacts));
+            __builder2.AddAttribute(38, "FormErrors", FormErrors);
             __builder2.CloseComponent();
             __builder2.AddMarkupContent(39, "\r\n\r\n        ");
             // Shows the errors in FormErrors that are not shown beside a single field.
             __builder2.OpenComponent<calsalia.com.client.Components.Common.FormError>(40);
-            __builder2.AddAttribute(41, "FormErrors", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<FormErrors>(FormErrors));
+            __builder2.AddAttribute(41, "FormErrors", FormErrors);
             __builder2.CloseComponent();
             __builder2.AddMarkupContent(42, "\r\n        \r\n        ");
             __builder2.OpenComponent<calsalia.com.client.Components.Common.SubmitButton>(43);
@@ -91,40 +91,21 @@ public class AffiliateFormView : BaseComponent
         __builder.CloseComponent();
     }
 
-    #region I
-
     /// <summary>
     /// Bound as the EditForm model; the field expressions read its members, so it needs to be
     /// non-null when rendering.
     /// </summary>
     [Parameter] public AffiliateFormInput Input { get; set; }
 
-    #endregion
-
-    #region I
-
     [Parameter] public FormErrors FormErrors { get; set; }
-
-    #endregion
-
-    #region I
 
     /// <summary>
     /// Dispatched through AppDispatcher on valid submit; the form itself does not call the server.
     /// </summary>
     [Parameter] public IAction<App> SubmitCommand { get; set; }
 
-    #endregion
-
-    #region I
-
     [Parameter] public string SubmitButtonHeader { get; set; }
-
-    #endregion
-
-    #region I
 
     [Inject] private IStringLocalizer<AffiliateFormView> Loc { get; set; }
 
-    #endregion
 }

@@ -27,9 +27,6 @@ public class AffiliateLinksView: BaseComponent
         __builder.CloseElement();
     }
     
-    #region I
-
     [Parameter] public int AffiliateId { get; set; }
 
-    #endregion
 }

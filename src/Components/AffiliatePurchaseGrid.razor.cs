@@ -21,17 +21,11 @@ public class AffiliatePurchaseGrid: BaseComponent
         __builder.CloseComponent();
     }
     
-    #region I
-
     /// <summary>
     /// Each item supplies the properties named in GetColumns.
     /// </summary>
     [Parameter]
     public IEnumerable<AffiliatedPurchase> Purchases { get; set; }
-
-    #endregion
-
-    #region L
 
     /// <summary>
     /// Columns are bound by property name through nameof, so renaming an AffiliatedPurchase
@@ -49,15 +43,10 @@ public class AffiliatePurchaseGrid: BaseComponent
         yield return new DataGridBoolColumn(Loc["Payouted"], nameof(AffiliatedPurchase.IsPayouted));
     }
 
-    #endregion
-
-    #region I
-
     /// <summary>
     /// Strings come from the AffiliateDashboardView resources, so the grid's keys have to live
     /// there.
     /// </summary>
     [Inject] private IStringLocalizer<AffiliateDashboardView> Loc { get; set; }
 
-    #endregion
 }

@@ -23,11 +23,8 @@ namespace calsalia.com.client.Components
     using calsalia.com.client.Components.Common;
     using calsalia.com.client;
     using calsalia.com.client.Components;
-    using calsalia.com.client;
-    using calsalia.com.client;
     using calsalia.com.client.Pages;
     using calsalia.com.client.Pages.Admin;
-    using calsalia.com.client;
 
     public partial class AffiliatedPurchasesView : BaseComponent
     {
@@ -61,16 +58,10 @@ __builder.AddAttribute(1, "class", "card " + (
             // PageIndex is owned by the parent; this component never changes it. The pager only
             // reports the requested index through OnSelectedPageIndexChanged, and the new page
             // shows once the parent passes a new PageIndex back in.
-            __builder.AddAttribute(8, "SelectedPageIndex", (int)(
-                                          PageIndex
-
-            ));
+            __builder.AddAttribute(8, "SelectedPageIndex", PageIndex);
             // The page count comes from the collection itself, not from the PageCount property of
             // this class.
-            __builder.AddAttribute(9, "PageCount", (int)(
-                                                           Purchases.PageCount
-
-            ));
+            __builder.AddAttribute(9, "PageCount", Purchases.PageCount);
             // The parent's callback is passed straight through, so the index the pager chooses
             // reaches the parent unchanged.
             __builder.AddAttribute(10, "OnSelectedPageIndexChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<int>(this, 
@@ -83,10 +74,7 @@ __builder.AddAttribute(1, "class", "card " + (
             // While the requested page is not yet in the collection, the loader is shown instead
             // of the grid.
             __builder.OpenComponent<calsalia.com.client.Components.Loader>(12);
-            __builder.AddAttribute(13, "IsLoading", (bool)(
-                            !IsPageResolved
-
-            ));
+            __builder.AddAttribute(13, "IsLoading", !IsPageResolved);
             __builder.AddAttribute(14, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
                  // This guard keeps GetPageItems from being called for a page that is not
                  // resolved, however the loader treats its child content.
@@ -119,9 +107,9 @@ __builder.AddAttribute(1, "class", "card " + (
     public EventCallback<int> OnSelectedPageIndexChanged { get; set; }
 
     /// <summary>
-    /// Derived from the total collection size with a fixed page size of 25 items.
+    /// Derived from the total collection size with a fixed page size of App.PageSize items.
     /// </summary>
-    public int PageCount => PaginationHelper.GetPageCount(Purchases.CollectionSize, 25);
+    public int PageCount => PaginationHelper.GetPageCount(Purchases.CollectionSize, App.PageSize);
 
     /// <summary>
     /// A page counts as resolved only when the collection already holds that index. Changing

@@ -16,8 +16,8 @@ public class Agreements : BaseComponent
         __builder.AddAttribute(1, "class", Class + " row");
         // Every link uses the same caller class and plain text style so the four look alike.
         __builder.OpenComponent<calsalia.com.client.Components.Common.HyperLink>(2);
-        __builder.AddAttribute(3, "Class", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>(HyperLinkClass));
-        __builder.AddAttribute(4, "LinkStyle", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<calsalia.com.client.Components.Common.LinkStyle>(calsalia.com.client.Components.Common.LinkStyle.PlainText));
+        __builder.AddAttribute(3, "Class", HyperLinkClass);
+        __builder.AddAttribute(4, "LinkStyle", calsalia.com.client.Components.Common.LinkStyle.PlainText);
         __builder.AddAttribute(5, "Href", "");
         __builder.AddAttribute(6, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
             __builder2.AddContent(7, (string)(Loc["License Agreement"]));
@@ -29,8 +29,8 @@ public class Agreements : BaseComponent
         __builder.AddContent(9, Separator);
         __builder.AddMarkupContent(10, "\r\n    ");
         __builder.OpenComponent<calsalia.com.client.Components.Common.HyperLink>(11);
-        __builder.AddAttribute(12, "Class", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>(HyperLinkClass));
-        __builder.AddAttribute(13, "LinkStyle", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<calsalia.com.client.Components.Common.LinkStyle>(calsalia.com.client.Components.Common.LinkStyle.PlainText));
+        __builder.AddAttribute(12, "Class", HyperLinkClass);
+        __builder.AddAttribute(13, "LinkStyle", calsalia.com.client.Components.Common.LinkStyle.PlainText);
         __builder.AddAttribute(14, "Href", "");
         __builder.AddAttribute(15, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
             __builder2.AddContent(16, (string)(Loc["Terms of Use"]));
@@ -40,8 +40,8 @@ public class Agreements : BaseComponent
         __builder.AddContent(18, Separator);
         __builder.AddMarkupContent(19, "\r\n    ");
         __builder.OpenComponent<calsalia.com.client.Components.Common.HyperLink>(20);
-        __builder.AddAttribute(21, "Class", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>(HyperLinkClass));
-        __builder.AddAttribute(22, "LinkStyle", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<calsalia.com.client.Components.Common.LinkStyle>(calsalia.com.client.Components.Common.LinkStyle.PlainText));
+        __builder.AddAttribute(21, "Class", HyperLinkClass);
+        __builder.AddAttribute(22, "LinkStyle", calsalia.com.client.Components.Common.LinkStyle.PlainText);
         __builder.AddAttribute(23, "Href", "");
         __builder.AddAttribute(24, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
             __builder2.AddContent(25, (string)(Loc["Refund Policy"]));
@@ -51,8 +51,8 @@ public class Agreements : BaseComponent
         __builder.AddContent(27, Separator);
         __builder.AddMarkupContent(28, "\r\n    ");
         __builder.OpenComponent<calsalia.com.client.Components.Common.HyperLink>(29);
-        __builder.AddAttribute(30, "Class", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>(HyperLinkClass));
-        __builder.AddAttribute(31, "LinkStyle", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<calsalia.com.client.Components.Common.LinkStyle>(calsalia.com.client.Components.Common.LinkStyle.PlainText));
+        __builder.AddAttribute(30, "Class", HyperLinkClass);
+        __builder.AddAttribute(31, "LinkStyle", calsalia.com.client.Components.Common.LinkStyle.PlainText);
         __builder.AddAttribute(32, "Href", "");
         __builder.AddAttribute(33, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
             __builder2.AddContent(34, (string)(Loc["Privacy Policy"]));
@@ -61,26 +61,15 @@ public class Agreements : BaseComponent
         __builder.CloseElement();
     }
     
-    #region I
-
     [Parameter]
     public string HyperLinkClass { get; set; }    
     
-    #endregion
-
-    #region I
-
     [Parameter]
     public string Separator { get; set; }
-
-    #endregion
-
-    #region I
 
     /// <summary>
     /// Labels come from the Footer resources, so these keys have to exist there.
     /// </summary>
     [Inject] private IStringLocalizer<Footer> Loc { get; set; }
 
-    #endregion
 }

@@ -10,26 +10,17 @@ namespace calsalia.com.client.Components;
 /// </summary>
 public class AnchorNavigator: BaseComponent
 {
-    #region F
 
     /// <summary>
     /// Anchor still waiting for its element to appear; null when there is nothing to scroll to.
     /// </summary>
     private string _targetAnchorId;
 
-    #endregion
-    
     protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
     {
     }
     
-    #region I
-
     [CascadingParameter] public App App { get; set; }
-
-    #endregion
-
-    #region L
 
     protected override async Task OnAfterRenderAsync(bool firstRender)
     {
@@ -52,10 +43,6 @@ public class AnchorNavigator: BaseComponent
         await base.OnAfterRenderAsync(firstRender);
     }
     
-    #endregion
-    
-    #region M
-
     /// <summary>
     /// Without an anchor in the URL any pending scroll is dropped.
     /// </summary>
@@ -71,10 +58,6 @@ public class AnchorNavigator: BaseComponent
         }
     }
     
-    #endregion
-
-    #region M
-
     private async Task TryScrollToAnchor(string anchorId)
     {
         // Anchors arrive escaped, e.g. "a%20b" becomes "a b", so the lookup matches the real
@@ -92,17 +75,8 @@ public class AnchorNavigator: BaseComponent
         }
     }
 
-    #endregion
-
-    #region I
-
     [Inject] private IJSRuntime Runtime { get; set; }
     
-    #endregion
-
-    #region I
-
     [Inject] private NavigationManager NavigationManager { get; set; }
 
-    #endregion
 }

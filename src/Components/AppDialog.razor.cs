@@ -18,14 +18,12 @@ public class AppDialog: BaseComponent
         __builder.OpenElement(3, "div");
         __builder.AddAttribute(4, "class", "app-dialog__container");
         __builder.OpenComponent<DialogView>(5);
-        __builder.AddAttribute(6, "Model", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<IDialog>(Model));
+        __builder.AddAttribute(6, "Model", Model);
         __builder.AddAttribute(7, "Class", "stretched");
         __builder.CloseComponent();
         __builder.CloseElement(); 
         __builder.CloseElement();
     }
-
-    #region I
 
     /// <summary>
     /// Expected to be non-null.
@@ -33,15 +31,7 @@ public class AppDialog: BaseComponent
     [Parameter]
     public IDialog Model { get; set; }
 
-    #endregion
-
-    #region I
-
     private ElementReference RootElement { get; set; }
-
-    #endregion
-
-    #region L
 
     protected override async Task OnAfterRenderAsync(bool firstRender)
     {
@@ -54,10 +44,6 @@ public class AppDialog: BaseComponent
 
         await base.OnAfterRenderAsync(firstRender);
     }
-
-    #endregion
-
-    #region L
 
     /// <summary>
     /// Called from script; dialogs with their own cancel command use it, others just close the
@@ -76,11 +62,6 @@ public class AppDialog: BaseComponent
         }
     }
 
-    #endregion
-
-    #region I
-
     [Inject] private IJSRuntime Runtime { get; set; }
 
-    #endregion
 }

@@ -12,8 +12,6 @@ public class AppRouter: BaseComponent
 {
     public static bool IsWasm;
     
-    #region F
-    
     /// <summary>
     /// The address last pushed by NavigateToUrl or reported by the browser. NavigateToUrl returns
     /// early for an equal url, so a render before the browser reports a push does not push it again.
@@ -26,8 +24,6 @@ public class AppRouter: BaseComponent
     /// </summary>
     private string _notFoundAppUrl;
     
-    #endregion
-
     protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
     {
         // Shows NotFound when the current address could not be mapped to a page.
@@ -41,69 +37,31 @@ public class AppRouter: BaseComponent
         }
     }
     
-    #region I
-
     [CascadingParameter] public App App { get; set; }
-
-    #endregion
-    
-    #region I
 
     [Parameter]
     public RenderFragment Found { get; set; }
 
-    #endregion
-
-    #region I
-
     [Parameter]
     public RenderFragment NotFound { get; set; }
 
-    #endregion
-
-    #region I
-
     [Inject] private AppDispatcher AppDispatcher { get; set; }
     
-    #endregion
-
-    #region I
-
     [Inject] private IJSRuntime Runtime { get; set; }
-
-    #endregion
-
-    #region I
 
     [Inject] private INavigationInterception NavigationInterception { get; set; }
 
-    #endregion
-
-    #region I
-
     [Inject] private NavigationManager NavigationManager { get; set; }
-
-    #endregion
-
-    #region I
 
     /// <summary>
     /// Contains <c>false</c> value when URI, received from <see cref="NavigationManager"/> cannot be mapped to existing page
     /// </summary>
     public bool LocationFound { get; set; } = true;
 
-    #endregion   
-    
-    #region I
-
     public bool IsRendered { get; set; }
 
-    #endregion
-
-    #region L
-
     /// <summary>
-    /// We need it to set app state from URI. Every time we press <Back> of <Forward> buttons in a browser, app state will be updated.
+    /// We need it to set app state from URI. Every time we press the Back or Forward buttons in a browser, app state will be updated.
     /// After it, we will make calls and app will show the data of a new state. 
     /// When we refresh the page, all the data will be reloaded from API.
     /// </summary>
@@ -123,10 +81,6 @@ public class AppRouter: BaseComponent
             }
         }
     }
-
-    #endregion
-
-    #region L
 
     protected override async Task OnAfterRenderAsync(bool firstRender)
     {
@@ -155,10 +109,6 @@ public class AppRouter: BaseComponent
 
         await base.OnAfterRenderAsync(firstRender);
     }
-
-    #endregion
-
-    #region M
 
     private async void OnNavigationManagerLocationChanged(object sender, LocationChangedEventArgs args)
     {
@@ -191,10 +141,6 @@ public class AppRouter: BaseComponent
         await Runtime.InvokeVoidAsync("calsalia.setBodyPageClass", NavigationHelper.GetPage(App.Locator).ToString());
     }
 
-    #endregion
-
-    #region L
-
     protected async override Task OnParametersSetAsync()
     {
         // Before first render the address is left alone; OnAfterRenderAsync handles the first
@@ -212,10 +158,6 @@ public class AppRouter: BaseComponent
             await NavigateToUrl(currentUrl);
         }
     }
-
-    #endregion
-
-    #region M
 
     private async Task NavigateToUrl(string url)
     {
@@ -260,10 +202,6 @@ public class AppRouter: BaseComponent
         }
     }
 
-    #endregion
-
-    #region M
-
     private void SetLocationNotFound()
     {
         LocationFound = false;
@@ -272,5 +210,4 @@ public class AppRouter: BaseComponent
 
     private bool IsAddressLeftAsItIs(string currentUrl) => !LocationFound && currentUrl == _notFoundAppUrl;
 
-    #endregion
 }

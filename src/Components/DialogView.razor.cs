@@ -48,7 +48,7 @@ namespace calsalia.com.client.Components
                 __builder.AddAttribute(11, "Model", extendSubscriptionDialog);
                 __builder.CloseComponent();
             }
-            else if (Model is FreezeSubscriptionDialog freezeModel)
+            else if (Model is FreezeSubscriptioDialog freezeModel)
             {
                 __builder.OpenComponent<FreezeSubscriptionDialogView>(12);
                 __builder.AddAttribute(13, "Model", freezeModel);

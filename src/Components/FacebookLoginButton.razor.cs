@@ -68,8 +68,8 @@ namespace calsalia.com.client.Components
         public void Dispose() => _reference?.Dispose();
 
         /// <summary>
-        /// Invoked from script by name, so renaming this method requires changing the nameof
-        /// argument, which already follows it.
+        /// Invoked from script by the name that OnAfterRenderAsync passes with nameof, so a rename
+        /// carries over.
         /// </summary>
         [JSInvokable]
         public void FacebookLogin(string signedRequest, string email)

@@ -38,7 +38,7 @@ public class Tabs : BaseComponent {
     protected override void OnParametersSet() {
         // At least one selection key is required; without the locator path an item is selected
         // only when SelectedItem equals its Model.
-        if(SelectedItem == null && SelectedLocator == null) throw new InvalidOperationException("SelectedItem can't be null at any time");
+        if(SelectedItem == null && SelectedLocator == null) throw new InvalidOperationException("SelectedItem and SelectedLocator can't both be null");
         base.OnParametersSet();
     }
 

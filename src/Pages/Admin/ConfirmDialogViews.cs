@@ -43,7 +43,7 @@ public abstract class UserConfirmDialogView : BaseComponent
 
 public class FreezeSubscriptionDialogView : UserConfirmDialogView
 {
-    [Parameter] public FreezeSubscriptionDialog Model { get; set; }
+    [Parameter] public FreezeSubscriptioDialog Model { get; set; }
     public override int UserId => Model.UserId;
     protected override string Title => Loc["Freeze Subscription"];
     protected override App Submit(App app) => AdminHelper.FreezeSubscription(app, UserId);

@@ -5,6 +5,6 @@ namespace calsalia.com.client;
 /// <summary>
 /// Carries only the target UserId; equal records mean same user.
 /// </summary>
-public record FreezeSubscriptionDialog(int UserId) : IDialog
+public record FreezeSubscriptioDialog(int UserId) : IDialog
 {
 }
