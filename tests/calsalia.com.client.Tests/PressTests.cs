@@ -99,7 +99,7 @@ public class PressTests : AppTestContext, IClassFixture<BackendFixture>
     [Fact]
     public void Visitor_posts_replies_edits_and_deletes_own_comments_only()
     {
-        var article = $"/Blog/guides/hud-basics";
+        var article = "/Blog/guides/hud-basics";
         var root = Open(article);
         root.WaitForElement(".blog-comment-form__post", Wait);
 
